@@ -1,0 +1,17 @@
+using Facebook.MiniJSON;
+using Syrevia;
+using TELRINIA.Utility;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.UI;
+using talveVio;
+
+[SerializeField]
+public class PlayerInforJsonBody
+{
+    /// <summary>
+    /// sex is an int; every other field is a string.
+    /// </summary>
+    public string userId, phone, email, code, dob;
+    public int sex;
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+ [SerializeField]
+ public class avatarJsonBody
+    {
+		public string userId;
+		public string avatar;
+    }
