@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using TELRINIA.Entities;
-using TELRINIA.Modules.Execution.Definition;
 using TELRINIA.Utility;
 using UnityEngine;
 using UnityEngine.Networking;

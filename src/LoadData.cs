@@ -1,10 +1,8 @@
 using DG.Tweening;
 using Facebook.MiniJSON;
 using Facebook.Unity;
-using I2.Loc;
 using Syrevia;
 using TELRINIA.Entities;
-using TELRINIA.Manager;
 using TELRINIA.Utility;
 using Sfs2X;
 using Sfs2X.Core;

@@ -8,7 +8,6 @@ using UnityEngine.Networking;
 using DG.Tweening;
 using Scripts.Network;
 using TELRINIA.UI.Prefaps;
-using TELRINIA.UI.Prefaps.Dialog;
 using Facebook.MiniJSON;
 using Sfs2X;
 using Sfs2X.Core;

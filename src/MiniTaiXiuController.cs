@@ -1,6 +1,5 @@
 using Facebook.MiniJSON;
 using Syrevia;
-using KW.Network.Requests;
 using TELRINIA.UI.Prefaps;
 using TELRINIA.Utility;
 using Scripts.Network;

@@ -5,7 +5,6 @@ using Sfs2X;
 using Sfs2X.Core;
 using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
-using Sfs2X.Utils;
 using System.Linq;
 using UnityEngine;
 

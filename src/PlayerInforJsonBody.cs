@@ -4,7 +4,6 @@ using TELRINIA.Utility;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
-using talveVio;
 
 [SerializeField]
 public class PlayerInforJsonBody

@@ -1,5 +1,4 @@
 using Syrevia;
-using TELRINIA.Storage;
 using TELRINIA.VQMM;
 using UnityEngine;
 

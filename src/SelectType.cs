@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Facebook.MiniJSON;
 using Syrevia;
-using KW.Entities;
+using TELRINIA.Entities;
 using TELRINIA.UI.Prefaps;
 using TELRINIA.Utility;
 using UnityEngine;

@@ -11,7 +11,6 @@ using UnityEngine.UI;
 using TELRINIA.UI.Prefaps;
 using Scripts.Network;
 using Syrevia;
-using Syrevia.Data.Entities;
 using TELRINIA.Utility;
 using TELRINIA;
 

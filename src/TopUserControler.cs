@@ -11,6 +11,7 @@ using TELRINIA.UI.Prefaps;
 using Scripts.Network;
 using Sfs2X.Entities.Data;
 using Sfs2X.Requests;
+using TELRINIA.Utility;
 
 public class TopUserControler : MonoBehaviour
 {

@@ -3,25 +3,15 @@ using System.Collections;
 using System.Collections.Generic;
 using Syrevia;
 using UnityEngine.UI;
-using Syrevia.Events;
 using DG.Tweening;
 using System.Text;
 using Facebook.MiniJSON;
 using Facebook;
 using System;
-using KW.Blaze.Net;
 using TELRINIA.Utility;
 using TELRINIA.UI.Prefaps;
 using Syrevia.ChatPopup;
-using KW.Socket;
 using TELRINIA.UI.Game;
-using TELRINIA.UI.Game3Cay;
-using GameQLC._Xuly.PayMents;
-using TELRINIA.UI.GamePoker;
-using TELRINIA.UI.GameTaiXiu;
-using Syrevia.PickMe;
-using KW.Net;
-using Spine.Unity;
 
 namespace Syrevia {
     /// <summary>
@@ -366,7 +356,7 @@ namespace Syrevia {
             else
             {
                
-                GiftCodeJson data = new GiftCodeJson();
+                GiftCodeJs data = new GiftCodeJs();
                 data.userId = StaticData.user.userId;
                 data.giftCode = txtGifCode.text;
                 string json = JsonUtility.ToJson(data);

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using TELRINIA.BroadCast;
 using TELRINIA.UI.Game;
 using TELRINIA.UI.Prefaps;
 using TELRINIA.Utility;
@@ -15,12 +14,9 @@ using Syrevia.ChatPopup;
 using Random = System.Random;
 using UnityEngine.SceneManagement;
 using Facebook.MiniJSON;
-using TELRINIA.Storage;
-using IAP.Scripts;
 using TELRINIA;
 using UnityEngine.UI;
 using System.Runtime.CompilerServices;
-using TELRINIA.Connect;
 
 namespace Scripts.Network
 {

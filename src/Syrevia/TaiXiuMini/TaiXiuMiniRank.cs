@@ -1,4 +1,3 @@
-using Syrevia.TaiXiu;
 using Sfs2X.Entities;
 using Sfs2X.Entities.Data;
 using System.Collections;

@@ -5,7 +5,6 @@ namespace TELRINIA.UI.Game
 	using TELRINIA.UI.Prefaps;
 	using TELRINIA.Utility;
 	using Scripts.Network;
-	using SimpleJSON;
 	using Sfs2X;
 	using Sfs2X.Core;
 	using Sfs2X.Entities;

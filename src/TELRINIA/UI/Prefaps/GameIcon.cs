@@ -5,7 +5,6 @@ using Sfs2X.Entities.Data;
 using UnityEngine.UI;
 using Scripts.Network;
 using TELRINIA.Utility;
-using UnityEngine.UI.Extensions;
 using UnityEngine.Events;
 using TELRINIA.Entities;
 
