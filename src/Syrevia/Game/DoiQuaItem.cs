@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Syrevia.Game
+{
+    /// <summary>
+    /// One prize row of the exchange dialog.
+    /// </summary>
+    public class DoiQuaItem : MonoBehaviour
+    {
+        public Text LoaiQuaTxt;
+        public Text itemValueTxt;
+        public Text itemPriceTxt;
+        public Image imgItem;
+        public string commodityCode;
+        public string paidCCY;
+
+        public void SetImgByUrl(string url)
+        {
+            StartCoroutine(Commons.LoadImage(imgItem, url));
+        }
+    }
+}

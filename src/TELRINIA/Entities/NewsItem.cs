@@ -1,0 +1,11 @@
+using System;
+
+namespace TELRINIA.Entities
+{
+    [Serializable]
+    public class NewsItem
+    {
+        public string title;
+        public string content;
+    }
+}
