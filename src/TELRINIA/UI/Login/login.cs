@@ -3,6 +3,7 @@ using TELRINIA.Entities;
 using TELRINIA.UI.Prefaps;
 using TELRINIA.Utility;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 namespace TELRINIA.UI.Login
 {
@@ -13,7 +14,7 @@ namespace TELRINIA.UI.Login
     {
         /// <summary>
         /// Guest login by device, with the same body and checksum as GamesController.RequestGame,
-        /// then the home scene. The request runs on the HUD, which stays active across scenes.
+        /// then the home scene through the loading scene. The request runs on the HUD, which stays active across scenes.
         /// </summary>
         public void PlayNow_Onclick()
         {
@@ -40,7 +41,7 @@ namespace TELRINIA.UI.Login
                         UserData.SetString("is_login_play_now", "1");
                         UserData.SetString("is_login_fb", "0");
                         UserData.SetString("login_to_games", "1");
-                        AutoFade.LoadLevel("Games");
+                        SceneManager.LoadScene("Loading");
                         return;
                     }
                     ModalLoading.Hide();

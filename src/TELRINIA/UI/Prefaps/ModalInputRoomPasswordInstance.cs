@@ -32,6 +32,8 @@ namespace TELRINIA.UI.Prefaps
 
         public void Show(string title, string message, string btnLeftText, UnityAction btnLeftAction, string btnRightText, UnityAction<string> btnRightAction)
         {
+            // Active first: the button texts are found among active children only.
+            gameObject.SetActive(true);
             txtTitle.text = string.IsNullOrEmpty(title) ? "MẬT KHẨU" : title.ToUpper();
             txtMessage.text = string.IsNullOrEmpty(message) ? "Bàn chơi có mật khẩu, mời bạn nhập mật khẩu:" : message;
             inputPassword.text = string.Empty;
@@ -44,7 +46,6 @@ namespace TELRINIA.UI.Prefaps
                     btnRightAction(inputPassword.text);
                 }
             });
-            gameObject.SetActive(true);
         }
 
         private void SetButton(Button btn, string text, UnityAction action)

@@ -1,0 +1,66 @@
+// Test support: a data folder for the server stand-ins (the sample plus the test's own files), and the player's host.
+using System;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using Player;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    public static class Play
+    {
+        static readonly string Sample = FindSample();
+
+        // The sample beside this source file's folder (the build output may live elsewhere).
+        static string FindSample([CallerFilePath] string source = "")
+        {
+            return Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(source)), "stubs", "GameServer", "data");
+        }
+
+        // A copy of the sample data folder with the given files (path relative to the folder, content) written over it.
+        public static string Data(params (string path, string content)[] files)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "game-data-" + Guid.NewGuid().ToString("N"));
+            foreach (string f in Directory.GetFiles(Sample, "*", SearchOption.AllDirectories))
+            {
+                string to = Path.Combine(dir, Path.GetRelativePath(Sample, f));
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.Copy(f, to);
+            }
+            foreach (var (path, content) in files)
+            {
+                string to = Path.Combine(dir, path);
+                Directory.CreateDirectory(Path.GetDirectoryName(to));
+                File.WriteAllText(to, content);
+            }
+            return dir;
+        }
+
+        // Starts the client on the data folder and runs the boot scene until the HUD is there.
+        public static void Boot(string data = null)
+        {
+            Host.Start(data ?? Data());
+            Run("run 5");
+        }
+
+        // Boot, then the guest login to the home screen "Games".
+        public static void Home(string data = null)
+        {
+            Boot(data);
+            Run("call HUDCanvas/LogIn PlayNow_Onclick");
+            Run("run 5");
+        }
+
+        public static string Run(string command) { return Host.Exec(command); }
+
+        public static GameObject Find(string path) { return Engine.Find(path); }
+
+        public static T Get<T>(string path) where T : Component { return Engine.Find(path).GetComponent<T>(); }
+
+        // Whether a printed line contains the text (requests, Debug.Log, OpenURL).
+        public static bool Printed(string text) { lock (Host.Output) return Host.Output.Any(l => l.Contains(text)); }
+    }
+}
