@@ -145,10 +145,15 @@ namespace Player
                     break;
                 case "blur": EventSystem.current.SetSelectedGameObject(null); break;
                 case "keyboard": Engine.KeyboardHeight = int.Parse(w[1]); break;
+                case "pref":   // a setting the device kept (e.g. an account login); "pref int KEY N" for a number (PlayNow)
+                    if (w[1] == "int") PlayerPrefs.SetInt(w[2], int.Parse(w[3]));
+                    else PlayerPrefs.SetString(w[1], Rest(2));
+                    break;
                 case "push":
                     if (w[1] == "event") Sfs.PushEvent(w[2], Rest(3));
                     else Sfs.Push(w[1], Rest(2));
                     break;
+                case "load": SceneManager.LoadScene(w[1]); break;   // a registered scene by name (the card-table lobby "Lobby")
                 case "mouse": Input.mousePosition = new Vector3(float.Parse(w[1], CultureInfo.InvariantCulture), float.Parse(w[2], CultureInfo.InvariantCulture), 0); break;
                 case "show":
                     if (w.Length > 1) Show(Need(w[1]), 0);
@@ -168,7 +173,8 @@ namespace Player
         // A public method of a component on the object, chosen by name and argument count.
         static void Call(GameObject g, string name, string[] args)
         {
-            foreach (Component c in g.GetComponents<Component>())
+            // The object's components, then the GameObject itself (SetActive, as an editor-wired button can call)
+            foreach (object c in g.GetComponents<Component>().Cast<object>().Append(g))
                 foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == name))
                 {
                     ParameterInfo[] ps = m.GetParameters();
@@ -193,6 +199,7 @@ namespace Player
             try
             {
                 if (t == typeof(string) || t == typeof(object)) return s;
+                if (t == typeof(Sfs2X.Entities.Data.ISFSArray)) return Sfs2X.Entities.Data.SFSObject.FromJson("{\"a\":" + s + "}").GetSFSArray("a");   // JSON without spaces
                 if (t == typeof(bool)) return bool.Parse(s);
                 if (t.IsPrimitive || t == typeof(decimal)) return Convert.ChangeType(s, t, CultureInfo.InvariantCulture);
             }
@@ -211,6 +218,9 @@ namespace Player
             var sb = new StringBuilder(g.name);
             if (!g.activeSelf) sb.Append(" [off]");
             if (g.tag != "Untagged") sb.Append(" #" + g.tag);
+            Vector3 sc = g.transform.localScale, lp = g.transform.localPosition;
+            if (sc.x != 1 || sc.y != 1) sb.Append(" scale=" + sc.x.ToString("0.##", CultureInfo.InvariantCulture));
+            if (lp.x != 0 || lp.y != 0) sb.Append(string.Format(CultureInfo.InvariantCulture, " at=({0:0.#}, {1:0.#})", lp.x, lp.y));
             foreach (Component c in g.GetComponents<Component>())
             {
                 if (c is Text t) sb.Append(" Text=\"" + t.text.Replace("\n", "\\n") + "\"");

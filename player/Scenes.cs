@@ -40,6 +40,7 @@ namespace Player
                 Make("TextRunner", root.transform, typeof(TextRunnerLoop));
                 Make("TaiXiuManager", root.transform, typeof(MiniTaiXiuManager));
                 Make("TaiXiuRank", root.transform, typeof(TaiXiuMiniRank));
+                Make("ConnectDailog", root.transform, typeof(ConnectDailog)).SetActive(false);
                 return root;
             }));
 

@@ -40,7 +40,7 @@ public class EvenIconGioVang : MonoBehaviour {
 		txtContent=content;
 		eventKieu=eventType;
 		eventID=id;
-		// This shows the start time of day, not a countdown.
+		// This shows the time frame's start time, not a countdown.
 		txtTime.text=time.Hour.ToString ()+"h:"+time.Minute.ToString()+"m:"+time.Second.ToString()+"s";
 	}
 	public void btnIconGioVang_Onclick()

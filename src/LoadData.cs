@@ -256,7 +256,7 @@ public class LoadData : MonoBehaviour
                     loadingProgbar.fillAmount = totalProgress;
                     break;
                 case State.Downloading:
-                    totalProgress = curProgress + (curAssetIndex / totalNew * GameResourcesManager.instance.currentProgress);
+                    totalProgress = curProgress + ((float)curAssetIndex / totalNew * GameResourcesManager.instance.currentProgress);
                     if (totalProgress < 1)
                     {
                         loadingText.text = "Cập nhật " + Mathf.FloorToInt(totalProgress * 100) + "%...";

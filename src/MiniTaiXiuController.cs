@@ -630,6 +630,7 @@ public class MiniTaiXiuController : MonoBehaviour
             btnCuocTai.gameObject.SetActive(true);
             SoTienUserBetTaiTxt.text = "0";
             soTienUserDatCuaTemp = 0;
+            mucCuoc = 0;
         }
         else
         {
@@ -639,6 +640,7 @@ public class MiniTaiXiuController : MonoBehaviour
                 btnCuocXiu.gameObject.SetActive(true);
                 SoTienUserBetXiuTxt.text = "0";
                 soTienUserDatCuaTemp = 0;
+                mucCuoc = 0;
             }
         }
         checkCuocIndex = index;
@@ -1031,8 +1033,7 @@ public class MiniTaiXiuController : MonoBehaviour
 
     /// <summary>
     /// Moves the fill linearly from orgNum to desNum over timePlay seconds. Going from 0.2 to 0.5
-    /// over 1 s gives 0.35 after 0.5 s. The fraction is capped at 1 so the last step lands on
-    /// desNum.
+    /// over 1 s gives 0.35 after 0.5 s. It ends when the fraction reaches 1.
     /// </summary>
     public static IEnumerator LoadBar_TaiXiuChange(Image loadBar, float orgNum, float desNum, float timePlay, bool DisplayZero)
     {
@@ -1044,7 +1045,7 @@ public class MiniTaiXiuController : MonoBehaviour
             if (fracJourney > 1) fracJourney = 1;
             float curNum = (desNum - orgNum) * fracJourney + orgNum;
             loadBar.fillAmount = curNum;
-            if (curNum == desNum)
+            if (fracJourney >= 1)
                 yield break;
             yield return null;
         }
@@ -1255,7 +1256,7 @@ public class MiniTaiXiuController : MonoBehaviour
                     DateTime init = new DateTime(1970, 1, 1, 0, 0, 0, 0);
                     DateTime date = new DateTime();
                     date = init.AddMilliseconds(time).ToLocalTime();
-                    go.GetComponent<ItemTopUser>().SetItemTopUser(date.ToString("HH:mm:ss\ndd-MM-yyyy"), username, bet, win, false);
+                    go.GetComponent<ItemTopUser>().SetItemTopUser(date.ToString("HH:mm:ss\ndd-MM-yyyy"), username, bet, win, isJackpot);
                     lsXepHang.Add(go);
                 }
             }

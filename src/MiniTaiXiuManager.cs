@@ -78,11 +78,8 @@ public class MiniTaiXiuManager : MonoBehaviour
             case "MINI_TAI_XIU_START":
                 GameStart(pars);
                 break;
-            // Both handlers read the same payload. It must carry MiniTaiXiuDices, mucCuoc, cash
-            // and userCash as well as the countdown fields.
             case "MINI_TAI_XIU_CAN_CUA":
                 CanCua(pars);
-                ShowResult(pars);
                 break;
             case "MINI_TAI_XIU_KQ":
                 ShowResult(pars);

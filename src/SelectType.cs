@@ -461,14 +461,13 @@ public class SelectType : MonoBehaviour
                         string menhgia = dictionary2["smsValue"].ToString();
                         string cuphap = dictionary2["smsText"].ToString();
                         string quydoi = dictionary2["targetValue"].ToString();
-                        // TongDaiSMS is overwritten for each entry, so every button uses the
-                        // recipient from the last entry's id. That id needs a '-' with the number
-                        // after it at index 1.
+                        // The recipient is the part of the entry's id after its '-', kept with
+                        // the entry's body.
                         TongDaiSMS = id.Split('-');
                         // Body is smsText, a space, then the user id: smsText "ABC" with userId
                         // "42" gives "ABC 42".
                         var cuphapgui = cuphap + " " + StaticData.user.userId;
-                        sms.Add(cuphapgui);
+                        sms.Add(TongDaiSMS[1] + "?body=" + cuphapgui);
                         GameObject SmsItem = Instantiate(SMSItem);
                         SmsItem.GetComponent<SMSItem>().menhGia.text = Commons.GetFriendlyNumber(double.Parse(menhgia))+" VND";
                         SmsItem.GetComponent<SMSItem>().tienQuyDoi.text = Commons.GetFriendlyNumber(double.Parse(quydoi));
@@ -497,7 +496,7 @@ public class SelectType : MonoBehaviour
     {
         CuPhapGuiSMS = string.Empty;
         Debug.Log(CuPhapGuiSMS);
-        CuPhapGuiSMS = string.Format("sms:{0}?body={1}", TongDaiSMS[1], sms[index]);
+        CuPhapGuiSMS = string.Format("sms:{0}", sms[index]);
         Application.OpenURL(CuPhapGuiSMS);
     }
 

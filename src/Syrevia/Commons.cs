@@ -153,16 +153,15 @@ namespace Syrevia
 
         /// <summary>
         /// Counts the text from one value to the other over the time, ending on the target.
-        /// Without displayZero a value of 0 shows as an empty text.
+        /// Without displayZero a value of 0 shows as an empty text. The first step is already one frame
+        /// along, so a count up from "0" never blanks a text the mini games parse back.
         /// </summary>
         public static IEnumerator CurrencyChange(Text txt, double from, double to, float time, bool displayZero = false)
         {
-            float elapsed = 0;
-            while (elapsed < time)
+            for (float elapsed = Time.deltaTime; elapsed < time; elapsed += Time.deltaTime)
             {
                 txt.text = CurrencyText(from + (to - from) * (elapsed / time), displayZero);
                 yield return null;
-                elapsed += Time.deltaTime;
             }
             txt.text = CurrencyText(to, displayZero);
         }

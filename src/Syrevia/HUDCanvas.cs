@@ -529,20 +529,20 @@ namespace Syrevia {
             Instance.isDrag = true;
 
             float xVal = Input.mousePosition.x + z;
-            if (xVal + z < leftBorder)
+            if (xVal < leftBorder)
             {
                 xVal = leftBorder;
             }
-            if (xVal + z > rightBorder)
+            if (xVal > rightBorder)
             {
                 xVal = rightBorder;
             }
             float yVal = Input.mousePosition.y + t;
-            if (yVal + t < botBorder)
+            if (yVal < botBorder)
             {
                 yVal = botBorder;
             }
-            if (yVal + t > topBorder)
+            if (yVal > topBorder)
             {
                 yVal = topBorder;
             }
@@ -703,7 +703,7 @@ namespace Syrevia {
 
 
             GamesController games = GameObject.FindObjectOfType<GamesController>();
-            switch (AutoFade.GetLevelName())
+            switch (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name)
             {
                 case "SlotLobby":
                     SlotLobby.instance.backToMain();

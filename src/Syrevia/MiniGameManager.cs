@@ -267,7 +267,7 @@ namespace Syrevia{
         public void LogoutClick()
         {
             GamesController dao = FindObjectOfType<GamesController>();
-            switch (AutoFade.GetLevelName())
+            switch (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name)
             {                
                 case "SlotLobby":
                     AutoFade.LoadLevel("Games");

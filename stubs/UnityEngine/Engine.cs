@@ -55,7 +55,12 @@ namespace UnityEngine
             Transform hit = null;
             foreach (string s in p)
             {
-                hit = level.FirstOrDefault(t => t.go.objName == s) ?? level.FirstOrDefault(t => t.go.objName == s + "(Clone)");
+                // "Name[i]": the i-th object of that name (copies of one prefab share a name).
+                int b = s.EndsWith("]") ? s.LastIndexOf('[') : -1, k;
+                if (b > 0 && int.TryParse(s.Substring(b + 1, s.Length - b - 2), out k))
+                    hit = level.Where(t => t.go.objName == s.Substring(0, b) || t.go.objName == s.Substring(0, b) + "(Clone)").ElementAtOrDefault(k);
+                else
+                    hit = level.FirstOrDefault(t => t.go.objName == s) ?? level.FirstOrDefault(t => t.go.objName == s + "(Clone)");
                 if (hit is null) return null;
                 level = hit.kids;
             }
@@ -103,9 +108,15 @@ namespace UnityEngine
             Time.fixedDeltaTime = FrameTime;
             Time.deltaTime = FrameTime * Time.timeScale;
             Time.time += Time.deltaTime;
+            // Start of new components, as in Unity before any FixedUpdate of the frame, and again before Update.
+            void Starts()
+            {
+                foreach (Component c in LiveComponents())
+                    if (c.on && !c.started && !c.destroyed) { c.started = true; if (Send(c, "Start") is IEnumerator e) ((MonoBehaviour)c).StartCoroutine(e); }
+            }
+            Starts();
             if (Time.timeScale > 0) foreach (Component c in LiveComponents()) if (c.on && c.started && !c.destroyed) Send(c, "FixedUpdate");
-            foreach (Component c in LiveComponents())
-                if (c.on && !c.started && !c.destroyed) { c.started = true; if (Send(c, "Start") is IEnumerator e) ((MonoBehaviour)c).StartCoroutine(e); }
+            Starts();
             foreach (Component c in LiveComponents()) if (c.on && c.started && !c.destroyed) Send(c, "Update");
             foreach (Coroutine c in coroutines.ToList()) if (!c.done && c.Ready) c.Step();
             coroutines.RemoveAll(c => c.done);
@@ -313,5 +324,8 @@ namespace UnityEngine.SceneManagement
             Engine.sceneOps.Add(op);
             return op;
         }
+        public static Scene GetActiveScene() { return new Scene { name = Engine.ActiveScene }; }
     }
+
+    public struct Scene { public string name { get; internal set; } }
 }

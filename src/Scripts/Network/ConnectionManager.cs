@@ -248,9 +248,7 @@ namespace Scripts.Network
                     }
                 }
             }
-            // The compared string includes a trailing space, and the command must match it
-            // exactly.
-            if ("JAR_AICAP ".Equals(cmd))
+            if ("JAR_AICAP".Equals(cmd))
             {
                 ISFSObject par = evt.Params["params"] as SFSObject; ;
                 string listJar = par.GetUtfString("Jar_Result");
@@ -344,7 +342,7 @@ namespace Scripts.Network
                                 text.text = Syrevia.Commons.GetFriendlyNumber(lastUpdateTotalCash);
                             }
                             lastUpdateTotalCash = totalCash;
-                            mInstance.StartCoroutine(UpdateCurrencyTextBox(gameobj, changeUserCash, totalCash, delay));
+                            coroutineUpdateCash = mInstance.StartCoroutine(UpdateCurrencyTextBox(gameobj, changeUserCash, totalCash, delay));
                         }
 
                         return;

@@ -23,13 +23,13 @@ namespace Syrevia.ChatPopup
         }
 
         /// <summary>
-        /// Adds the line "userName: message" of a CHAT_SEND_MESS push.
+        /// Adds the line "userName: message" of a CHAT_SEND_MESS push (also while the chat is hidden).
         /// </summary>
         public void Send_Message(ISFSObject pars)
         {
             GameObject item = Instantiate(messageItem, listMessagePanel.transform, false);
             item.SetActive(true);
-            item.transform.GetComponentInChildren<Text>().text = string.Format("{0}: {1}", pars.GetUtfString("userName"), pars.GetUtfString("message"));
+            item.transform.Find("Text").GetComponent<Text>().text = string.Format("{0}: {1}", pars.GetUtfString("userName"), pars.GetUtfString("message"));
         }
     }
 }

@@ -156,7 +156,7 @@ namespace Syrevia.Game
 
         private int cout;
 
-        Color c1 = new Color(255, 141, 66, 255);
+        Color c1 = new Color(1f, 141 / 255f, 66 / 255f, 1f);
 
         /// <summary>
         /// A card-enabled build opens on the card tab. Otherwise no tab is selected until a button

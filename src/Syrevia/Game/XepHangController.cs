@@ -137,6 +137,7 @@ namespace Syrevia.Game
                     IDictionary responseObj = (IDictionary)Json.Deserialize(www.downloadHandler.text);
 
                     IList items = (IList)responseObj["data"];
+                    foreach (GameObject row in itemBtn) row.SetActive(false);
 
                     for (var i = 0; i < items.Count; i++)
                     {

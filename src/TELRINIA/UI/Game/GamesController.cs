@@ -400,8 +400,7 @@ namespace TELRINIA.UI.Game
                                     if (info.eventData.cfgData.timeFrames[j].enabled && timeSever < info.eventData.toTime && timeSever > info.eventData.fromTime)
                                     {
                                         HUDCanvas.Instance.ItemGioVang.SetActive(true);
-                                        DateTime timeStartOnlyDay = new DateTime(ConvertToDateTime(timeSever).Year, ConvertToDateTime(timeSever).Month, ConvertToDateTime(timeSever).Day, 0, 0, 0);
-                                        HUDCanvas.Instance.ItemGioVang.GetComponent<EvenIconGioVang>().ShowIconEventBefore(info.title, info.content, timeStartOnlyDay, info.id, info.eventType);
+                                        HUDCanvas.Instance.ItemGioVang.GetComponent<EvenIconGioVang>().ShowIconEventBefore(info.title, info.content, timeStart, info.id, info.eventType);
                                         if (timeSever > ConvertToTimestamp(timeStart) && timeSever < ConvertToTimestamp(timeEnd))
                                         {
                                             TimeSpan tsRemainTime = timeEnd - ConvertToDateTime(timeSever);
@@ -634,10 +633,10 @@ namespace TELRINIA.UI.Game
                         }
                     })));
                     imgEvent.transform.SetParent(HUDCanvas.Instance.ListAds, false);
-                    //lấy ra remaintime để dinh thoi gian nhay tu event nay sang event khac
-                    sfs.Send(new ExtensionRequest("GET_TIME", SFSObject.NewInstance()));
 
                 }
+                //lấy ra remaintime để dinh thoi gian nhay tu event nay sang event khac
+                sfs.Send(new ExtensionRequest("GET_TIME", SFSObject.NewInstance()));
                 HUDCanvas.Instance.posAdsX = HUDCanvas.Instance.ListAds.gameObject.GetComponent<RectTransform>().localPosition.x;
                 HUDCanvas.Instance.ListAds.GetComponent<RectTransform>().localPosition = new Vector3(0, 0);
                 if (HUDCanvas.Instance.ListAds.childCount >= 0)
@@ -856,8 +855,8 @@ namespace TELRINIA.UI.Game
                     SvcUserResult jsonSvcResult = JsonUtility.FromJson<SvcUserResult>(www.downloadHandler.text);
                     if (www.responseCode == 200)
                     {
-                        if (jsonSvcResult.messages.Count > 0)
-                            return;
+                        StaticData.user = jsonSvcResult.data;
+                        SendLoginRequest();
                     }
                     else
                     {
@@ -1252,7 +1251,7 @@ namespace TELRINIA.UI.Game
                                 {
                                     if (diemTrung == 3)
                                         break;
-                                    if (diemTrung == 1)
+                                    if (diemTrung == 0)
                                     {
                                         ga.gameObject.GetComponent<GameIcon>().imgJackPot[1].sprite = ListImgJackpot[info.value - 2];
                                         ga.gameObject.GetComponent<GameIcon>().imgJackPot[1].gameObject.SetActive(true);
@@ -1266,7 +1265,7 @@ namespace TELRINIA.UI.Game
                                 {
                                     if (diemTrung == 3)
                                         break;
-                                    if (diemTrung == 2)
+                                    if (diemTrung == 0)
                                     {
                                         ga.gameObject.GetComponent<GameIcon>().imgJackPot[2].sprite = ListImgJackpot[info.value - 2];
                                         ga.gameObject.GetComponent<GameIcon>().imgJackPot[2].gameObject.SetActive(true);
@@ -1287,7 +1286,7 @@ namespace TELRINIA.UI.Game
                                 {
                                     if (diemTrung == 3)
                                         break;
-                                    if (diemTrung == 0)
+                                    if (diemTrung == 1)
                                     {
                                         ga.gameObject.GetComponent<GameIcon>().imgJackPot[0].sprite = ListImgJackpot[info.value - 2];
                                         ga.gameObject.GetComponent<GameIcon>().imgJackPot[0].gameObject.SetActive(true);
@@ -1316,7 +1315,7 @@ namespace TELRINIA.UI.Game
                                 {
                                     if (diemTrung == 3)
                                         break;
-                                    if (diemTrung == 2)
+                                    if (diemTrung == 1)
                                     {
                                         ga.gameObject.GetComponent<GameIcon>().imgJackPot[2].sprite = ListImgJackpot[info.value - 2];
                                         ga.gameObject.GetComponent<GameIcon>().imgJackPot[2].gameObject.SetActive(true);
@@ -1339,7 +1338,7 @@ namespace TELRINIA.UI.Game
                                 {
                                     if (diemTrung == 3)
                                         break;
-                                    if (diemTrung == 0)
+                                    if (diemTrung == 2)
                                     {
                                         ga.gameObject.GetComponent<GameIcon>().imgJackPot[0].sprite = ListImgJackpot[info.value - 2];
                                         ga.gameObject.GetComponent<GameIcon>().imgJackPot[0].gameObject.SetActive(true);
@@ -1354,7 +1353,7 @@ namespace TELRINIA.UI.Game
                                 {
                                     if (diemTrung == 3)
                                         break;
-                                    if (diemTrung == 1)
+                                    if (diemTrung == 2)
                                     {
                                         ga.gameObject.GetComponent<GameIcon>().imgJackPot[1].sprite = ListImgJackpot[info.value - 2];
                                         ga.gameObject.GetComponent<GameIcon>().imgJackPot[1].gameObject.SetActive(true);

@@ -1,0 +1,127 @@
+using System;
+using System.IO;
+using System.Text.Json.Nodes;
+using Player;
+using TELRINIA.UI.Prefaps;
+using TELRINIA.Utility;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using static Game.Tests.Play;
+
+namespace Game.Tests
+{
+    public class BootTests
+    {
+        // The sample with a golden-hour event (one daily frame) and a plain event, jackpot events, and the server time today 10:00 local.
+        static string Events(string begin, string end, string jackpots = "[]")
+        {
+            long now = new DateTimeOffset(DateTime.Today.AddHours(10)).ToUnixTimeMilliseconds();
+            string d = Data(("sfs/GET_TIME.json", "{\"params\":{\"date_time\":" + now + "}}"));
+            string f = Path.Combine(d, "sfs/LOGIN.json");
+            JsonNode login = JsonNode.Parse(File.ReadAllText(f));
+            login["params"]["jsonDataEvent"] = JsonNode.Parse("[{\"id\":\"g\",\"title\":\"Giờ Vàng\",\"eventType\":\"goldTime\",\"eventData\":{\"fromTime\":0,\"toTime\":9e15,\"cfgData\":{\"timeFrames\":[{\"beginTime\":\""
+                + begin + "\",\"endTime\":\"" + end + "\",\"enabled\":true}]}}},{\"id\":\"n\",\"title\":\"Nạp thẻ\",\"eventType\":\"normal\"}]");
+            login["params"]["jackpotEvent"] = JsonNode.Parse(jackpots);
+            File.WriteAllText(f, login.ToJsonString());
+            return d;
+        }
+
+        static Text Txt(string path) { return Get<Text>(path); }
+
+        // J01 (two new bundles; the stand-in's downloads jump from 0 to 1, so the first one is reported half done)
+        [Fact]
+        public void BootDownloadsNewBundlesWithProgressAndKeepsTheHud()
+        {
+            Host.Start(Data(("http/bundles/Android/Android.json", "hudcanvas 1\nextra 1"), ("http/bundles/Android/extra.json", "{}")));
+            for (int i = 0; i < 500; i++)
+            {
+                GameResourcesManager gm = GameResourcesManager.instance;
+                if (gm) gm.currentProgress = -1;
+                Run("run 0.02");
+                if (gm && gm.currentProgress >= 0) break;
+            }
+            GameResourcesManager.instance.currentProgress = 0.5f;
+            Run("run 0.02");
+            Assert.Equal("Cập nhật 25%...", Txt("LoadData/objLoading/loadingText").text);
+            Run("run 5");
+            Assert.Equal("Hoàn thành!", Txt("LoadData/objLoading/loadingText").text);
+            Assert.True(Printed("GET /bundles/Android/extra"));
+            Assert.NotNull(Find("HUDCanvas/HUD"));
+            Assert.Equal("1900 0000", Config.KW_CONTACT_PHONE);
+            Assert.Equal(1, StaticData.CARD_BUY_ENABLED);
+        }
+
+        // J01: the app config cannot be fetched
+        [Fact]
+        public void BootWithoutAppConfigShowsConnectionError()
+        {
+            string d = Data();
+            File.Delete(Path.Combine(d, "http/main/cms/get-game-app-config.json"));
+            Boot(d);
+            Assert.Equal("LỖI KẾT NỐI", Txt("ModalPanel/modalPanelObject/Box/txtTitle").text);
+            Assert.Null(Find("HUDCanvas"));
+        }
+
+        // J02
+        [Fact]
+        public void GuestLoginPassesThroughTheLoadingScene()
+        {
+            Boot();
+            Run("call HUDCanvas/LogIn PlayNow_Onclick");
+            Run("run 0.06");
+            Assert.Equal("Loading", Engine.ActiveScene);
+            Assert.Equal("LOADING...", Txt("LoadScene/loadingUI/loadingText").text);
+            Image bar = Get<Image>("LoadScene/loadingUI/loadingProgbar");
+            Run("run 1");
+            Assert.Equal("Games", Engine.ActiveScene);
+            Assert.Equal(1f, bar.fillAmount);
+        }
+
+        // J06
+        [Fact]
+        public void TaiXiuStateShowsOnTheHomeIcon()
+        {
+            Home();
+            Run("push MINI_TAI_XIU_HOME_STATE {\"timeWaiting\":60,\"timeRemain\":30,\"taiTotalCash\":120000,\"xiuTotalCash\":80000}");
+            Run("run 1");
+            GameIcon icon = Find("GameController/PanelGameList").transform.GetChild(5).GetComponent<GameIcon>();
+            Assert.Equal("30", icon.txtTime.text);
+            Assert.Equal("120,000", icon.txtTai.text);
+            Assert.Equal(29f / 60, icon.TimeDownImg.fillAmount, 2);
+            Run("push MINI_TAI_XIU_CAN_CUA_HOME {}");
+            Run("run 0.1");
+            Assert.Equal("Chờ cân cửa...", icon.txtTime.text);
+            Assert.Equal("80,000", icon.txtTai.text);
+            Run("push GLOBAL_MESSAGE {\"TAI_XIU\":1,\"SCORE\":12}");
+            Run("run 0.1");
+            Assert.True(icon.TaiXiuImgShow.gameObject.activeSelf);
+            Assert.Equal("taiShowImg", icon.TaiXiuImgShow.sprite.name);
+        }
+
+        // J07 (one GET_TIME for all events, so one countdown)
+        [Fact]
+        public void GoldenHourIconCountsDown()
+        {
+            Home(Events("000000", "235959"));
+            Assert.Single(Host.Sfs.Requests, r => r.Cmd == "GET_TIME");
+            Assert.True(Find("HUDCanvas/ItemGioVang").activeSelf);
+            Func<TimeSpan> left = () => TimeSpan.ParseExact(Txt("HUDCanvas/ItemGioVang/txtTime").text, @"h\h\:m\m\:s\s", null);
+            TimeSpan before = left();
+            Run("run 3");
+            Assert.Equal(3, (before - left()).TotalSeconds);
+        }
+
+        // J07: a frame still to come shows its start; a jackpot event marks its own game's icon at its bet's slot
+        [Fact]
+        public void GoldenHourAheadShowsItsStartAndJackpotBadgeGoesOnItsGame()
+        {
+            Home(Events("200000", "210000", "[{\"roomName\":\"HoaQua\",\"betCoin\":10000,\"value\":3,\"startTime\":0,\"endTime\":9e15}]"));
+            Assert.Equal("20h:0m:0s", Txt("HUDCanvas/ItemGioVang/txtTime").text);
+            Transform icons = Find("GameController/PanelGameList").transform;
+            Assert.True(icons.GetChild(1).GetComponent<GameIcon>().imgJackPot[2].gameObject.activeSelf);
+            Assert.False(icons.GetChild(2).GetComponent<GameIcon>().imgJackPot[2].gameObject.activeSelf);
+            Assert.Equal(3, StaticData.checkJackpotEvent[1][2]);
+        }
+    }
+}
