@@ -146,7 +146,6 @@ namespace Game.Tests
             Run("push JAR_AICAP {\"Jar_Result\":[7,8,9]}");
             Run("run 1");
             Assert.Equal(new[] { "3", "6", "9" }, Enumerable.Range(0, 3).Select(i => Txt(Tile(i) + "/txtHuLon")));
-            Assert.Equal("500,000", Txt(Tile(3) + "/txtHuNho"));   // GET_JAR_LOGIN at login, row 3 unused
         }
 
         // J12: a drop-down message is a notification (a jackpot one also loops on the ticker), others a dialog

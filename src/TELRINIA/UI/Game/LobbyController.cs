@@ -437,6 +437,7 @@ namespace TELRINIA.UI.Game
 								{
 									Debug.Log ("Nap tien");
 								}
+								btnNaptien();
 							});
 					}
 					else
@@ -558,13 +559,11 @@ namespace TELRINIA.UI.Game
                     rcfgSelected.tables[i].setting.template = true;
                     for (int j = 0; j < rcfgSelected.tables[i].count; j++)
                     {
-                        // templateIdx drops by one for each copy. With counts 2 and 1 the ids
-                        // assigned are -1, -2, then -3.
+                        // Each copy is its own Table; templateIdx drops by one for each. With counts
+                        // 2 and 1 the ids are -1, -2, then -3.
                         templateIdx = templateIdx - 1;
-                        rcfgSelected.tables[i].setting.id = templateIdx;
-                        // This appends the config's own setting object, not a copy, so later edits
-                        // to these entries also change roomConfigs.
-                        tables.Add(rcfgSelected.tables[i].setting);
+                        Table s = rcfgSelected.tables[i].setting;
+                        tables.Add(new Table() { id = templateIdx, cash = s.cash, min_cash = s.min_cash, count_users = s.count_users, total_users = s.total_users, has_password = s.has_password, template = true });
                     }
                 }
             }
