@@ -72,7 +72,7 @@ namespace Player
             { "HUDCanvas.PanelNewsList", On(typeof(ContentSizeFitter)).U("PanelReadNews") },
             { "HUDCanvas.PayTablePopup", Off() },
             { "HUDCanvas.playerInfoDialog", Off(typeof(GetUserInfoInGame)) },
-            { "HUDCanvas.settingDialog", On(typeof(SettingDialog)).T("SettingControl").D(g => First(g, "Image", typeof(Image))) },
+            { "HUDCanvas.settingDialog", On(typeof(SettingDialog)).T("SettingControl").D(g => { First(g, "Image", typeof(Image)); g.transform.GetChild(0).gameObject.SetActive(false); }) },
             { "HUDCanvas.Avatar", On(typeof(BasePlayer)) },
             { "HUDCanvas.GiftDialog", Off(typeof(GifDialog)) },
             { "HUDCanvas.RankingDialog", Off(typeof(XepHangController)) },

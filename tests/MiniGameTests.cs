@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Player;
 using UnityEngine;
@@ -36,6 +37,7 @@ namespace Game.Tests
             Assert.Equal("+400", Txt(Poker + "/coinReceived"));
             Assert.True(Find(Poker + "/coinReceived").activeSelf);
             Assert.Equal("1,500,100", Txt(Poker + "/HuTxt"));
+            Assert.False(Printed("Exception"));   // three GET_STATE replies on opening, each parsing the pot text
         }
 
         // J23: bet level, auto-spin, top winners, payout guide
@@ -121,6 +123,7 @@ namespace Game.Tests
             Assert.Equal("minh_t", Txt(BaCay + "/XepHangPanel/Mini3CayXepHang/Text1"));
             Assert.EndsWith("x50", Txt(BaCay + "/huongDan3Cay").Split('\n')[4].TrimEnd());
             Run("call " + BaCay + " BtnBack_Onclick @" + BaCay + "/ThanhTich");
+            Run("run 0.1");
             Assert.Equal(0, Find(BaCay + "/XepHangPanel").transform.childCount);
         }
 
@@ -175,7 +178,7 @@ namespace Game.Tests
             Run("run 2");
             Run("load Lobby");   // created once, kept
             Run("run 2");
-            Assert.Single(Engine.Roots.Where(r => r.name == "GameMiniCanvas"));
+            Assert.Single(Engine.Roots, r => r.name == "GameMiniCanvas");
             Run("call " + M + " Menu_OnClick");
             Run("call " + M + " Menu_OnClick");
             Run("run 0.5");
@@ -194,17 +197,34 @@ namespace Game.Tests
             Run("call " + M + " TheCao_OnClick");
             Run("call " + M + " setting_Click");
             Run("call " + M + " ranking_Click");
+            Run("call " + M + " taiXiuOnClick");
             Run("run 1");
+            Assert.True(Find("GameMiniCanvas/TaixiuMini").activeSelf);
             Assert.True(Find("GameMiniCanvas/objPokerMini").activeSelf);
             Assert.True(Find("GameMiniCanvas/obj3CayMini").activeSelf);
-            Assert.Equal(1, Sent("MINI_BA_CAY_GET_STATE"));
+            Assert.Equal("500", Txt("GameMiniCanvas/obj3CayMini/ListButton1"));
             Assert.True(Find("GameMiniCanvas/RankingDialog").activeSelf);
+            Assert.True(GameObject.FindGameObjectWithTag("SettingControl").transform.GetChild(0).gameObject.activeSelf);
             Run("call " + M + " LogoutClick");   // card-table lobby: back to the slot lobby
             Run("run 3");
             Assert.Equal("SlotLobby", Engine.ActiveScene);
             Run("call " + M + " LogoutClick");   // slot lobby: back home
             Run("run 3");
             Assert.Equal("Games", Engine.ActiveScene);
+        }
+
+        // J26: with mini games switched off by the server, the lobby does not show the menu
+        [Fact]
+        public void FloatingMenuNotCreatedWhenMiniGamesOff()
+        {
+            string data = Data();
+            string login = Path.Combine(data, "sfs", "LOGIN.json"), text = File.ReadAllText(login);
+            File.WriteAllText(login, text.Replace("\"mini_enable\", \"value\": \"1\"", "\"mini_enable\", \"value\": \"0\""));
+            Assert.NotEqual(text, File.ReadAllText(login));
+            Home(data);
+            Run("load Lobby");
+            Run("run 2");
+            Assert.DoesNotContain(Engine.Roots, r => r.name == "GameMiniCanvas");
         }
     }
 }
