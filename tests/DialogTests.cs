@@ -13,9 +13,7 @@ namespace Game.Tests
 {
     public class DialogTests
     {
-        const string Dlg = "HUDCanvas/ModalPanel/modalPanelObject", Box = Dlg + "/Box/";
-        static string Txt(string path) { return Get<Text>(path).text; }
-        static bool On(string path) { return Find(path).activeInHierarchy; }
+        const string Dlg = "HUDCanvas/ModalPanel/modalPanelObject";
         static int Kids(string path) { return Find(path).transform.childCount; }
         static string Query(string path) { return Host.Http.Requests.LastOrDefault(r => r.Path == path).Query; }
 
@@ -82,13 +80,13 @@ namespace Game.Tests
             Assert.Equal("Vui lòng đợi trong ít phút", Txt("HUDCanvas/GiftDialog/GiftCodePanel/txtNotify"));
             Run("run 0.1");
             Assert.Contains("\"giftCode\":\"QUA2024\"", Host.Http.Requests.Last(r => r.Path == "/blaze/user/do-use-giftcode").Body);
-            Assert.StartsWith("Chúc mừng", Txt(Box + "alertText"));
+            Assert.StartsWith("Chúc mừng", Alert);
             Assert.Equal("", Get<InputField>("HUDCanvas/GiftDialog/GiftCodePanel/Pass").text);
             File.WriteAllText(Path.Combine(data, "http/blaze/user/do-use-giftcode.json"), "{\"statusCode\": \"Error\", \"messages\": [\"x\"]}");
             Run("type HUDCanvas/GiftDialog/GiftCodePanel/Pass SAI");
             Run("call HUDCanvas/GiftDialog/GiftCodePanel AcceptOnClick");
             Run("run 0.1");
-            Assert.StartsWith("Gift code không hợp lệ", Txt(Box + "alertText"));
+            Assert.StartsWith("Gift code không hợp lệ", Alert);
             Assert.Equal("SAI", Get<InputField>("HUDCanvas/GiftDialog/GiftCodePanel/Pass").text);
         }
 

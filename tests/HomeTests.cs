@@ -14,11 +14,6 @@ namespace Game.Tests
 {
     public class HomeTests
     {
-        const string Box = "HUDCanvas/ModalPanel/modalPanelObject/Box/";
-        static string Alert => Get<Text>(Box + "alertText").text;
-        static string Txt(string path) { return Get<Text>(path).text; }
-        static bool On(string path) { return Find(path).activeInHierarchy; }
-        static int Sent(string cmd) { return Host.Sfs.Requests.Count(r => r.Cmd == cmd); }
         static string Tile(int i) { return "GameController/PanelGameList/GameIcon[" + i + "]"; }
 
         // The sample with one text replaced in one of its files.

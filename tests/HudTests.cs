@@ -12,11 +12,8 @@ namespace Game.Tests
 {
     public class HudTests
     {
-        const string Box = "HUDCanvas/ModalPanel/modalPanelObject/Box/";
-        static string Alert => Get<Text>(Box + "alertText").text;
         static void Hud(string m) { Run("call HUDCanvas/HUD " + m); }
         static bool On(string path) { return Find(path).activeSelf; }
-        static int Sent(string cmd) { return Host.Sfs.Requests.Count(r => r.Cmd == cmd); }
         static string Posted(string path) { return Host.Http.Requests.LastOrDefault(r => r.Path.EndsWith(path)).Body; }
 
         // J27

@@ -12,9 +12,7 @@ namespace Game.Tests
 {
     public class LobbyTests
     {
-        const string Box = "HUDCanvas/ModalPanel/modalPanelObject/Box/", Tables = "LobbyController/PanelTableList";
-        static string Txt(string path) { return Get<Text>(path).text; }
-        static bool On(string path) { return Find(path).activeInHierarchy; }
+        const string Tables = "LobbyController/PanelTableList";
         static Sfs2X.Entities.Data.ISFSObject Last(string cmd) { return Host.Sfs.Requests.Last(r => r.Cmd == cmd).Params; }
         static string[] Names(string path) { return Find(path).transform.Cast<Transform>().Select(t => t.name).ToArray(); }
 

@@ -11,10 +11,6 @@ namespace Game.Tests
 {
     public class LoginTests
     {
-        const string Box = "HUDCanvas/ModalPanel/modalPanelObject/Box/";
-
-        static string Alert() { return Get<Text>(Box + "alertText").text; }
-
         static int Count(string text) { lock (Host.Output) return Host.Output.Count(l => l.Contains(text)); }
 
         static string Device(string code, string port)
@@ -58,7 +54,7 @@ namespace Game.Tests
             Assert.True(Count("/login-by-device") > 1);
 
             Home(Data(("http/main/user/login-by-device.json", Device("glc", "9999"))));
-            Assert.Equal("Không kết nối được tới máy chủ, vui lòng thử lại sau.", Alert());
+            Assert.Equal("Không kết nối được tới máy chủ, vui lòng thử lại sau.", Alert);
             Run("click " + Box + "bottomPanel/btn2");
             Run("run 1");
             Assert.Equal(2, Count("/login-by-device"));
@@ -71,13 +67,13 @@ namespace Game.Tests
             Home();
             Run("push event CONNECTION_LOST {\"reason\":\"idle\"}");
             Run("run 1");
-            Assert.Contains("không thực hiện thao tác nào", Alert());
+            Assert.Contains("không thực hiện thao tác nào", Alert);
             Run("click " + Box + "bottomPanel/btn2");
             Run("run 5");
             Assert.Equal(2, Count("SFS> LOGIN"));
             Run("push event CONNECTION_LOST {\"reason\":\"kick\"}");
             Run("run 1");
-            Assert.Equal("Tài khoản của bạn đã đăng nhập vào hệ thống trên thiết bị khác.", Alert());
+            Assert.Equal("Tài khoản của bạn đã đăng nhập vào hệ thống trên thiết bị khác.", Alert);
         }
 
         // J05: one retry with the code from user/request-glc (or a new device login without it), then the dialog
@@ -89,7 +85,7 @@ namespace Game.Tests
             Assert.True(Printed("/main/user/request-glc"));
             Assert.True(Printed("\"loginCode\":\"glc-guest-0002\""));
             Assert.Equal(2, Count("SFS> LOGIN"));
-            Assert.Equal("Không kết nối được tới máy chủ, vui lòng thử lại sau.", Alert());
+            Assert.Equal("Không kết nối được tới máy chủ, vui lòng thử lại sau.", Alert);
 
             File.Delete(Path.Combine(data, "http/main/user/request-glc.json"));
             Home(data);
@@ -102,7 +98,7 @@ namespace Game.Tests
         public void LoginErrorSixShowsTheServerMessage()
         {
             Home(Data(("sfs/LOGIN.json", "{\"error\":{\"errorCode\":6,\"errorMessage\":\"Tài khoản đang bị khóa\"}}")));
-            Assert.Equal("Tài khoản đang bị khóa", Alert());
+            Assert.Equal("Tài khoản đang bị khóa", Alert);
             Assert.False(Printed("request-glc"));
             Assert.Equal(1, Count("SFS> LOGIN"));
         }

@@ -11,10 +11,7 @@ namespace Game.Tests
     public class MiniGameTests
     {
         const string Poker = "HUDCanvas/objPokerMini", BaCay = "HUDCanvas/obj3CayMini", Wheel = "HUDCanvas/vongQuayDialog";
-        const string Alert = "HUDCanvas/ModalPanel/modalPanelObject/Box/alertText";
 
-        static string Txt(string path) { return Get<Text>(path).text; }
-        static int Sent(string cmd) { return Host.Sfs.Requests.Count(r => r.Cmd == cmd); }
         static string Sprite(string path) { return Get<Image>(path).sprite.name; }
 
         // J23
@@ -84,7 +81,7 @@ namespace Game.Tests
             Run("call " + Poker + " Quay");
             Run("run 0.5");
             Assert.Equal(0, Sent("MINI_POKER_QUAY"));
-            Assert.StartsWith("Số tiền còn lại của bạn không đủ!", Txt(Alert));
+            Assert.StartsWith("Số tiền còn lại của bạn không đủ!", Alert);
             Run("call " + Poker + " BtnCloseClick");
             Run("call HUDCanvas/HUD BaCay_OnClick");
             Run("run 1");
@@ -161,7 +158,7 @@ namespace Game.Tests
             Run("run 0.5");
             Run("call " + Wheel + " ButtonSelect");
             Run("run 3");
-            Assert.Equal("Bạn đã hết lượt quay", Txt(Alert));
+            Assert.Equal("Bạn đã hết lượt quay", Alert);
             Assert.Equal("", Txt(Wheel + "/txtCardxu"));
             Run("call " + Wheel + " ButtonSelect");
             Run("run 1");

@@ -56,6 +56,17 @@ namespace Game.Tests
 
         public static string Run(string command) { return Host.Exec(command); }
 
+        // The message dialog's box, and its message text.
+        public const string Box = "HUDCanvas/ModalPanel/modalPanelObject/Box/";
+        public static string Alert => Txt(Box + "alertText");
+
+        public static string Txt(string path) { return Get<UnityEngine.UI.Text>(path).text; }
+
+        public static bool On(string path) { return Find(path).activeInHierarchy; }
+
+        // How many times the client sent the SFS command.
+        public static int Sent(string cmd) { return Host.Sfs.Requests.Count(r => r.Cmd == cmd); }
+
         public static GameObject Find(string path) { return Engine.Find(path); }
 
         public static T Get<T>(string path) where T : Component { return Engine.Find(path).GetComponent<T>(); }
