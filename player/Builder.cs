@@ -11,10 +11,10 @@ using Object = UnityEngine.Object;
 namespace Player
 {
     // What the generic rule cannot know about one field ("Class.field" in Tables.Fields).
-    public partial class F
+    public partial class FieldSpec
     {
-        public Type[] C;        // components of the field's object (default: the field's own type)
-        public int N = -1;      // array/list size
+        public Type[] Components;        // components of the field's object (default: the field's own type)
+        public int Count = -1;      // array/list size
         public bool Asset;      // a prefab asset (Engine.Asset), not a child
         public bool Off;        // starts inactive
         public string Ref;      // an object of the built tree instead of a new child (path, see Builder.At)
@@ -107,11 +107,11 @@ namespace Player
 
         static bool Unity(Type t) { return t != null && (t == typeof(GameObject) || t == typeof(Sprite) || typeof(Component).IsAssignableFrom(t)); }
 
-        static F Spec(Type owner, string field)
+        static FieldSpec Spec(Type owner, string field)
         {
-            if (Tables.Fields.TryGetValue(owner.Name + "." + field, out F f)) return f;
+            if (Tables.Fields.TryGetValue(owner.Name + "." + field, out FieldSpec f)) return f;
             if (Tables.Alias.TryGetValue(owner.Name, out string a) && Tables.Fields.TryGetValue(a + "." + field, out f)) return f;
-            return new F();
+            return new FieldSpec();
         }
 
         static void Wire(Component c, int depth)
@@ -126,15 +126,15 @@ namespace Player
                     continue;
                 }
                 if (cur is Object o ? o != null : cur is IList l && l.Cast<object>().Any(x => x != null)) continue;
-                F spec = Spec(f.DeclaringType, f.Name);
+                FieldSpec spec = Spec(f.DeclaringType, f.Name);
                 if (spec.Ref != null)
                 {
                     // Not found (e.g. a tree without that part): a child of its own, as the generic rule makes.
-                    late.Add(() => { GameObject r = At(c, spec.Ref); f.SetValue(c, r ? Value(r, ft, MaxDepth) : Make(c, f.Name, ft, new F(), depth)); });
+                    late.Add(() => { GameObject r = At(c, spec.Ref); f.SetValue(c, r ? Value(r, ft, MaxDepth) : Make(c, f.Name, ft, new FieldSpec(), depth)); });
                     continue;
                 }
                 if (e == null) { f.SetValue(c, Make(c, f.Name, ft, spec, depth)); continue; }
-                int n = spec.N >= 0 ? spec.N : cur is Array a && a.Length > 0 ? a.Length : DefaultN;
+                int n = spec.Count >= 0 ? spec.Count : cur is Array a && a.Length > 0 ? a.Length : DefaultN;
                 IList list = ft.IsArray ? Array.CreateInstance(e, n) : (IList)Activator.CreateInstance(ft);
                 for (int i = 0; i < n; i++)
                 {
@@ -156,10 +156,10 @@ namespace Player
             return null;
         }
 
-        static object Make(Component owner, string name, Type t, F spec, int depth)
+        static object Make(Component owner, string name, Type t, FieldSpec spec, int depth)
         {
             if (t == typeof(Sprite)) return new Sprite { name = name };
-            Type[] comps = spec.C ?? (t == typeof(GameObject) ? Type.EmptyTypes : new[] { t });
+            Type[] comps = spec.Components ?? (t == typeof(GameObject) ? Type.EmptyTypes : new[] { t });
             Transform parent = Tables.Up.Contains(owner.GetType().Name) ? owner.transform.parent : owner.transform;
             GameObject g = spec.Asset ? Engine.Asset(() => Obj(name, null, comps, depth + 1)) : Obj(name, parent, comps, depth + 1);
             if (spec.Off) g.SetActive(false);
