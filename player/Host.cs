@@ -35,7 +35,8 @@ namespace Player
             }
         }
 
-        public static void Start(string dataFolder)
+        // Settings (PlayerPrefs) are kept in prefsFolder across starts, as a device keeps them; without it, in a fresh folder.
+        public static void Start(string dataFolder, string prefsFolder = null)
         {
             Sfs?.Stop();
             Http?.Stop();
@@ -45,7 +46,7 @@ namespace Player
             Engine.Log = Print;
             SfsServer.Log = Print;
             HttpServer.Log = Print;
-            Engine.PrefsFolder = Path.Combine(Path.GetTempPath(), "player-prefs-" + Guid.NewGuid().ToString("N"));
+            Engine.PrefsFolder = prefsFolder ?? Path.Combine(Path.GetTempPath(), "player-prefs-" + Guid.NewGuid().ToString("N"));
             Sfs = new SfsServer(dataFolder, Config.SFS_DEFAULT_HOST, Config.SFS_DEFAULT_TCP_PORT);
             Http = new HttpServer(dataFolder, Config.HTTP_PORT);
             Http.Start();
@@ -129,12 +130,15 @@ namespace Player
                     }
                     break;
                 case "call": Call(Need(w[1]), w[2], w.Skip(3).ToArray()); break;
-                case "click":
+                case "click":   // a Button's onClick, or a Toggle flipped
                     GameObject b = Need(w[1]);
                     Button btn = b.GetComponent<Button>();
-                    if (!btn) throw new ArgumentException("no Button on " + w[1]);
-                    if (!b.activeInHierarchy || !btn.interactable) Print("button not clickable: " + w[1]);
-                    else btn.onClick.Invoke();
+                    Toggle tog = b.GetComponent<Toggle>();
+                    Selectable sel = btn ? btn : (Selectable)tog;
+                    if (!sel) throw new ArgumentException("no Button or Toggle on " + w[1]);
+                    if (!b.activeInHierarchy || !sel.interactable) Print("button not clickable: " + w[1]);
+                    else if (btn) btn.onClick.Invoke();
+                    else tog.isOn = !tog.isOn;
                     break;
                 case "type":
                     InputField f = Need(w[1]).GetComponent<InputField>();
@@ -170,11 +174,13 @@ namespace Player
             return g;
         }
 
-        // A public method of a component on the object, chosen by name and argument count.
+        // A public method of a component on the object, chosen by name and argument count; "Type.Method" names the component.
         static void Call(GameObject g, string name, string[] args)
         {
+            string type = name.Contains('.') ? name.Substring(0, name.LastIndexOf('.')) : null;
+            name = name.Substring(name.LastIndexOf('.') + 1);
             // The object's components, then the GameObject itself (SetActive, as an editor-wired button can call)
-            foreach (object c in g.GetComponents<Component>().Cast<object>().Append(g))
+            foreach (object c in g.GetComponents<Component>().Cast<object>().Append(g).Where(c => type == null || c.GetType().Name == type))
                 foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(m => m.Name == name))
                 {
                     ParameterInfo[] ps = m.GetParameters();

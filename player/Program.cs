@@ -16,7 +16,7 @@ namespace Player
                 return 1;
             }
             Host.Echo = true;
-            Host.Start(Path.GetFullPath(data));
+            Host.Start(Path.GetFullPath(data), Path.Combine(Path.GetTempPath(), "player-prefs"));
             for (string line; (line = Console.ReadLine()) != null && line.Trim() != "quit";) Host.Exec(line);
             Host.Sfs.Stop();
             Host.Http.Stop();

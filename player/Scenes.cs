@@ -15,7 +15,7 @@ namespace Player
     {
         public static void Register()
         {
-            // Scenes by the names the code loads; the card-table lobby also as the scene of bundle "lobby-scene".
+            // Scenes by the names the code loads.
             Engine.RegisterScene("Boot", () =>
             {
                 Make("LoadData", null, typeof(LoadData));
@@ -28,7 +28,6 @@ namespace Player
             foreach (string s in new[] { "Diamond", "HoaQua", "AiCap" })
                 Engine.RegisterScene(s, () => Make("DimondController", null, typeof(DimondController)));
             Engine.RegisterScene("Lobby", () => Make("LobbyController", null, typeof(LobbyController)));
-            Engine.RegisterBundleAsset("lobby-scene", "Assets/Scenes/Lobby.unity", null);
             Engine.RegisterBundleAsset("aicap-scene", "Assets/Scenes/AiCap.unity", null);
 
             // The HUD: a canvas holding the menu (HUDCanvas, "HUD"), its dialogs, the message dialog, the ticker and the old Tai Xiu parts.
@@ -46,7 +45,7 @@ namespace Player
 
             // Resources prefabs
             Engine.RegisterResource("Prefaps/Game/GameIcon", Prefab("GameIcon", typeof(GameIcon), typeof(Button), typeof(Image)));
-            Engine.RegisterResource("Prefaps/Sales/BtnAds", Prefab("BtnAds", typeof(Image), typeof(LoadImgEvent)));
+            Engine.RegisterResource("Prefaps/Sales/BtnAds", Prefab("BtnAds", typeof(Image), typeof(Button), typeof(LoadImgEvent)));
             Engine.RegisterResource("Prefaps/Slot/News_Item", Prefab("News_Item", typeof(News)));
             Engine.RegisterResource("Prefaps/Lobby/TableIcon", Prefab("TableIcon", typeof(TableIcon), typeof(Button)));
             Engine.RegisterResource("Prefaps/Notification", Prefab("Notification", typeof(NotificationShowInstance)));

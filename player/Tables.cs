@@ -36,6 +36,7 @@ namespace Player
         static GameObject Kid(GameObject g, string name, params Type[] c) { return Builder.Kid(g, name, c); }
         static void Texts(GameObject g, int n) { for (int i = 0; i < n; i++) Kid(g, "Text" + i, typeof(Text)); }
         static void First(GameObject g, string name, params Type[] c) { Kid(g, name, c).transform.SetSiblingIndex(0); }
+        static void Clicks(GameObject g, UnityEngine.Events.UnityAction a) { g.GetComponent<Button>().onClick.AddListener(a); }   // the button's editor-wired handler
 
         // Types whose fields' objects are siblings of the component's object (the draggable menus).
         public static readonly HashSet<string> Up = new HashSet<string> { "HUDCanvas", "MiniGameManager" };
@@ -63,7 +64,12 @@ namespace Player
             { "ModalPanel.btn3", new FieldSpec().In("./modalPanelObject/Box/bottomPanel").Then(g => Kid(g, "Image", typeof(Image))) },
             // Home scene
             { "GamesController.ListImgJackpot", Count(4) },
-            { "GameIcon.imgJackPot", Count(3) },
+            { "GameIcon.imgJackPot", new FieldSpec { Count = 3, Off = true } },   // the client turns on the Tai Xiu parts and the badges it uses
+            { "GameIcon.txtTime", Off() },
+            { "GameIcon.txtTai", Off() },
+            { "GameIcon.txtXiu", Off() },
+            { "GameIcon.TimeDownImg", Off() },
+            { "GameIcon.TaiXiuImgShow", Off() },
             // HUD
             { "HUDCanvas.btnThoat", On(typeof(Button)) },
             { "HUDCanvas.LogIn", On(typeof(login)) },
@@ -145,8 +151,8 @@ namespace Player
             { "naptheSelect.seriPass", Ref("./seriPass") },
             { "naptheSelect.Visa", Ref("./Visa") },
             { "naptheSelect.Card", Ref("./Card") },
-            { "DoiThuongController.cardInfo", AssetOf(typeof(CardDoiThuongInfo)) },
-            { "DoiThuongController.DoiQuaItem", AssetOf(typeof(DoiQuaItem)) },
+            { "DoiThuongController.cardInfo", AssetOf(typeof(CardDoiThuongInfo), typeof(Button)).Then(g => Clicks(g, g.GetComponent<CardDoiThuongInfo>().item_Onclick)) },
+            { "DoiThuongController.DoiQuaItem", AssetOf(typeof(DoiQuaItem), typeof(Button)).Then(g => Clicks(g, g.GetComponent<DoiQuaItem>().item_Onclick)) },
             { "DoiThuongController.LichSuItem", AssetOf(typeof(LichSuDoiThuongIte)) },
             { "DoiThuongController.DaiLyItem", AssetOf().Then(g => Texts(g, 5)) },
             { "DoiThuongController.ListDoiTheInfo", Count(0) },
@@ -216,7 +222,7 @@ namespace Player
             { "LobbyController.passRoom", new FieldSpec().In("./taobanPannel") },
             { "LobbyController.itemSoTienCuoc", new FieldSpec { Components = TaoBan, Asset = true, Do = g => First(g, "Text", typeof(Text)) } },
             { "LobbyController.itemSoLuongNguoi", new FieldSpec { Components = TaoBan, Asset = true, Do = g => First(g, "Text", typeof(Text)) } },
-            { "LobbyController.itemChon", new FieldSpec { Components = TaoBan, Asset = true, Do = g => First(g, "Text", typeof(Text)) } },
+            { "LobbyController.itemChon", new FieldSpec { Components = TaoBan, Asset = true, Do = g => { First(g, "Text", typeof(Text)); var t = g.GetComponent<TELRINIA.UI.Game.TaoBanController>(); t.itemCheck.onValueChanged.AddListener(t.GetCheckBox); } } },
             { "LobbyController.playerInfoDialog", Off() },
             { "LobbyController.GiftDialog", Off() },
             { "LobbyController.sendMess", Off() },
@@ -233,8 +239,8 @@ namespace Player
         {
             { "ModalPanel", c => { ((ModalPanel)c).Opacity = 0.8f; ((ModalPanel)c).isCanvasOverlay = true; } },
             { "BetManager", c => ((BetManager)c).SelectedValue = 1000 },
-            { "MiniPokerCardManager", c => { ((MiniPokerCardManager)c).HuTxt.text = "0"; Loops(((MiniPokerCardManager)c).CardAniQuay.Select(a => (Action<float>)(t => a.timeToLoop = t))); } },
-            { "Mini3CayCardManager", c => { ((Mini3CayCardManager)c).HuTxt.text = "0"; Loops(((Mini3CayCardManager)c).CardAniQuay.Select(a => (Action<float>)(t => a.timeToLoop = t))); } },
+            { "MiniPokerCardManager", c => Loops(((MiniPokerCardManager)c).CardAniQuay.Select(a => (Action<float>)(t => a.timeToLoop = t))) },
+            { "Mini3CayCardManager", c => Loops(((Mini3CayCardManager)c).CardAniQuay.Select(a => (Action<float>)(t => a.timeToLoop = t))) },
             { "PokerPriceButton", c => Prices(((PokerPriceButton)c).ListButton) },
             { "Mini3CayPriceButton", c => Prices(((Mini3CayPriceButton)c).ListButton) },
         };

@@ -17,10 +17,6 @@ public class LoadImgEvent : MonoBehaviour
         this.eventType = eventType;
         this.url = url;
         Button btn = GetComponent<Button>();
-        if (btn == null)
-        {
-            btn = gameObject.AddComponent<Button>();
-        }
         btn.onClick.RemoveAllListeners();
         btn.onClick.AddListener(OpenEvent);
     }

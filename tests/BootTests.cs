@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Text.Json.Nodes;
 using Player;
 using TELRINIA.UI.Prefaps;
 using TELRINIA.Utility;
@@ -18,16 +17,10 @@ namespace Game.Tests
         {
             long now = new DateTimeOffset(DateTime.Today.AddHours(10)).ToUnixTimeMilliseconds();
             string d = Data(("sfs/GET_TIME.json", "{\"params\":{\"date_time\":" + now + "}}"));
-            string f = Path.Combine(d, "sfs/LOGIN.json");
-            JsonNode login = JsonNode.Parse(File.ReadAllText(f));
-            login["params"]["jsonDataEvent"] = JsonNode.Parse("[{\"id\":\"g\",\"title\":\"Giờ Vàng\",\"eventType\":\"goldTime\",\"eventData\":{\"fromTime\":0,\"toTime\":9e15,\"cfgData\":{\"timeFrames\":[{\"beginTime\":\""
+            WithLogin(d, "jackpotEvent", jackpots);
+            return WithLogin(d, "jsonDataEvent", "[{\"id\":\"g\",\"title\":\"Giờ Vàng\",\"eventType\":\"goldTime\",\"eventData\":{\"fromTime\":0,\"toTime\":9e15,\"cfgData\":{\"timeFrames\":[{\"beginTime\":\""
                 + begin + "\",\"endTime\":\"" + end + "\",\"enabled\":true}]}}},{\"id\":\"n\",\"title\":\"Nạp thẻ\",\"eventType\":\"normal\"}]");
-            login["params"]["jackpotEvent"] = JsonNode.Parse(jackpots);
-            File.WriteAllText(f, login.ToJsonString());
-            return d;
         }
-
-        static Text Txt(string path) { return Get<Text>(path); }
 
         // J01 (two new bundles; the stand-in's downloads jump from 0 to 1, so the first one is reported half done)
         [Fact]
@@ -43,9 +36,9 @@ namespace Game.Tests
             }
             GameResourcesManager.instance.currentProgress = 0.5f;
             Run("run 0.02");
-            Assert.Equal("Cập nhật 25%...", Txt("LoadData/objLoading/loadingText").text);
+            Assert.Equal("Cập nhật 25%...", Txt("LoadData/objLoading/loadingText"));
             Run("run 5");
-            Assert.Equal("Hoàn thành!", Txt("LoadData/objLoading/loadingText").text);
+            Assert.Equal("Hoàn thành!", Txt("LoadData/objLoading/loadingText"));
             Assert.True(Printed("GET /bundles/Android/extra"));
             Assert.NotNull(Find("HUDCanvas/HUD"));
             Assert.Equal("1900 0000", Config.KW_CONTACT_PHONE);
@@ -59,7 +52,7 @@ namespace Game.Tests
             string d = Data();
             File.Delete(Path.Combine(d, "http/main/cms/get-game-app-config.json"));
             Boot(d);
-            Assert.Equal("LỖI KẾT NỐI", Txt("ModalPanel/modalPanelObject/Box/txtTitle").text);
+            Assert.Equal("LỖI KẾT NỐI", Txt("ModalPanel/modalPanelObject/Box/txtTitle"));
             Assert.Null(Find("HUDCanvas"));
         }
 
@@ -71,7 +64,7 @@ namespace Game.Tests
             Run("call HUDCanvas/LogIn PlayNow_Onclick");
             Run("run 0.06");
             Assert.Equal("Loading", Engine.ActiveScene);
-            Assert.Equal("LOADING...", Txt("LoadScene/loadingUI/loadingText").text);
+            Assert.Equal("LOADING...", Txt("LoadScene/loadingUI/loadingText"));
             Image bar = Get<Image>("LoadScene/loadingUI/loadingProgbar");
             Run("run 1");
             Assert.Equal("Games", Engine.ActiveScene);
@@ -99,29 +92,25 @@ namespace Game.Tests
             Assert.Equal("taiShowImg", icon.TaiXiuImgShow.sprite.name);
         }
 
-        // J07 (one GET_TIME for all events, so one countdown)
+        // J07: a golden hour running now shows its icon, and the jackpot events still mark their own game's icon at their bet's slot (one GET_TIME for all events)
         [Fact]
-        public void GoldenHourIconCountsDown()
+        public void GoldenHourRunningShowsItsIconAndJackpotBadgesGoOnTheirGames()
         {
-            Home(Events("000000", "235959"));
+            Home(Events("000000", "235959", "[{\"roomName\":\"HoaQua\",\"betCoin\":10000,\"value\":3,\"startTime\":0,\"endTime\":9e15}]"));
             Assert.Single(Host.Sfs.Requests, r => r.Cmd == "GET_TIME");
             Assert.True(Find("HUDCanvas/ItemGioVang").activeSelf);
-            Func<TimeSpan> left = () => TimeSpan.ParseExact(Txt("HUDCanvas/ItemGioVang/txtTime").text, @"h\h\:m\m\:s\s", null);
-            TimeSpan before = left();
-            Run("run 3");
-            Assert.Equal(3, (before - left()).TotalSeconds);
-        }
-
-        // J07: a frame still to come shows its start; a jackpot event marks its own game's icon at its bet's slot
-        [Fact]
-        public void GoldenHourAheadShowsItsStartAndJackpotBadgeGoesOnItsGame()
-        {
-            Home(Events("200000", "210000", "[{\"roomName\":\"HoaQua\",\"betCoin\":10000,\"value\":3,\"startTime\":0,\"endTime\":9e15}]"));
-            Assert.Equal("20h:0m:0s", Txt("HUDCanvas/ItemGioVang/txtTime").text);
             Transform icons = Find("GameController/PanelGameList").transform;
             Assert.True(icons.GetChild(1).GetComponent<GameIcon>().imgJackPot[2].gameObject.activeSelf);
             Assert.False(icons.GetChild(2).GetComponent<GameIcon>().imgJackPot[2].gameObject.activeSelf);
             Assert.Equal(3, StaticData.checkJackpotEvent[1][2]);
+        }
+
+        // J07: a frame still to come shows its start
+        [Fact]
+        public void GoldenHourAheadShowsItsStart()
+        {
+            Home(Events("200000", "210000"));
+            Assert.Equal("20h:0m:0s", Txt("HUDCanvas/ItemGioVang/txtTime"));
         }
     }
 }

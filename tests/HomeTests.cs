@@ -168,6 +168,10 @@ namespace Game.Tests
             Run("run 3");
             Assert.Equal(51000, StaticData.baseUser.balances.RUB);
             Assert.Equal("53,000", Txt("HUDCanvas/Avatar/txtCash"));
+            Run("push GLOBAL_MESSAGE {\"type\":\"UPDATE_CASH\",\"userCashAffect\":-500,\"miniGame\":1,\"delay\":1}");
+            Run("push GLOBAL_MESSAGE {\"type\":\"UPDATE_CASH\",\"userCashAffect\":-300,\"miniGame\":1}");
+            Run("run 3");
+            Assert.Equal("52,200", Txt("HUDCanvas/Avatar/txtCash"));   // two mini-game updates (no total) only move the text
         }
 
         // J13

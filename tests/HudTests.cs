@@ -13,7 +13,7 @@ namespace Game.Tests
     public class HudTests
     {
         static void Hud(string m) { Run("call HUDCanvas/HUD " + m); }
-        static bool On(string path) { return Find(path).activeSelf; }
+        static bool ActiveSelf(string path) { return Find(path).activeSelf; }
         static string Posted(string path) { return Host.Http.Requests.LastOrDefault(r => r.Path.EndsWith(path)).Body; }
 
         // J27
@@ -22,24 +22,22 @@ namespace Game.Tests
         {
             Home();
             Hud("Menu_OnClick");
-            Assert.False(On("HUDCanvas/HUD/MenuLight"));
+            Assert.False(ActiveSelf("HUDCanvas/HUD/MenuLight"));
             Hud("taiXiuOnClick");
             Run("run 1");
             Hud("BaCay_OnClick");
-            Assert.True(On("HUDCanvas/TaixiuMini") && On("HUDCanvas/ChatPanel"));
-            Assert.False(On("HUDCanvas/obj3CayMini"));
+            Assert.True(ActiveSelf("HUDCanvas/TaixiuMini") && ActiveSelf("HUDCanvas/ChatPanel"));
+            Assert.False(ActiveSelf("HUDCanvas/obj3CayMini"));
             Assert.Equal(0, Find("HUDCanvas/HUD").transform.localScale.x);
             Hud("btnHotLine_Onclick");
             Hud("SetTextHu 1000");
             Hud("ShowPlayerCash");
             Hud("LoadJackPostIcon");
-            StaticData.CARD_CODE = "PIN9";
-            Hud("napVaoDienThoai");
             Run("run 1");
-            Assert.True(Printed("OpenURL: tel://1900 0000") && Printed("OpenURL: tel://*100*PIN9#"));
+            Assert.True(Printed("OpenURL: tel://1900 0000"));
             Assert.Equal("1,000", Get<Text>("HUDCanvas/HuText").text);
             Assert.Equal("50,000", Get<Text>("HUDCanvas/Avatar/txtCash").text);
-            Assert.True(On("HUDCanvas/jackpostIcon") && !On("HUDCanvas/Avatar") && !On("HUDCanvas/imgXu"));
+            Assert.True(ActiveSelf("HUDCanvas/jackpostIcon") && !ActiveSelf("HUDCanvas/Avatar") && !ActiveSelf("HUDCanvas/imgXu"));
         }
 
         // J27: a play-now session hides the account parts; stored sound settings switch the tracks.
@@ -51,8 +49,8 @@ namespace Game.Tests
             PlayerPrefs.SetString("sound_fx", "1");
             PlayerPrefs.SetString("sound_bg", "1");
             Run("run 5");
-            Assert.True(On("HUDCanvas/LogoMini"));
-            Assert.False(On("HUDCanvas/Avatar") || On("HUDCanvas/btnDoiThuong") || On("HUDCanvas/btnHotline"));
+            Assert.True(ActiveSelf("HUDCanvas/LogoMini"));
+            Assert.False(ActiveSelf("HUDCanvas/Avatar") || ActiveSelf("HUDCanvas/btnDoiThuong") || ActiveSelf("HUDCanvas/btnHotline"));
             Assert.True(StaticData.SOUND_EFFECT_ON && StaticData.SOUND_BACKGROUND_ON);
             Assert.Equal(0, Get<AudioSource>("HUDCanvas/TayDuSoundBg").volume);
         }
@@ -72,7 +70,7 @@ namespace Game.Tests
             Hud("Menu_OnDrag");
             Assert.Equal(660, hud.position.x);
             Hud("Menu_OnClick");
-            Assert.True(On("HUDCanvas/HUD/MenuLight"));
+            Assert.True(ActiveSelf("HUDCanvas/HUD/MenuLight"));
         }
 
         // J28
@@ -82,7 +80,7 @@ namespace Game.Tests
             Home();
             Hud("btnGiftCode");
             Assert.StartsWith("Bạn cần đăng nhập", Alert);
-            Assert.False(On("HUDCanvas/GiftCodePanel"));
+            Assert.False(ActiveSelf("HUDCanvas/GiftCodePanel"));
             PlayerPrefs.SetString("is_login_play_now", "0");
             Hud("btnGiftCode");
             Hud("btnGift_OK_Onclick");
@@ -139,10 +137,10 @@ namespace Game.Tests
             Run("run 0.1");
             Run("call HUDCanvas/playerInfoDialog Show nguoiB");
             Run("run 9");
-            Assert.True(On("HUDCanvas/playerInfoDialog/PanelHolder"));
+            Assert.True(ActiveSelf("HUDCanvas/playerInfoDialog/PanelHolder"));
             Run("run 2");
             Assert.Equal("Server đang bận", Alert);
-            Assert.False(On("HUDCanvas/playerInfoDialog/PanelHolder"));
+            Assert.False(ActiveSelf("HUDCanvas/playerInfoDialog/PanelHolder"));
         }
 
         // J30
@@ -154,25 +152,31 @@ namespace Game.Tests
             Run("run 1");
             var cards = Find("HUDCanvas/doiThuongDialog/CardInfoPanel").transform;
             Assert.True(cards.GetChild(0).gameObject.activeSelf && !cards.GetChild(1).gameObject.activeSelf);
+            Run("click HUDCanvas/doiThuongDialog/CardInfoPanel/cardInfo(Clone)[0]");
+            Run("run 1");
+            Assert.Contains("\"commodityCode\":\"MB10\",\"paidCCY\":\"RUB\"", Posted("trade/buy-card"));
+            Assert.Equal("PIN456", Get<Text>("HUDCanvas/doiThuongDialog/Code").text);
             Run("call HUDCanvas/doiThuongDialog btnProvider_Click VT");
             Assert.True(!cards.GetChild(0).gameObject.activeSelf && cards.GetChild(1).gameObject.activeSelf);
             Color orange = Get<Text>("HUDCanvas/doiThuongDialog/txtDoiVatPham").color;
             Assert.Equal(141 / 255f, orange.g, 3);
-            Run("call HUDCanvas/doiThuongDialog PostCardData 1 MB10 RUB");
+            Run("call HUDCanvas/doiThuongDialog BtnDoiQua");
             Run("run 1");
-            Assert.Equal("PIN456", Get<Text>("HUDCanvas/doiThuongDialog/Code").text);
-            Run("call HUDCanvas/doiThuongDialog PostCardData 2 PH1 RUB");
+            Run("click HUDCanvas/doiThuongDialog/DoiQuaItemPanel/DoiQuaItem(Clone)");
             Run("run 1");
+            Assert.Contains("\"commodityCode\":\"PH1\"", Posted("trade/buy-item"));
             Assert.Equal("Bạn không đủ Xèng để đổi quà này", Alert);
             Run("call HUDCanvas/doiThuongDialog btnLichSu");
             Run("run 1");
             Assert.Equal(3, Find("HUDCanvas/doiThuongDialog/LichSuItemPanel").transform.childCount);
             Run("call HUDCanvas/doiThuongDialog/LichSuItemPanel/LichSuItem(Clone) item_Onclick");
-            Assert.True(On("HUDCanvas/RelidPanel"));
+            Assert.True(ActiveSelf("HUDCanvas/RelidPanel"));
             Hud("open_ReLid");
             Run("run 0.1");
             Assert.Equal("SER123", Get<InputField>("HUDCanvas/napTienDialog/inputSeri").text);
             Assert.Equal("PIN456", Get<InputField>("HUDCanvas/napTienDialog/inputPass").text);
+            Hud("napVaoDienThoai");
+            Assert.True(Printed("OpenURL: tel://*100*PIN456#"));
         }
 
         // J31: a shorter list hides the previous tab's extra rows.
@@ -219,7 +223,10 @@ namespace Game.Tests
             Run("call HUDCanvas/napTienDialog btnSMSClick 1");
             Assert.True(Printed("OpenURL: sms:8085?body=NAP10 guest-0001") && Printed("OpenURL: sms:8185?body=NAP20 guest-0001"));
             Run("call HUDCanvas/napTienDialog visa");
-            Assert.False(On("HUDCanvas/napTienDialog/seriPass"));
+            Assert.False(ActiveSelf("HUDCanvas/napTienDialog/seriPass"));
+            Run("call HUDCanvas/napTienDialog naptheSelect.napthe");   // the card/visa switch's card half
+            Assert.True(ActiveSelf("HUDCanvas/napTienDialog/seriPass"));
+            Assert.Equal(Color.white, Get<Text>("HUDCanvas/napTienDialog/Card").color);
         }
 
         // J33
@@ -231,14 +238,14 @@ namespace Game.Tests
             Run("call HUDCanvas/GiftDialog DailyQuestOnClick");
             Run("run 1");
             string row = "HUDCanvas/GiftDialog/dailyQuestion/PanelItem/DailyQuestItem(Clone)";
-            Assert.True(On(row + "/Complete100"));
+            Assert.True(ActiveSelf(row + "/Complete100"));
             Assert.Equal("1", Get<Text>("HUDCanvas/notiIconNhiemVu/Text").text);
             Run("call " + row + " CompleteOnClick");
             Run("run 1");
             Assert.Contains("\"missionId\":\"m1\"", Posted("user/receive-daily-mission-bonus"));
             Assert.Equal("Bạn đã nhận thưởng 5000 Xèng ", Alert);
-            Assert.True(On(row + "/Complete101") && !On(row + "/Complete100"));
-            Assert.False(On("HUDCanvas/notiIconNhiemVu"));
+            Assert.True(ActiveSelf(row + "/Complete101") && !ActiveSelf(row + "/Complete100"));
+            Assert.False(ActiveSelf("HUDCanvas/notiIconNhiemVu"));
         }
     }
 }

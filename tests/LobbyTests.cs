@@ -27,8 +27,7 @@ namespace Game.Tests
         [Fact]
         public void SlotTileOpensSlotLobbyWithBetsJarsBadgeAndPlaysTheChosenBet()
         {
-            Home();
-            StaticData.checkJackpotEvent[0][1] = 3;   // a x3 jackpot event on Diamond's second bet
+            Home(WithLogin(Data(), "jackpotEvent", "[{\"roomName\":\"Diamond\",\"betCoin\":1000,\"value\":3,\"startTime\":0,\"endTime\":9e15}]"));   // x3 on Diamond's second bet
             Run("pref is_login_play_now 0");
             Run("call GameController/PanelGameList/GameIcon[0] Click");
             Run("run 3");
@@ -68,19 +67,20 @@ namespace Game.Tests
             Assert.False(Get<Button>("LobbyController/TabSelectRoom/tlmn_100").interactable);
             Assert.Equal("Bàn 1K", Txt("LobbyController/TabSelectRoom/tlmn_1k/Text"));
             Assert.Equal("tlmn_100", Last("SUBSCRIBE_ROOM_GROUP").GetUtfString("groupId"));
-            Assert.Equal(new[] { "-1", "-2", "-3" }, Names(Tables));
-            Run("push event ROOM_ADD {\"room\":{\"id\":12,\"groupId\":\"tlmn_100\",\"maxUsers\":4,\"variables\":{\"cash\":100,\"roomMinCash\":1000,\"totalUser\":2,\"currencyCode\":\"RUB\"}}}");
-            Run("push event ROOM_ADD {\"room\":{\"id\":13,\"groupId\":\"tlmn_100\",\"maxUsers\":4,\"variables\":{\"cash\":200,\"roomMinCash\":2000,\"totalUser\":1,\"currencyCode\":\"RUB\"}}}");
-            Run("run 0.1");
-            Assert.Equal(new[] { "12", "-2", "-3", "13" }, Names(Tables));   // the free room took the first 100 template
+            Assert.Equal(new[] { "12", "-2", "-3", "13" }, Names(Tables));   // the group's live rooms; the free room 12 took the first 100 template
             Assert.Equal(-2, Get<TableIcon>(Tables + "/-2").Setting.id);
             Assert.Equal("2/4", Txt(Tables + "/12/txtNumberOfPlayer"));
+            Run("push event ROOM_ADD {\"room\":{\"id\":14,\"groupId\":\"tlmn_100\",\"maxUsers\":4,\"variables\":{\"cash\":300,\"roomMinCash\":3000,\"totalUser\":3,\"currencyCode\":\"RUB\"}}}");
+            Run("run 0.1");
             Run("call LobbyController SortClick");
-            Assert.Equal(new[] { "-3", "13", "12", "-2" }, Names(Tables));
+            Assert.Equal(new[] { "-3", "14", "13", "-2", "12" }, Names(Tables));   // equal stakes keep no set order
             Run("click LobbyController/TabSelectRoom/tlmn_1k");
             Run("run 0.1");
             Assert.Equal("tlmn_100", Last("UNSUBSCRIBE_ROOM_GROUP").GetUtfString("groupId"));
             Assert.Equal("1,000 Xu", Txt(Tables + "/-1/txtCash"));
+            Run("click LobbyController/TabSelectRoom/tlmn_100");
+            Run("run 0.1");
+            Assert.Equal("1/4", Txt(Tables + "/13/txtNumberOfPlayer"));   // subscribed again
         }
 
         // J16
@@ -108,23 +108,26 @@ namespace Game.Tests
             Assert.Equal("abc", Last("USER_JOIN_ROOM").GetUtfString("password"));
         }
 
-        // J17
+        // J17 (the dialog opened twice lists each offer once)
         [Fact]
         public void CreateTableOffersListsStoresTheChoiceAndJoinsTheNewTable()
         {
             Lobby();
             Run("call LobbyController btnCreateTable");
             Run("run 0.1");
+            Run("call LobbyController btnCreateTable");
+            Run("run 0.1");
             const string P = "LobbyController/taobanPannel/";
             Assert.True(On(P + "panelMoneyCash"));
             Assert.Equal(3, Find(P + "panelMoneyCash").transform.childCount);
+            Assert.Equal(3, Find(P + "scrollSoNguoi/panelNunberPeople").transform.childCount);
+            Assert.Equal(1, Find(P + "containerCheckbox/panelCheckBox").transform.childCount);
             Assert.Equal("4", Txt(P + "scrollSoNguoi/panelNunberPeople/itemSoLuongNguoi[2]/Text"));
             Assert.Equal("Đánh nhanh", Txt(P + "containerCheckbox/panelCheckBox/itemChon/Text"));
             Run("call " + P + "panelMoneyCash/itemSoTienCuoc[1] SetXu");
             Assert.Equal(500, PlayerPrefs.GetInt("SoXu"));
             Assert.False(On(P + "panelMoneyCash/itemSoTienCuoc[0]/imgSelect"));
-            Get<Toggle>(P + "containerCheckbox/panelCheckBox/itemChon/itemCheck").isOn = true;
-            Run("call " + P + "containerCheckbox/panelCheckBox/itemChon GetCheckBox true");
+            Run("click " + P + "containerCheckbox/panelCheckBox/itemChon/itemCheck");
             Run("call LobbyController TaoBan");
             var create = Last("CREATE_TABLE");
             Assert.Equal(500, create.GetDouble("roomcash"));
@@ -140,9 +143,7 @@ namespace Game.Tests
         public void TileJoinNeedsMoneyThenSeatsAutomaticallyOrAsksThePassword()
         {
             Lobby();
-            Run("push event ROOM_ADD {\"room\":{\"id\":13,\"groupId\":\"tlmn_100\",\"maxUsers\":4,\"isPasswordProtected\":true,\"variables\":{\"cash\":200,\"roomMinCash\":2000,\"totalUser\":1,\"currencyCode\":\"RUB\"}}}");
-            Run("run 0.1");
-            Run("call " + Tables + "/-1 Join");
+            Run("call " + Tables + "/-2 Join");
             Assert.True(Last("USER_JOIN_ROOM").GetBool("isplayrandom"));
             Assert.Equal(100, Last("USER_JOIN_ROOM").GetDouble("roomcash"));
             Run("call " + Tables + "/13 Join");

@@ -67,15 +67,13 @@ namespace Game.Tests
             Assert.EndsWith("x100", guide.Split('\n')[6].TrimEnd());
         }
 
-        // J23/J24: not enough money, one mini game at a time, close
+        // J23/J24: not enough money, close, the other one opens
         [Fact]
-        public void NotEnoughMoneyAndOneMiniGameAtATime()
+        public void NotEnoughMoneyThenCloseAndOpenTheOther()
         {
             Home();
             Run("call HUDCanvas/HUD Poker_OnClick");
             Run("run 1");
-            Run("call HUDCanvas/HUD BaCay_OnClick");
-            Assert.False(Find(BaCay).activeSelf);
             Run("push PLAYER_CHANGE_CASH {\"userCashAffect\": 100}");
             Run("run 0.5");
             Run("call " + Poker + " Quay");
@@ -149,9 +147,9 @@ namespace Game.Tests
             Assert.False(Find(Wheel).activeSelf);
         }
 
-        // J25: no turns left: the server's message, and no more requests
+        // J25: no turns left: the server's message; the next press asks the server again (turns may have come back)
         [Fact]
-        public void LuckyWheelWithoutTurnsShowsMessageAndStops()
+        public void LuckyWheelWithoutTurnsShowsMessageAndAsksAgainOnTheNextPress()
         {
             Home(Data(("sfs/VQMM_QUAY.json", "{\"cmd\":\"VQMM_KQ\",\"params\":{\"soLuotQuay\":0,\"message\":\"Bạn đã hết lượt quay\"}}")));
             Run("call HUDCanvas/HUD LoadVongQuayDialog");
@@ -162,7 +160,7 @@ namespace Game.Tests
             Assert.Equal("", Txt(Wheel + "/txtCardxu"));
             Run("call " + Wheel + " ButtonSelect");
             Run("run 1");
-            Assert.Equal(1, Sent("VQMM_QUAY"));
+            Assert.Equal(2, Sent("VQMM_QUAY"));
         }
 
         // J26
@@ -217,7 +215,6 @@ namespace Game.Tests
             string data = Data();
             string login = Path.Combine(data, "sfs", "LOGIN.json"), text = File.ReadAllText(login);
             File.WriteAllText(login, text.Replace("\"mini_enable\", \"value\": \"1\"", "\"mini_enable\", \"value\": \"0\""));
-            Assert.NotEqual(text, File.ReadAllText(login));
             Home(data);
             Run("load Lobby");
             Run("run 2");

@@ -3,6 +3,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Text.Json.Nodes;
 using Player;
 using UnityEngine;
 
@@ -36,6 +37,16 @@ namespace Game.Tests
                 Directory.CreateDirectory(Path.GetDirectoryName(to));
                 File.WriteAllText(to, content);
             }
+            return dir;
+        }
+
+        // The data folder with one LOGIN param set to the JSON value.
+        public static string WithLogin(string dir, string key, string json)
+        {
+            string f = Path.Combine(dir, "sfs/LOGIN.json");
+            JsonNode login = JsonNode.Parse(File.ReadAllText(f));
+            login["params"][key] = JsonNode.Parse(json);
+            File.WriteAllText(f, login.ToJsonString());
             return dir;
         }
 

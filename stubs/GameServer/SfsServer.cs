@@ -48,6 +48,9 @@ namespace GameServer
                 SFSRoom room = id is int ? new SFSRoom((int)id, id.ToString()) : new SFSRoom(Interlocked.Increment(ref lastRoomId), Convert.ToString(id));
                 client.Receive(SFSEvent.ROOM_JOIN, new Dictionary<string, object> { { "room", room } });
             }
+            else if (request is SubscribeRoomGroupRequest) Subscribe(client, ((SubscribeRoomGroupRequest)request).GroupId);
+            else if (request is UnsubscribeRoomGroupRequest)
+                client.Receive("ROOM_GROUP_UNSUBSCRIBE", new Dictionary<string, object> { { "groupId", ((UnsubscribeRoomGroupRequest)request).GroupId } });
             else if (request is ExtensionRequest)
             {
                 string cmd = ((ExtensionRequest)request).Cmd;
@@ -73,6 +76,15 @@ namespace GameServer
             }
             SFSObject u = file.GetSFSObject("user") as SFSObject ?? new SFSObject();
             client.Receive(SFSEvent.LOGIN, new Dictionary<string, object> { { "user", MakeUser(u, login.UserName) }, { "data", file.GetSFSObject("params") ?? new SFSObject() } });
+        }
+
+        // rooms.json: the live rooms, a list of room JSON (see MakeRoom); a subscription hands the client those of its group.
+        void Subscribe(SmartFox client, string groupId)
+        {
+            List<Room> rooms = new List<Room>();
+            SFSArray all = Read("rooms") as SFSArray;
+            if (all != null) foreach (SFSObject r in all.Items) if (r.GetUtfString("groupId") == groupId) rooms.Add(MakeRoom(r));
+            client.Receive(SFSEvent.ROOM_GROUP_SUBSCRIBE, new Dictionary<string, object> { { "groupId", groupId }, { "newRooms", rooms } });
         }
 
         // EXTENSION_RESPONSE {"cmd": cmd, "params": json} to every connected client.

@@ -121,7 +121,7 @@ namespace Sfs2X.Entities.Managers
         List<Room> GetRoomListFromGroup(string groupId);
     }
 
-    // The rooms the client knows of (joined, or announced by ROOM_ADD / ROOM_VARIABLES_UPDATE).
+    // The rooms the client knows of (joined, of a subscribed group, or announced by ROOM_ADD / ROOM_VARIABLES_UPDATE).
     internal class SFSRoomManager : IRoomManager
     {
         readonly List<Room> rooms = new List<Room>();
@@ -144,6 +144,11 @@ namespace Sfs2X.Entities.Managers
         internal void Remove(Room room)
         {
             lock (rooms) rooms.RemoveAll(r => r.Id == room.Id);
+        }
+
+        internal void RemoveGroup(string groupId)
+        {
+            lock (rooms) rooms.RemoveAll(r => r.GroupId == groupId);
         }
 
         // A known room of that id, its variables updated from the given one; else the given room.

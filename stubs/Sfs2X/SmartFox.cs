@@ -127,6 +127,8 @@ namespace Sfs2X
                 if (type == SFSEvent.ROOM_REMOVE) rooms.Remove((Room)v);
                 else rooms.Put((Room)v);
             }
+            else if (type == SFSEvent.ROOM_GROUP_SUBSCRIBE) foreach (Room r in (List<Room>)args["newRooms"]) rooms.Put(r);
+            else if (type == "ROOM_GROUP_UNSUBSCRIBE") rooms.RemoveGroup((string)args["groupId"]);
             else if (type == SFSEvent.CONNECTION_LOST) Drop();
             lock (queue) queue.Enqueue(new SFSEvent(type, args));
         }

@@ -89,13 +89,9 @@ namespace UnityEngine
             foreach (Transform t in g.tr.kids) Kill(t.go);
         }
 
-        public static void Run(float seconds)
-        {
-            for (int n = (int)Math.Ceiling(seconds / FrameTime - 1e-3); n > 0; n--) Frame();
-        }
-
         public static void Frame()
         {
+            DestroyQueued();   // a host command's Destroy ends with the frame it stands for, before this one
             WaitWeb();
             inFrame = true;
             try { Step(); }
@@ -126,18 +122,23 @@ namespace UnityEngine
                 if (i.Item1) Send(i.Item1, i.Item2);
             }
             DG.Tweening.DOTween.Step(Time.deltaTime);
-            while (toDestroy.Count > 0)
-            {
-                var list = toDestroy.ToList();
-                toDestroy.Clear();
-                foreach (Object o in list) DestroyNow(o);
-            }
+            DestroyQueued();
             foreach (AsyncOperation op in sceneOps.ToList())
             {
                 if (op.progress < 0.9f) op.progress = 0.9f;
                 else if (op.allowSceneActivation) { sceneOps.Remove(op); LoadScene(op.scene); op.progress = 1; op.isDone = true; }
             }
             if (pendingScene != null) { string s = pendingScene; pendingScene = null; LoadScene(s); }
+        }
+
+        static void DestroyQueued()
+        {
+            while (toDestroy.Count > 0)
+            {
+                var list = toDestroy.ToList();
+                toDestroy.Clear();
+                foreach (Object o in list) DestroyNow(o);
+            }
         }
 
         // Web results are handed over at frame start, so a run gives the same result every time.

@@ -118,7 +118,7 @@ namespace UnityEngine
             if (v == null || v is string || v is Delegate || v.GetType().IsValueType) return v;
             if (map.TryGetValue(v, out object done)) return done;
             if (v is Object) return v;
-            if (v is Events.UnityEventBase ev) return map[v] = ev.Clone();
+            if (v is Events.UnityEventBase ev) return map[v] = ev.Clone(map);
             if (v is Array a)
             {
                 var r = (Array)a.Clone();

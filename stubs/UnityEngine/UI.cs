@@ -8,21 +8,28 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        internal abstract UnityEventBase Clone();
+        protected List<System.Delegate> calls = new List<System.Delegate>();
+        public void RemoveAllListeners() { calls.Clear(); }
+
+        // The copy in a copied object tree: a listener on an object of the tree calls its copy, as the editor's listeners do.
+        internal UnityEventBase Clone(IDictionary<object, object> map)
+        {
+            var e = (UnityEventBase)MemberwiseClone();
+            e.calls = calls.ConvertAll(c => c.Target != null && map.TryGetValue(c.Target, out object to) ? System.Delegate.CreateDelegate(c.GetType(), to, c.Method) : c);
+            return e;
+        }
     }
 
     public class UnityEvent : UnityEventBase
     {
-        List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) { calls.Add(call); }
-        public void RemoveAllListeners() { calls.Clear(); }
         public void Invoke() { foreach (UnityAction a in calls.ToArray()) a(); }
-        internal override UnityEventBase Clone()
-        {
-            var e = (UnityEvent)MemberwiseClone();
-            e.calls = new List<UnityAction>(calls);
-            return e;
-        }
+    }
+
+    public class UnityEvent<T0> : UnityEventBase
+    {
+        public void AddListener(UnityAction<T0> call) { calls.Add(call); }
+        public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in calls.ToArray()) a(arg0); }
     }
 }
 
@@ -101,7 +108,11 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable
     {
-        public bool isOn;
+        public class ToggleEvent : UnityEvent<bool> { }
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        bool on;
+        // A change calls the listeners, as the engine does.
+        public bool isOn { get { return on; } set { if (on == value) return; on = value; onValueChanged.Invoke(on); } }
     }
 
     public class ScrollRect : UIBehaviour

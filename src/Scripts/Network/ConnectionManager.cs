@@ -331,10 +331,10 @@ namespace Scripts.Network
 
                         if (gameobj != null)
                         {
-                            // A nonzero lastUpdateTotalCash means an earlier animation is pending.
+                            // A positive lastUpdateTotalCash means an earlier animation with a total is pending.
                             // It is stopped and its text jumps to that total before the new one
                             // starts.
-                            if (coroutineUpdateCash != null && lastUpdateTotalCash != 0)
+                            if (coroutineUpdateCash != null && lastUpdateTotalCash > 0)
                             {
                                 mInstance.StopCoroutine(coroutineUpdateCash);
 

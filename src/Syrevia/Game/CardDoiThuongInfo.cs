@@ -13,5 +13,13 @@ namespace Syrevia.Game
         public Text giaTri;
         public string commodityCode;
         public string paidCCY;
+
+        /// <summary>
+        /// The row's button: buys this row at the exchange dialog.
+        /// </summary>
+        public void item_Onclick()
+        {
+            HUDCanvas.Instance.doiThuongDialog.GetComponent<DoiThuongController>().PostCardData(1, commodityCode, paidCCY);
+        }
     }
 }

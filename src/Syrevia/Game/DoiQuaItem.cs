@@ -15,6 +15,14 @@ namespace Syrevia.Game
         public string commodityCode;
         public string paidCCY;
 
+        /// <summary>
+        /// The row's button: buys this row at the exchange dialog.
+        /// </summary>
+        public void item_Onclick()
+        {
+            HUDCanvas.Instance.doiThuongDialog.GetComponent<DoiThuongController>().PostCardData(2, commodityCode, paidCCY);
+        }
+
         public void SetImgByUrl(string url)
         {
             StartCoroutine(Commons.LoadImage(imgItem, url));

@@ -137,7 +137,10 @@ namespace Syrevia.Game
                     IDictionary responseObj = (IDictionary)Json.Deserialize(www.downloadHandler.text);
 
                     IList items = (IList)responseObj["data"];
-                    foreach (GameObject row in itemBtn) row.SetActive(false);
+                    foreach (GameObject row in itemBtn)
+                    {
+                        row.SetActive(false);
+                    }
 
                     for (var i = 0; i < items.Count; i++)
                     {

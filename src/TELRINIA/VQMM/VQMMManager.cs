@@ -51,7 +51,8 @@ namespace TELRINIA.VQMM
             {
                 ModalDialogInstance.Instance.Show(pars.GetUtfString("message"));
             }
-            quay = soLuotQuay > 0;
+            // The server answers a spin without turns with its message, so the next press may ask again.
+            quay = true;
         }
     }
 }

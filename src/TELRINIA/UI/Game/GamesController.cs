@@ -376,6 +376,7 @@ namespace TELRINIA.UI.Game
                     case "GET_TIME":
                         double timeSever = sfso.GetLong("date_time");
                         Debug.Log(" ttttttttttttttttttttttttttttttttttttttttttttttttttttttttttttttttttttttttttttttttttttttttttttttttttttt Thời gian thực của sever là : " + timeSever);
+                        SetIemHu(timeSever);
 
                         for (int i = 0; i < StaticData.eventInfo.Length; i++)
                         {
@@ -418,8 +419,6 @@ namespace TELRINIA.UI.Game
                             }
 
                         }
-
-                        SetIemHu(timeSever);
 
                         break;
 
@@ -855,6 +854,8 @@ namespace TELRINIA.UI.Game
                     SvcUserResult jsonSvcResult = JsonUtility.FromJson<SvcUserResult>(www.downloadHandler.text);
                     if (www.responseCode == 200)
                     {
+                        if (jsonSvcResult.messages.Count > 0)
+                            return;
                         StaticData.user = jsonSvcResult.data;
                         SendLoginRequest();
                     }

@@ -1008,6 +1008,14 @@ namespace TELRINIA.UI.Game
                         {
                             Debug.Log(param.GetKeys()[j]);
                         }
+                        // A second open lists the stakes, seats and options anew.
+                        foreach (Transform panel in new[] { panelMoneyCash, panelNunberPeople, panelCheckBox })
+                        {
+                            foreach (Transform item in panel)
+                            {
+                                Destroy(item.gameObject);
+                            }
+                        }
 
                         arrExtKey = param.GetUtfStringArray("roomParaExtKey");
                         // One flag per extension key, all false until changed. TaoBan sends keys
