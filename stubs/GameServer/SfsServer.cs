@@ -50,7 +50,7 @@ namespace GameServer
             }
             else if (request is SubscribeRoomGroupRequest) Subscribe(client, ((SubscribeRoomGroupRequest)request).GroupId);
             else if (request is UnsubscribeRoomGroupRequest)
-                client.Receive("ROOM_GROUP_UNSUBSCRIBE", new Dictionary<string, object> { { "groupId", ((UnsubscribeRoomGroupRequest)request).GroupId } });
+                client.Receive(SFSEvent.ROOM_GROUP_UNSUBSCRIBE, new Dictionary<string, object> { { "groupId", ((UnsubscribeRoomGroupRequest)request).GroupId } });
             else if (request is ExtensionRequest)
             {
                 string cmd = ((ExtensionRequest)request).Cmd;

@@ -128,7 +128,7 @@ namespace Sfs2X
                 else rooms.Put((Room)v);
             }
             else if (type == SFSEvent.ROOM_GROUP_SUBSCRIBE) foreach (Room r in (List<Room>)args["newRooms"]) rooms.Put(r);
-            else if (type == "ROOM_GROUP_UNSUBSCRIBE") rooms.RemoveGroup((string)args["groupId"]);
+            else if (type == SFSEvent.ROOM_GROUP_UNSUBSCRIBE) rooms.RemoveGroup((string)args["groupId"]);
             else if (type == SFSEvent.CONNECTION_LOST) Drop();
             lock (queue) queue.Enqueue(new SFSEvent(type, args));
         }
@@ -198,6 +198,7 @@ namespace Sfs2X.Core
         public static readonly string ROOM_REMOVE = "ROOM_REMOVE";
         public static readonly string ROOM_VARIABLES_UPDATE = "ROOM_VARIABLES_UPDATE";
         public static readonly string ROOM_GROUP_SUBSCRIBE = "ROOM_GROUP_SUBSCRIBE";
+        public static readonly string ROOM_GROUP_UNSUBSCRIBE = "ROOM_GROUP_UNSUBSCRIBE";
 
         public SFSEvent(string type, Dictionary<string, object> args) : base(type, args) { }
     }
