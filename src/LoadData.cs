@@ -141,10 +141,10 @@ public class LoadData : MonoBehaviour
                     {
                         StaticData.IAP_ENABLE = dataJson["iapEnable"].ToString().ToLower().Equals("true");
                     }
-                    // Bundle loading starts only after a successful response with a "data" object.
-                    // Without one, the screen stays in Loading and no dialog is shown.
-                    StartCoroutine(initBundleManager());
                 }
+                // Bundle loading starts after any successful response; without a "data" object
+                // the switches keep their defaults, as with a missing key.
+                StartCoroutine(initBundleManager());
             }
             else
             {
@@ -187,10 +187,7 @@ public class LoadData : MonoBehaviour
             curAssetIndex++;
             var downloadCoroutine = GameResourcesManager.instance.loadBundle(name, OnFinish);
             var coDownload = StartCoroutine(downloadCoroutine);
-            while (downloadCoroutine.MoveNext())
-            {
-                yield return null;
-            }
+            yield return coDownload;
         }
     }
     private IEnumerator initHUD(string hudName)

@@ -45,15 +45,17 @@ namespace Game.Tests
             Assert.Equal(1, StaticData.CARD_BUY_ENABLED);
         }
 
-        // J01: the app config cannot be fetched
+        // J01: the app config cannot be fetched; a reply without its data object keeps the default switches and goes on
         [Fact]
-        public void BootWithoutAppConfigShowsConnectionError()
+        public void BootWithoutAppConfigShowsConnectionErrorAndWithoutItsDataGoesOn()
         {
             string d = Data();
             File.Delete(Path.Combine(d, "http/main/cms/get-game-app-config.json"));
             Boot(d);
             Assert.Equal("LỖI KẾT NỐI", Txt("ModalPanel/modalPanelObject/Box/txtTitle"));
             Assert.Null(Find("HUDCanvas"));
+            Boot(Data(("http/main/cms/get-game-app-config.json", "{}")));
+            Assert.NotNull(Find("HUDCanvas/HUD"));
         }
 
         // J02

@@ -74,6 +74,7 @@ namespace Game.Tests
             Run("run 0.1");
             Run("call LobbyController SortClick");
             Assert.Equal(new[] { "-3", "14", "13", "-2", "12" }, Names(Tables));   // equal stakes keep no set order
+            Assert.Equal(0, Sent("SET_USER_VARIABLES"));   // sorting leaves the player's cash alone
             Run("click LobbyController/TabSelectRoom/tlmn_1k");
             Run("run 0.1");
             Assert.Equal("tlmn_100", Last("UNSUBSCRIBE_ROOM_GROUP").GetUtfString("groupId"));
@@ -81,6 +82,9 @@ namespace Game.Tests
             Run("click LobbyController/TabSelectRoom/tlmn_100");
             Run("run 0.1");
             Assert.Equal("1/4", Txt(Tables + "/13/txtNumberOfPlayer"));   // subscribed again
+            Run("push event ROOM_REMOVE {\"room\":{\"id\":13,\"groupId\":\"tlmn_100\"}}");
+            Run("run 0.1");
+            Assert.Equal(new[] { "12", "-2", "-3", "-4" }, Names(Tables));   // the last 200 table turns back into an empty one
         }
 
         // J16
@@ -136,6 +140,11 @@ namespace Game.Tests
             Run("run 0.1");
             Assert.Equal(7, Last("USER_JOIN_ROOM").GetInt("roomid"));
             Assert.False(On(P.TrimEnd('/')));
+            Run("push CREATE_TABLE_PREPARE {\"status\":true,\"roomMoneyCash\":[100],\"roomMaxUser\":4}");   // no options
+            Run("run 0.1");
+            Assert.True(On(P.TrimEnd('/')) && !On(P + "containerCheckbox"));
+            Run("call LobbyController TaoBan");
+            Assert.False(Last("CREATE_TABLE").ContainsKey("extkey"));
         }
 
         // J18

@@ -34,6 +34,7 @@ namespace UnityEngine
         static string pendingScene;
 
         public static void RegisterScene(string name, Action build) { scenes[name] = build; }
+        internal static string SceneAt(int index) { return index >= 0 && index < scenes.Count ? scenes.Keys.ElementAt(index) : string.Empty; }
         public static void RegisterResource(string path, Object asset) { resources[path] = asset; }
         public static void RegisterBundleAsset(string bundle, string assetName, Object asset)
         {
@@ -329,4 +330,10 @@ namespace UnityEngine.SceneManagement
     }
 
     public struct Scene { public string name { get; internal set; } }
+
+    // The build index is the order the host registered the scenes in; a scene's path is its name.
+    public static class SceneUtility
+    {
+        public static string GetScenePathByBuildIndex(int buildIndex) { return Engine.SceneAt(buildIndex); }
+    }
 }

@@ -142,7 +142,7 @@ namespace TELRINIA.Utility
             if (Fading)
                 return;
 
-            Instance.m_LevelName = string.Empty;
+            Instance.m_LevelName = System.IO.Path.GetFileNameWithoutExtension(SceneUtility.GetScenePathByBuildIndex(aLevelIndex));
             Instance.StartFade(aFadeOutTime, aFadeInTime, aColor);
         }
 

@@ -406,6 +406,7 @@ namespace TELRINIA.UI.Game
                                         {
                                             TimeSpan tsRemainTime = timeEnd - ConvertToDateTime(timeSever);
                                             StartCoroutine(HUDCanvas.Instance.ItemGioVang.GetComponent<EvenIconGioVang>().ShowIconEven(info.title, tsRemainTime, info.id));
+                                            ModalLoading.Hide();
                                             return;
                                         }
                                     }
@@ -799,7 +800,7 @@ namespace TELRINIA.UI.Game
                     type = BroadcastType.Event;
                 }
                 int priority = int.Parse(itemJsonData["priority"].ToString());
-                TextRunnerLoop.Instance.AddBroadCast(content, LifeCycle.Loop, type, (BroadcastPriority)priority, eventId, repeat);
+                TextRunnerLoop.Instance.AddBroadCast(content, lifetime, type, (BroadcastPriority)priority, eventId, repeat);
             }
         }
         #endregion

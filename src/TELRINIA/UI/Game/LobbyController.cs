@@ -139,12 +139,6 @@ namespace TELRINIA.UI.Game
 
         public void SortClick()
         {
-            List < UserVariable > lstUserVal = new List<UserVariable> ();
-            lstUserVal.Add(new SFSUserVariable("UserCash", 2000));
-            lstUserVal.Add(new SFSUserVariable("UserCash_S", 2000));
-            sfs.Send(new SetUserVariablesRequest(lstUserVal));
-
-
             sortDesc = !sortDesc;
             Color activeColor = new Color(1f, 1f, 1f, 1f);
             Color deactiveColor = new Color(0f, 0f, 0f, 0.5f);
@@ -751,9 +745,8 @@ namespace TELRINIA.UI.Game
                 }
             }
             // A room is dropped outright only while another table of the same stake still has a
-            // free seat. Otherwise, if it is the first entry, it turns back into an empty template
-            // under a fresh id. In every other case nothing changes, including when the room is
-            // not in the list.
+            // free seat. Otherwise it turns back into an empty template under a fresh id. Nothing
+            // changes when the room is not in the list.
             if (templateCnt > 0)
             {
                 tables.RemoveAt(removedRoomIdx);
@@ -766,7 +759,7 @@ namespace TELRINIA.UI.Game
                     }
                 }
             }
-            else if (removedRoomIdx == 0)
+            else if (removedRoomIdx >= 0)
             {
                 Table tb = tables[removedRoomIdx];
                 int oldRoomId = tb.id;
@@ -828,7 +821,7 @@ namespace TELRINIA.UI.Game
                                 id = maxUnitRoomId,
                                 count_users = 0,
                                 total_users = tableTemplates[i].total_users,
-                                template = false,
+                                template = true,
                                 cash = tableTemplates[i].cash,
                                 min_cash = tableTemplates[i].min_cash
                             };
@@ -1017,10 +1010,11 @@ namespace TELRINIA.UI.Game
                             }
                         }
 
-                        arrExtKey = param.GetUtfStringArray("roomParaExtKey");
+                        // A reply without extension keys gives none, so TaoBan sends no options.
+                        arrExtKey = param.GetUtfStringArray("roomParaExtKey") ?? new string[0];
                         // One flag per extension key, all false until changed. TaoBan sends keys
                         // and flags as parallel arrays in this order.
-                        arrExtVal = new bool[param.GetUtfStringArray("roomParaExtKey").Length];
+                        arrExtVal = new bool[arrExtKey.Length];
 
                         string[] roomParaExtKey = null;
                         string[] roomParaExtName = null;

@@ -73,7 +73,7 @@ namespace TELRINIA.UI.Prefaps
                 string str = config.icon;
                 // An icon starting with "http" is downloaded. Otherwise it is loaded from the
                 // local sprite path.
-                if (str.ToLower().StartsWith("http"))
+                if (!string.IsNullOrEmpty(str) && str.ToLower().StartsWith("http"))
                 {
                     StartCoroutine(Syrevia.Commons.LoadImage(Icon, str));
                 }
