@@ -114,6 +114,7 @@ public class GameResourcesManager : MonoBehaviour
         }
 
         this.currentProgress = 1f;
+        download.Dispose();
     }
 
     public IEnumerator loadBundle(string bundleName, Action<AssetBundle> OnFinish)
@@ -140,6 +141,7 @@ public class GameResourcesManager : MonoBehaviour
         {
             OnFinish(null);
         }
+        download.Dispose();
     }
 
     public bool isVersionCache(string bundleName)

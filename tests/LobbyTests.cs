@@ -74,7 +74,7 @@ namespace Game.Tests
             Run("run 0.1");
             Run("call LobbyController SortClick");
             Assert.Equal(new[] { "-3", "14", "13", "-2", "12" }, Names(Tables));   // equal stakes keep no set order
-            Assert.Equal(0, Sent("SET_USER_VARIABLES"));   // sorting leaves the player's cash alone
+            Assert.Equal(StaticData.baseUser.balances.RUB, Last("SET_USER_VARIABLES").GetDouble("UserCash"));   // the player's own cash, not a fixed one
             Run("click LobbyController/TabSelectRoom/tlmn_1k");
             Run("run 0.1");
             Assert.Equal("tlmn_100", Last("UNSUBSCRIBE_ROOM_GROUP").GetUtfString("groupId"));

@@ -132,6 +132,9 @@ namespace UnityEngine
             }
         }
 
+        // Drops the downloaded bytes; a bundle already handed out stays loaded.
+        public void Dispose() { data = null; }
+
     }
 
     public class AssetBundle : Object

@@ -139,6 +139,12 @@ namespace TELRINIA.UI.Game
 
         public void SortClick()
         {
+            List < UserVariable > lstUserVal = new List<UserVariable> ();
+            lstUserVal.Add(new SFSUserVariable("UserCash", StaticData.baseUser.balances.RUB));
+            lstUserVal.Add(new SFSUserVariable("UserCash_S", StaticData.baseUser.balances.RUB));
+            sfs.Send(new SetUserVariablesRequest(lstUserVal));
+
+
             sortDesc = !sortDesc;
             Color activeColor = new Color(1f, 1f, 1f, 1f);
             Color deactiveColor = new Color(0f, 0f, 0f, 0.5f);
