@@ -105,6 +105,10 @@ public class Mini3CayCardManager : MonoBehaviour {
 
 	void OnDisable() {
 		ani.Play ("idle");
+		// ShowPopup subscribes again when the panel is opened.
+		if (sfs != null) {
+			sfs.RemoveEventListener (SFSEvent.EXTENSION_RESPONSE, ResponseReceived);
+		}
 	}
 
 	IEnumerator DelayAnim(GameObject go) {
@@ -136,9 +140,9 @@ public class Mini3CayCardManager : MonoBehaviour {
 		string cmd = (string)evt.Params ["cmd"];
 		SFSObject pars = (SFSObject)evt.Params ["params"];
 
-		// A response with statusMini false is dropped here, before it reaches LoadState or
-		// ShowResult.
-		if (!pars.GetBool ("statusMini")) {
+		// A response without statusMini is dropped here; a false one goes on to LoadState or
+		// ShowResult, which show its message.
+		if (!pars.ContainsKey ("statusMini")) {
 			return;
 		}
 		Debug.Log (cmd);
@@ -193,10 +197,15 @@ public class Mini3CayCardManager : MonoBehaviour {
 
 		string message = pars.GetUtfString ("message");
 		string info = pars.GetUtfString("info");
+		if (!pars.GetBool ("statusMini")) {
+			ModalDialogInstance.Init ().Show (message);
+			return;
+		}
 		
 		// info is a JSON array of objects with a "factor" field. The help table reads entries 0 to
-		// 6, lowest hand first, so at least seven are needed.
+		// 6, lowest hand first, so at least seven are needed; each state replaces the last one's.
 		IList listFactor = (IList)Json.Deserialize(info);
+		listTraThuong.Clear();
 		for (int i = 0; i < listFactor.Count; i++)
 		{
 			IDictionary listObject = (IDictionary)listFactor[i];
@@ -204,10 +213,6 @@ public class Mini3CayCardManager : MonoBehaviour {
 			listTraThuong.Add(factor);
 		}
 		Debug.Log(info);
-		if (!pars.GetBool ("statusMini")) {
-			ModalDialogInstance.Init ().Show (message);
-			return;
-		}
 		List<int> dsMucCuoc = pars.GetIntArray ("dsMucCuoc").ToList<int>();
 		string traTienHu = string.Empty;
 		// Bet levels fill the buttons by index, so the server must not send more levels than
@@ -334,8 +339,8 @@ public class Mini3CayCardManager : MonoBehaviour {
 
     }
 	/// <summary>
-	/// Draws every 3 seconds until the balance no longer covers the bet. A draw that comes while a
-	/// spin is still running is ignored by Quay.
+	/// Draws every 3 seconds until the balance no longer covers the bet, then switches auto-spin
+	/// off. A draw that comes while a spin is still running is ignored by Quay.
 	/// </summary>
 	public IEnumerator AutoSpin()
 	{
@@ -347,6 +352,7 @@ public class Mini3CayCardManager : MonoBehaviour {
 				// This run has ended, so a fresh enumerator is stored for the next time auto-spin
 				// is switched on.
 				ie = AutoSpin();
+				checkAutoSpin = false;
 				CheckAuToSpinImage.SetActive(false);
 				break;
 			}
@@ -404,6 +410,8 @@ public class Mini3CayCardManager : MonoBehaviour {
 		if (!DangQuay) {
 			ani.Play ("bacay_spin");
 			DangQuay = true;
+			// A reply with no win, or an error, leaves no earlier win to show at the spin's end.
+			cashReceiv = 0;
 			Quay_OnClick ();
 			// Loads each card's animation timer, which FixedUpdate watches to detect the end of
 			// the spin.

@@ -12,8 +12,8 @@ public class Mini3CayPriceButton : MonoBehaviour {
 	public static Mini3CayPriceButton Instance;
 	Mini3CayCardManager bacay;
     /// <summary>
-    /// Every time the panel is enabled, the bet goes back to 200 and this object becomes the shared
-    /// Instance.
+    /// Every time the panel is enabled, the bet (and the jackpot text's tag) goes back to 200 and
+    /// this object becomes the shared Instance.
     /// </summary>
     void OnEnable()
     {
@@ -21,6 +21,8 @@ public class Mini3CayPriceButton : MonoBehaviour {
         // set mac dinh mt moi lan vao phong
         MucDatCuoc = 200;
         SetColor();
+        if (bacay != null)
+            bacay.HuTxt.tag = "txtHuMini3Cay_"+MucDatCuoc;
     }
 	void Start() {
 		bacay = GameObject.FindObjectOfType<Mini3CayCardManager> ();

@@ -90,6 +90,11 @@ public class MiniPokerCardManager : MonoBehaviour
     {
         // Returns the animator to idle so the popup never reopens partway through the spin clip.
         ani.Play("idle");
+        // ShowPopup subscribes again when the popup is opened.
+        if (sfs != null)
+        {
+            sfs.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, ResponseReceived);
+        }
     }
     void OnEnable()
     {
@@ -211,6 +216,7 @@ public class MiniPokerCardManager : MonoBehaviour
                 // This enumerator is about to finish and cannot be started again, so a fresh one
                 // replaces it for the next AutoBtn press.
                 this.ie = AutoSpin();
+                checkAutoSpin = false;
                 checkAuto.SetActive(false);
                 yield break;
             }
@@ -236,6 +242,8 @@ public class MiniPokerCardManager : MonoBehaviour
             // reads those timers to clear DangQuay and to show the winnings.
             ani.Play("poker_spin");
             DangQuay = true;
+            // A reply with no win, or an error, leaves no earlier win to show at the spin's end.
+            cashReceiv = 0;
             Quay_OnClick();
             for (int i = 0; i < SlotBai; i++)
             {
@@ -421,13 +429,13 @@ public class MiniPokerCardManager : MonoBehaviour
 
 	/// <summary>
 	/// Every extension response on the shared connection arrives here. Anything without statusMini
-	/// set to true is dropped before the command is checked.
+	/// is dropped before the command is checked.
 	/// </summary>
 	private void ResponseReceived(BaseEvent evt)
     {
         string command = (string)evt.Params["cmd"];
         SFSObject spar = (SFSObject)evt.Params["params"];
-        if (!spar.GetBool("statusMini"))
+        if (!spar.ContainsKey("statusMini"))
         {
             return;
         }
@@ -485,9 +493,11 @@ public class MiniPokerCardManager : MonoBehaviour
         string msg = pars.GetUtfString("message");
         string json = pars.GetUtfString("info");
         var dict = (IList)Json.Deserialize(json);
-        // The info JSON is an array of objects carrying "factor". It is read only once per enable.
-        if(!checkOn)
+        // The info JSON is an array of objects carrying "factor". It is read from the first good
+        // state of each enable.
+        if(!checkOn && pars.GetBool("statusMini"))
         {
+            this.listTraThuong.Clear();
             for (int i = 0; i < dict.Count; i++)
             {
                 var config = (IDictionary)dict[i];
@@ -539,8 +549,6 @@ public class MiniPokerCardManager : MonoBehaviour
 
     private void ShowResult(SFSObject pars)
     {
-        jackpotBanker = pars.GetDouble("jackpotBanker");
-        StartCoroutine(Commons.CurrencyChange(this.HuTxt, double.Parse(HuTxt.text), jackpotBanker, .3f, false));
         string msg = pars.GetUtfString("message");
 
 
@@ -550,6 +558,8 @@ public class MiniPokerCardManager : MonoBehaviour
         }
         else
         {
+            jackpotBanker = pars.GetDouble("jackpotBanker");
+            StartCoroutine(Commons.CurrencyChange(this.HuTxt, double.Parse(HuTxt.text), jackpotBanker, .3f, false));
             List<int> cards = pars.GetIntArray("MiniPokerCards").ToList();
             string cardStr = string.Empty;
             Debug.Log("Show Ket quaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaaa");

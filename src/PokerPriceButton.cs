@@ -19,9 +19,13 @@ public class PokerPriceButton : MonoBehaviour
     private void OnEnable()
     {
         PokerPriceButton.Instance = this;
-        // Every enable resets the bet to 200.
+        // Every enable resets the bet, and the pot text's tag, to 200.
         this.MucDatCuoc = 200;
         SetColor();
+        if (this.poker != null)
+        {
+            this.poker.HuTxt.tag = "txtHuMiniPoker_200";
+        }
     }
     void Start()
     {

@@ -120,6 +120,32 @@ namespace Game.Tests
             Run("call " + BaCay + " BtnBack_Onclick @" + BaCay + "/ThanhTich");
             Run("run 0.1");
             Assert.Equal(0, Find(BaCay + "/XepHangPanel").transform.childCount);
+            Run("call " + BaCay + " BtnCloseClick");
+            Run("call HUDCanvas/HUD BaCay_OnClick");   // reopened at 200: that level's jackpot updates reach the text
+            Run("run 1");
+            Run("push GLOBAL_MESSAGE {\"type\":\"UPDATE_CASH\",\"userCashAffect\":5000,\"miniGame\":1,\"TAG\":\"txtHuMini3Cay_200\"}");
+            Run("run 3");
+            Assert.Equal("805,000", Txt(BaCay + "/HuTxt"));
+        }
+
+        // J24: a spin the server turns down shows its message, not the last spin's win
+        [Fact]
+        public void ThreeCardsSpinTurnedDownShowsTheServerMessage()
+        {
+            string data = Data();
+            Home(data);
+            Run("call HUDCanvas/HUD BaCay_OnClick");
+            Run("run 1");
+            Run("call " + BaCay + " Quay");
+            Run("run 4");
+            File.WriteAllText(Path.Combine(data, "sfs", "MINI_BA_CAY_QUAY.json"), "{\"cmd\":\"MINI_BA_CAY_KQ\",\"params\":{\"statusMini\":false,\"message\":\"Hệ thống bận\"}}");
+            Run("call " + BaCay + " Quay");
+            Run("run 2.2");
+            Assert.Equal("Hệ thống bận", Alert);
+            Assert.False(Find(BaCay + "/coinReceived").activeSelf);
+            Run("push MINI_BA_CAY_GET_STATE {\"statusMini\":false,\"message\":\"Bảo trì\"}");
+            Run("run 0.1");
+            Assert.Equal("Bảo trì", Alert);
         }
 
         // J25
