@@ -310,8 +310,13 @@ public class MiniTaiXiuController : MonoBehaviour
     {
         countdownLoadState = 0;
         GAME_STATE_Cur = "Load State";
-        // Outside PLAYING, all chip buttons are locked and both confirm buttons are hidden.
-        if (gameState != GAME_STATE.PLAYING)
+        if (checkOn == true)
+        {
+            ResetInfo();
+        }
+        // Outside PLAYING (the state this sync reports), all chip buttons are locked and both
+        // confirm buttons are hidden.
+        if ((GAME_STATE)pars.GetInt("gameState") != GAME_STATE.PLAYING)
         {
             if (soTienDatCuaTai > soTienDatCuaXiu)
             {
@@ -338,7 +343,6 @@ public class MiniTaiXiuController : MonoBehaviour
 
         if (checkOn == true)
         {
-            ResetInfo();
             Debug.Log("check On");
             // timeWait is the full round length used by the timer fill. If the server omits
             // "timeWaiting" and none is stored, the first timeRemain is used instead.
@@ -535,7 +539,8 @@ public class MiniTaiXiuController : MonoBehaviour
         gameState = (GAME_STATE)pars.GetInt("gameState");
     }
     /// <summary>
-    /// Clears all per-round state and re-enables the chips and side buttons.
+    /// Clears all per-round state and re-enables the chips and side buttons; ListBtnCuoc[7] waits
+    /// for a chip.
     /// </summary>
     void ResetInfo()
     {
@@ -547,6 +552,7 @@ public class MiniTaiXiuController : MonoBehaviour
         {
             ListBtnCuoc[i].interactable = true;
         }
+        ListBtnCuoc[7].interactable = false;
         TaiLogoIma.transform.localScale = new Vector3(1, 1, 1);
         TaiLogoIma.color = new Color(1, 1, 1, 1);
         XiuLogoIma.transform.localScale = new Vector3(1, 1, 1);
@@ -958,7 +964,6 @@ public class MiniTaiXiuController : MonoBehaviour
             else
             {
                 mess = "XỈU";
-                StartCoroutine(AniImage(XiuLogoIma));
                 IEnumerator TaiReturn = AniImage(XiuLogoIma);
                 StartCoroutine(TaiReturn);
                 listCo.Add(TaiReturn);

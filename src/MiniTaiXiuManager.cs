@@ -64,8 +64,9 @@ public class MiniTaiXiuManager : MonoBehaviour
 
         SFSObject pars = (SFSObject)evt.Params["params"];
 
-        // Any reply whose statusMini is false stops here, whatever its command.
-        if (!pars.GetBool("statusMini"))
+        // Any reply without statusMini stops here, whatever its command; a false one goes on to its
+        // handler.
+        if (!pars.ContainsKey("statusMini"))
         {
             return;
         }

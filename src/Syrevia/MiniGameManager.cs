@@ -180,7 +180,7 @@ namespace Syrevia{
             }
 
             this.isShowMenu = true;
-            StartCoroutine(Commons.MoveObjectToLocalPos(
+            cMenuAntimation = StartCoroutine(Commons.MoveObjectToLocalPos(
                 MenuDetail.gameObject,
                 MenuDetail.gameObject.transform.localPosition,
                 Vector3.zero,
@@ -197,7 +197,7 @@ namespace Syrevia{
                 StopCoroutine(cMenuAntimation);
             }
             this.isShowMenu = false;
-            StartCoroutine(Commons.MoveObjectToLocalPos(
+            cMenuAntimation = StartCoroutine(Commons.MoveObjectToLocalPos(
                 MenuDetail.gameObject,
                 MenuDetail.gameObject.transform.localPosition,
                 Vector3.forward * 320,
