@@ -68,6 +68,7 @@ public class GiftCode : MonoBehaviour
                 else
                 {
                         ModalDialogInstance.Init().Show("LỖI KẾT NỐI", "Không kết nối được tới máy chủ, mời bạn thử lại sau ít phút!");
+                    txtNotify.text = string.Empty;
                     return;
                 }
             }));

@@ -73,8 +73,8 @@ public class ModalPanel : MonoBehaviour
         if (string.IsNullOrEmpty(mess))
             return;
 
-        // Cancels a hide started by ClosePanel, so its delayed SetActive(false) cannot close the
-        // dialog that is being reopened.
+        // Cancels a hide started by ClosePanel or a backdrop tap, so its delayed SetActive(false)
+        // cannot close the dialog that is being reopened.
         if (cModalPanel != null)
         {
             StopCoroutine(cModalPanel);
@@ -183,12 +183,12 @@ public class ModalPanel : MonoBehaviour
             // corners[0] is bottom-left and corners[2] is top-right.
             if (localtouch.x < corners[0].x || localtouch.x > corners[2].x || localtouch.y < corners[0].y || localtouch.y > corners[2].y)
             {
-                StartCoroutine(Hide());
+                cModalPanel = StartCoroutine(Hide());
             }
         }
         else
         {
-            StartCoroutine(Hide());
+            cModalPanel = StartCoroutine(Hide());
             return;
         }
     }

@@ -24,8 +24,8 @@ public class SendMessage : MonoBehaviour
     }
     /// <summary>
     /// Allows one message per 120 seconds. PlayerPrefs "Time" holds the Unix seconds of the last
-    /// successful send, and GetInt gives 0 when it is unset, so the first send passes. A last send
-    /// at 1000 and now 1100 gives 100, which is refused.
+    /// send that is waiting or succeeded, and GetInt gives 0 when it is unset, so the first send
+    /// passes. A last send at 1000 and now 1100 gives 100, which is refused.
     /// </summary>
     public void SendOnClick()
     {
@@ -48,6 +48,8 @@ public class SendMessage : MonoBehaviour
         else
         {
             txtNotify.text = "Vui lòng đợi trong ít phút!!!";
+            // Saved before the reply, so presses while it is on its way are refused.
+            PlayerPrefs.SetInt("Time", unixTimestamp);
             SendMessJsonBody data = new SendMessJsonBody
             {
                 userId = StaticData.user.userId,
@@ -65,12 +67,12 @@ public class SendMessage : MonoBehaviour
                     if (errorcode == "Ok")
                     {
                         txtNotify.text = "Gửi thư thành công!!!";
-                        // Saved only on "Ok", so a failed send does not start the cooldown.
-                        PlayerPrefs.SetInt("Time", unixTimestamp);
                     }
                     else
                     {
                         txtNotify.text = "Gửi thất bại.Vui lòng kiểm tra lại!!!";
+                        // A failed send does not start the cooldown.
+                        PlayerPrefs.SetInt("Time", oldSaveTime);
 
                     }
                     // Both inputs are cleared on any server reply, including a failure.
@@ -80,6 +82,7 @@ public class SendMessage : MonoBehaviour
                 else
                 {
                     TELRINIA.UI.Prefaps.ModalDialogInstance.Init().Show("LỖI KẾT NỐI", "Không kết nối được tới máy chủ, mời bạn thử lại sau ít phút!");
+                    PlayerPrefs.SetInt("Time", oldSaveTime);
                     return;
                 }
             })));

@@ -172,6 +172,11 @@ namespace Game.Tests
             Run("push GLOBAL_MESSAGE {\"type\":\"UPDATE_CASH\",\"userCashAffect\":-300,\"miniGame\":1}");
             Run("run 3");
             Assert.Equal("52,200", Txt("HUDCanvas/Avatar/txtCash"));   // two mini-game updates (no total) only move the text
+            Run("push GLOBAL_MESSAGE {\"type\":\"UPDATE_CASH\",\"userCashAffect\":1000,\"miniGame\":1}");
+            Run("run 0.3");
+            Run("push GLOBAL_MESSAGE {\"type\":\"UPDATE_CASH\",\"userCashAffect\":2000,\"miniGame\":1}");
+            Run("run 3");
+            Assert.Equal("55,200", Txt("HUDCanvas/Avatar/txtCash"));   // a mini-game update is stopped too and goes on from its end
         }
 
         // J13

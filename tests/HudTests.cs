@@ -126,6 +126,11 @@ namespace Game.Tests
             Run("run 1");
             Assert.Equal("nguoiA", Host.Sfs.Requests.Last(r => r.Cmd == "KICK_USER").Params.GetUtfString("userName"));
             Assert.Equal("Đã sút người chơi khỏi bàn", Alert);
+            UnityEngine.Object.Destroy(Find("HUDCanvas/playerInfoDialog"));   // as a scene change does
+            Run("run 0.1");
+            Run("push KICK_USER {\"status\":true,\"message\":\"Lại\"}");
+            Run("run 0.1");
+            Assert.Equal("Đã sút người chơi khỏi bàn", Alert);
         }
 
         // J29: no good answer within 10 s closes the profile with a busy message.

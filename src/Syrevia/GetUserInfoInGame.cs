@@ -68,6 +68,12 @@ namespace Syrevia
             Clear();
         }
 
+        void OnDestroy()
+        {
+            // The connection outlives this popup, so its handler is removed with it.
+            if (sfs != null) sfs.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, ResponseReceived);
+        }
+
         private void ResponseReceived(BaseEvent evt)
         {
             // Any extension response stops the spinner, including commands not handled here.
@@ -216,6 +222,8 @@ namespace Syrevia
         {
             Waiting.Start();
             getCount = 1;
+            if (cGetInfo != null)
+                StopCoroutine(cGetInfo);
             cGetInfo = StartCoroutine(getInfo());
         }
 

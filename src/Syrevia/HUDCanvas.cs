@@ -593,7 +593,7 @@ namespace Syrevia {
                 StopCoroutine(cMenuAntimation);
             }
             isShowMenu = true;
-            StartCoroutine(Commons.MoveObjectToLocalPos(MenuDetail.gameObject, 
+            cMenuAntimation = StartCoroutine(Commons.MoveObjectToLocalPos(MenuDetail.gameObject, 
                 MenuDetail.gameObject.transform.localPosition, 
                 Vector3.zero, Vector3.one));
         }
@@ -608,7 +608,7 @@ namespace Syrevia {
                 StopCoroutine(cMenuAntimation);
             }
             isShowMenu = false;
-            yield return StartCoroutine(Commons.MoveObjectToLocalPos(MenuDetail.gameObject, 
+            yield return cMenuAntimation = StartCoroutine(Commons.MoveObjectToLocalPos(MenuDetail.gameObject, 
                 MenuDetail.gameObject.transform.localPosition, 
                 Vector3.forward * 320f, Vector3.zero));
             if (isDisplayMiniGame)

@@ -331,9 +331,10 @@ namespace Scripts.Network
 
                         if (gameobj != null)
                         {
-                            // A positive lastUpdateTotalCash means an earlier animation with a total is pending.
-                            // It is stopped and its text jumps to that total before the new one
-                            // starts.
+                            // A positive lastUpdateTotalCash means an earlier animation is pending: it holds
+                            // that animation's total, or the end value that one without a total takes on when
+                            // it reads the text and no other value is pending. It is stopped and its text
+                            // jumps to that value before the new one starts.
                             if (coroutineUpdateCash != null && lastUpdateTotalCash > 0)
                             {
                                 mInstance.StopCoroutine(coroutineUpdateCash);
@@ -413,6 +414,10 @@ namespace Scripts.Network
                 oldCash = 0;
             }
             double newCash = oldCash + changeCash;
+            if (totalCash == -1 && lastUpdateTotalCash <= 0)
+            {
+                lastUpdateTotalCash = newCash;
+            }
             yield return mInstance.StartCoroutine(Syrevia.Commons.CurrencyChange(txtUserCash, oldCash, newCash, 1f, true));
 
             // Afterwards the text is set to the exact total, unless the total is -1.

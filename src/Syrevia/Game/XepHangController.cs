@@ -35,6 +35,7 @@ namespace Syrevia.Game
         public RectTransform PanelUserItem;
         public GameObject BtnUserItem;
         bool checkInitUserItem;
+        Coroutine cLoadTop;
 
         public void Awake()
         {
@@ -69,8 +70,11 @@ namespace Syrevia.Game
 
         void OnEnable()
         {
-            // Each enable reloads the wealth ranking.
+            // Each enable reloads the wealth ranking, and its tab is the only one highlighted.
             LoadTopRich(GetTopRich, 1);
+            ResetColorUnderBtn();
+            ListBtnTopPanel[0].GetComponentsInChildren<Image>()[1].color = new Color(1, 1, 1, 1);
+            resetRank();
             listRank[0].color = Config.HIGHLIGHT_COLOR;
         }
 
@@ -126,7 +130,12 @@ namespace Syrevia.Game
 
             KeyValue.Add("gameType", gameTypeVal);
 
-            StartCoroutine(Commons.GetDataAPI(Commons.URLEndpoint.Main, getTop, KeyValue, (UnityWebRequest www) =>
+            // A request still on its way is dropped, so only the last tab picked fills the rows.
+            if (cLoadTop != null)
+            {
+                StopCoroutine(cLoadTop);
+            }
+            cLoadTop = StartCoroutine(Commons.GetDataAPI(Commons.URLEndpoint.Main, getTop, KeyValue, (UnityWebRequest www) =>
             {
                 if (www.error == null)
                 {

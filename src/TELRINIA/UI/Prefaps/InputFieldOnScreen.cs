@@ -12,6 +12,7 @@ namespace TELRINIA.UI.Prefaps
 	{
 		private InputField p_currentInput;
 		private Vector3 p_originalPosition;
+		private Coroutine p_moveTheViewUp;
 		
 		#region MonoBehaviour methods
 		
@@ -26,6 +27,8 @@ namespace TELRINIA.UI.Prefaps
 			{
 				if (!p_currentInput.isFocused)
 				{
+					// A move still waiting for the keyboard is stopped, so it cannot lift the restored view.
+					if (p_moveTheViewUp != null) StopCoroutine(p_moveTheViewUp);
 					transform.position = p_originalPosition;
 					p_currentInput = null;
 				}
@@ -50,7 +53,7 @@ namespace TELRINIA.UI.Prefaps
 						// Start the coroutine to check if the keyboard has been shown,
 						// and then move the view up (if required)
 						
-						StartCoroutine(MoveTheViewUp(input, bottomLeft.y));
+						p_moveTheViewUp = StartCoroutine(MoveTheViewUp(input, bottomLeft.y));
 					}
 				}
 			}
@@ -74,10 +77,10 @@ namespace TELRINIA.UI.Prefaps
 			
 				using (AndroidJavaClass unityClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 				{
-					AndroidJavaObject activity   = unityClass.GetStatic<AndroidJavaObject>("currentActivity");
-					AndroidJavaObject unityPlayer= activity.Get<AndroidJavaObject>("mUnityPlayer");
+					using AndroidJavaObject activity   = unityClass.GetStatic<AndroidJavaObject>("currentActivity");
+					using AndroidJavaObject unityPlayer= activity.Get<AndroidJavaObject>("mUnityPlayer");
 		
-					AndroidJavaObject view = unityPlayer.Call<AndroidJavaObject>("getView");
+					using AndroidJavaObject view = unityPlayer.Call<AndroidJavaObject>("getView");
 				
 					using (AndroidJavaObject rect = new AndroidJavaObject("android.graphics.Rect"))
 					{
