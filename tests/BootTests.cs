@@ -22,7 +22,7 @@ namespace Game.Tests
                 + begin + "\",\"endTime\":\"" + end + "\",\"enabled\":true}]}}},{\"id\":\"n\",\"title\":\"Nạp thẻ\",\"eventType\":\"normal\"}]");
         }
 
-        // J01 (two new bundles; the stand-in's downloads jump from 0 to 1, so the first one is reported half done)
+        // two new bundles; the stand-in's downloads jump from 0 to 1, so the first one is reported half done
         [Fact]
         public void BootDownloadsNewBundlesWithProgressAndKeepsTheHud()
         {
@@ -45,7 +45,7 @@ namespace Game.Tests
             Assert.Equal(1, StaticData.CARD_BUY_ENABLED);
         }
 
-        // J01: the app config cannot be fetched; a reply without its data object keeps the default switches and goes on
+        // the app config cannot be fetched; a reply without its data object keeps the default switches and goes on
         [Fact]
         public void BootWithoutAppConfigShowsConnectionErrorAndWithoutItsDataGoesOn()
         {
@@ -58,7 +58,6 @@ namespace Game.Tests
             Assert.NotNull(Find("HUDCanvas/HUD"));
         }
 
-        // J02
         [Fact]
         public void GuestLoginPassesThroughTheLoadingScene()
         {
@@ -73,7 +72,6 @@ namespace Game.Tests
             Assert.Equal(1f, bar.fillAmount);
         }
 
-        // J06
         [Fact]
         public void TaiXiuStateShowsOnTheHomeIcon()
         {
@@ -94,7 +92,7 @@ namespace Game.Tests
             Assert.Equal("taiShowImg", icon.TaiXiuImgShow.sprite.name);
         }
 
-        // J07: a golden hour running now shows its icon, and the jackpot events still mark their own game's icon at their bet's slot (one GET_TIME for all events)
+        // a golden hour running now shows its icon, and the jackpot events still mark their own game's icon at their bet's slot (one GET_TIME for all events)
         [Fact]
         public void GoldenHourRunningShowsItsIconAndJackpotBadgesGoOnTheirGames()
         {
@@ -107,7 +105,7 @@ namespace Game.Tests
             Assert.Equal(3, StaticData.checkJackpotEvent[1][2]);
         }
 
-        // J07: a frame still to come shows its start
+        // a frame still to come shows its start
         [Fact]
         public void GoldenHourAheadShowsItsStart()
         {

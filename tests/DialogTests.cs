@@ -1,4 +1,4 @@
-// The HUD's other dialogs: events, gift codes, friends and support, top winners, deposit history, message dialog, keyboard (J34-J40).
+// The HUD's other dialogs: events, gift codes, friends and support, top winners, deposit history, message dialog, keyboard.
 using System;
 using System.IO;
 using System.Linq;
@@ -17,7 +17,6 @@ namespace Game.Tests
         static int Kids(string path) { return Find(path).transform.childCount; }
         static string Query(string path) { return Host.Http.Requests.LastOrDefault(r => r.Path == path).Query; }
 
-        // J34
         [Fact]
         public void EventGalleryOpensDetailByIndexAndByIdGoesBackAndCloses()
         {
@@ -44,7 +43,7 @@ namespace Game.Tests
             Assert.False(On("HUDCanvas/EventDialog"));
         }
 
-        // J34: the golden hour's last seconds count down on the icon and the open popup, then the icon hides.
+        // the golden hour's last seconds count down on the icon and the open popup, then the icon hides.
         [Fact]
         public void GoldenHourIconCountsDownOpensItsTextAndHidesAtTheEnd()
         {
@@ -64,7 +63,6 @@ namespace Game.Tests
             Assert.False(On("HUDCanvas/ItemGioVang"));
         }
 
-        // J35
         [Fact]
         public void GiftCodeChecksEmptyCodeThenRedeemsOrReportsAnInvalidCode()
         {
@@ -90,7 +88,6 @@ namespace Game.Tests
             Assert.Equal("SAI", Get<InputField>("HUDCanvas/GiftDialog/GiftCodePanel/Pass").text);
         }
 
-        // J35
         [Fact]
         public void GiftHubOpensItsPanelsAndClosesAfterTheAnimation()
         {
@@ -109,7 +106,6 @@ namespace Game.Tests
             Assert.False(On("HUDCanvas/GiftDialog"));
         }
 
-        // J36
         [Fact]
         public void FriendListIsRequestedWhenThePanelOpens()
         {
@@ -121,7 +117,7 @@ namespace Game.Tests
             Assert.False(On("HUDCanvas/friend"));
         }
 
-        // J36: empty content and the 120 s cooldown are refused; a failed send starts no cooldown.
+        // empty content and the 120 s cooldown are refused; a failed send starts no cooldown.
         [Fact]
         public void SupportMessageChecksContentAndCooldown()
         {
@@ -149,7 +145,7 @@ namespace Game.Tests
             Assert.Equal(2, Host.Http.Requests.Count(r => r.Path == "/blaze/user/mail-to-system"));
         }
 
-        // J37: rows of the current slot game's winners; reopening does not repeat them.
+        // rows of the current slot game's winners; reopening does not repeat them.
         [Fact]
         public void TopSlotWinnersListTheRowsOnce()
         {
@@ -168,7 +164,6 @@ namespace Game.Tests
             Assert.Equal(2, Kids("HUDCanvas/topUserPopup/panelTopUser"));
         }
 
-        // J38
         [Fact]
         public void DepositHistoryRowsAreShadedAlternately()
         {
@@ -182,7 +177,7 @@ namespace Game.Tests
             Assert.Equal(new[] { 1f, 0.25f, 1f }, rows.Select(r => r.GetComponent<Image>().color.a));
         }
 
-        // J39: buttons only with a text, title upper-cased, the button's event then the close; a pending close is cancelled by a new Show.
+        // buttons only with a text, title upper-cased, the button's event then the close; a pending close is cancelled by a new Show.
         [Fact]
         public void MessageDialogButtonsRunTheirEventThenClose()
         {
@@ -206,7 +201,7 @@ namespace Game.Tests
             Assert.False(On(Box + "bottomPanel"));
         }
 
-        // J39: with buttons only a tap outside the box closes; without, any tap. ConnectDailog closes itself.
+        // with buttons only a tap outside the box closes; without, any tap. ConnectDailog closes itself.
         [Fact]
         public void BackdropTapClosesOutsideTheBoxOrAlwaysWithoutButtons()
         {
@@ -230,7 +225,7 @@ namespace Game.Tests
             Assert.False(On("HUDCanvas/ConnectDailog"));
         }
 
-        // J40: a focused field behind the keyboard lifts its dialog until it loses focus; one above it does not.
+        // a focused field behind the keyboard lifts its dialog until it loses focus; one above it does not.
         [Fact]
         public void FocusedInputIsKeptAboveTheKeyboard()
         {

@@ -1,4 +1,4 @@
-// The home screen: balance and pushes, badges, feature switches, log out, game tiles, fades (J08-J14).
+// The home screen: balance and pushes, badges, feature switches, log out, game tiles, fades.
 using System.IO;
 using System.Linq;
 using Player;
@@ -24,7 +24,6 @@ namespace Game.Tests
             return d;
         }
 
-        // J08
         [Fact]
         public void ServerPushesSetBalanceUserInfoBroadcastAndJoin()
         {
@@ -49,7 +48,6 @@ namespace Game.Tests
             Assert.Equal("abc", join.GetUtfString("password"));
         }
 
-        // J09
         [Fact]
         public void HomeBadgesCountWheelTurnsReadyMissionsAndUnreadMail()
         {
@@ -60,7 +58,6 @@ namespace Game.Tests
             Assert.True(On("HUDCanvas/notiNumberIcon") && On("HUDCanvas/red_icon_mail"));
         }
 
-        // J10
         [Fact]
         public void FeatureSwitchesFollowTheAppConfig()
         {
@@ -71,7 +68,7 @@ namespace Game.Tests
             Assert.False(Find("HUDCanvas/napTienDialog/btnIAP").activeSelf);
         }
 
-        // J10: in review mode the paid parts hide; with in-app purchase on, only its top-up tab is left.
+        // in review mode the paid parts hide; with in-app purchase on, only its top-up tab is left.
         [Fact]
         public void ReviewModeHidesPaidFeaturesAndOffersInAppPurchase()
         {
@@ -83,7 +80,7 @@ namespace Game.Tests
             Assert.False(Find("HUDCanvas/napTienDialog/btnNap").activeSelf);
         }
 
-        // J11 (HUD logout on "Games", reached by SceneManager.LoadScene: the active scene picks the controller)
+        // HUD logout on "Games", reached by SceneManager.LoadScene: the active scene picks the controller
         [Fact]
         public void LogoutAsksThenClearsTheSessionAndLogsInAsGuestAgain()
         {
@@ -100,7 +97,7 @@ namespace Game.Tests
             Assert.Equal("Games", Engine.ActiveScene);
         }
 
-        // J11: the floating mini-game menu (kept from another scene) also logs out on "Games"
+        // the floating mini-game menu (kept from another scene) also logs out on "Games"
         [Fact]
         public void MiniMenuLogoutOnHomeAsksToLogOut()
         {
@@ -112,7 +109,6 @@ namespace Game.Tests
             Assert.Equal("Games", Engine.ActiveScene);
         }
 
-        // J12
         [Fact]
         public void GlobalPushesReachChatAndBadges()
         {
@@ -131,7 +127,7 @@ namespace Game.Tests
             Assert.Equal("8", Txt("HUDCanvas/txtNotiNumber"));
         }
 
-        // J12: each jar command updates its own tile (JAR_AICAP tile 2)
+        // each jar command updates its own tile (JAR_AICAP tile 2)
         [Fact]
         public void JarPushesUpdateTheirTiles()
         {
@@ -143,7 +139,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "3", "6", "9" }, Enumerable.Range(0, 3).Select(i => Txt(Tile(i) + "/txtHuLon")));
         }
 
-        // J12: a drop-down message is a notification (a jackpot one also loops on the ticker), others a dialog
+        // a drop-down message is a notification (a jackpot one also loops on the ticker), others a dialog
         [Fact]
         public void GlobalMessageNotifiesOrOpensADialog()
         {
@@ -157,7 +153,7 @@ namespace Game.Tests
             Assert.Equal("Bảo trì", Alert);
         }
 
-        // J12: a second balance update stops the first one's animation and goes on from its total
+        // a second balance update stops the first one's animation and goes on from its total
         [Fact]
         public void UpdateCashAnimatesToTheNewBalanceAcrossOverlappingUpdates()
         {
@@ -179,7 +175,6 @@ namespace Game.Tests
             Assert.Equal("55,200", Txt("HUDCanvas/Avatar/txtCash"));   // a mini-game update is stopped too and goes on from its end
         }
 
-        // J13
         [Fact]
         public void GameTilesShowTheirGameAndOpenIt()
         {
@@ -201,7 +196,7 @@ namespace Game.Tests
             Assert.Contains(Host.Http.Requests, r => r.Path == "/bundles/Android/aicap-scene");
         }
 
-        // J14 (and J13's slot tile)
+        // also the slot tile
         [Fact]
         public void SlotTileFadesToTheSlotLobbyAndDropsCallsDuringTheFade()
         {

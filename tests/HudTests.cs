@@ -1,4 +1,4 @@
-// The HUD and its dialogs: chrome, gift code, profile, prize exchange, rankings, top-up, daily missions (J27-J33).
+// The HUD and its dialogs: chrome, gift code, profile, prize exchange, rankings, top-up, daily missions.
 using System.Linq;
 using Player;
 using Syrevia;
@@ -16,7 +16,6 @@ namespace Game.Tests
         static bool ActiveSelf(string path) { return Find(path).activeSelf; }
         static string Posted(string path) { return Host.Http.Requests.LastOrDefault(r => r.Path.EndsWith(path)).Body; }
 
-        // J27
         [Fact]
         public void HudOpensOneMiniGameAtATimeAndShowsItsChrome()
         {
@@ -40,7 +39,7 @@ namespace Game.Tests
             Assert.True(ActiveSelf("HUDCanvas/jackpostIcon") && !ActiveSelf("HUDCanvas/Avatar") && !ActiveSelf("HUDCanvas/imgXu"));
         }
 
-        // J27: a play-now session hides the account parts; stored sound settings switch the tracks.
+        // a play-now session hides the account parts; stored sound settings switch the tracks.
         [Fact]
         public void GuestLayoutAndSoundComeFromPrefs()
         {
@@ -55,7 +54,7 @@ namespace Game.Tests
             Assert.Equal(0, Get<AudioSource>("HUDCanvas/TayDuSoundBg").volume);
         }
 
-        // J27: the drag keeps the menu on screen on both sides; the click ending a drag does not toggle it.
+        // the drag keeps the menu on screen on both sides; the click ending a drag does not toggle it.
         [Fact]
         public void MenuDragIsClampedToTheScreen()
         {
@@ -73,7 +72,6 @@ namespace Game.Tests
             Assert.True(ActiveSelf("HUDCanvas/HUD/MenuLight"));
         }
 
-        // J28
         [Fact]
         public void GiftCodeNeedsAccountAndCodeThenClearsOnOk()
         {
@@ -92,7 +90,7 @@ namespace Game.Tests
             Assert.Equal("", Get<Text>("HUDCanvas/GiftCodePanel/InputGiftCode/Text").text);
         }
 
-        // J28: a status other than "Ok" shows the server's first message.
+        // a status other than "Ok" shows the server's first message.
         [Fact]
         public void GiftCodeRefusedShowsServerMessage()
         {
@@ -106,7 +104,6 @@ namespace Game.Tests
             Assert.Equal("X1", Get<Text>("HUDCanvas/GiftCodePanel/InputGiftCode/Text").text);
         }
 
-        // J29
         [Fact]
         public void ProfileLoadsOnceAndKicksOnlyAfterConfirm()
         {
@@ -133,7 +130,7 @@ namespace Game.Tests
             Assert.Equal("Đã sút người chơi khỏi bàn", Alert);
         }
 
-        // J29: no good answer within 10 s closes the profile with a busy message.
+        // no good answer within 10 s closes the profile with a busy message.
         [Fact]
         public void ProfileTimesOutWithBusyMessage()
         {
@@ -148,7 +145,6 @@ namespace Game.Tests
             Assert.False(ActiveSelf("HUDCanvas/playerInfoDialog/PanelHolder"));
         }
 
-        // J30
         [Fact]
         public void ExchangeFiltersBuysAndOpensRelidFromHistory()
         {
@@ -184,7 +180,7 @@ namespace Game.Tests
             Assert.True(Printed("OpenURL: tel://*100*PIN456#"));
         }
 
-        // J31: a shorter list hides the previous tab's extra rows.
+        // a shorter list hides the previous tab's extra rows.
         [Fact]
         public void RankingTabsReplaceRows()
         {
@@ -204,7 +200,7 @@ namespace Game.Tests
             Assert.Equal(0, Get<Image>("HUDCanvas/RankingDialog/PanelButton/Tab2/Line").color.a);
         }
 
-        // J32: empty card fields are refused; each SMS button texts its own number.
+        // empty card fields are refused; each SMS button texts its own number.
         [Fact]
         public void TopUpChecksCardAndTextsEachSmsNumber()
         {
@@ -234,7 +230,6 @@ namespace Game.Tests
             Assert.Equal(Color.white, Get<Text>("HUDCanvas/napTienDialog/Card").color);
         }
 
-        // J33
         [Fact]
         public void DailyMissionClaimMarksRowAndLowersBadge()
         {

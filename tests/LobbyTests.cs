@@ -1,4 +1,4 @@
-// The slot lobby, the card-table lobby, creating and joining tables (J15-J19).
+// The slot lobby, the card-table lobby, creating and joining tables.
 using System.Linq;
 using Player;
 using TELRINIA.UI.Prefaps;
@@ -23,7 +23,6 @@ namespace Game.Tests
             Run("run 0.5");
         }
 
-        // J15
         [Fact]
         public void SlotTileOpensSlotLobbyWithBetsJarsBadgeAndPlaysTheChosenBet()
         {
@@ -48,7 +47,6 @@ namespace Game.Tests
             Assert.Equal(1200000, StaticData.JAR_VALUE_ONLOAD);
         }
 
-        // J16
         [Fact]
         public void LobbyWithoutLoginCodeGoesBackToGames()
         {
@@ -59,7 +57,6 @@ namespace Game.Tests
             Assert.DoesNotContain(Host.Sfs.Requests, r => r.Cmd == "GET_GAME_INFO");
         }
 
-        // J16
         [Fact]
         public void LobbyListsGroupTabsAndTemplatesWithOwnIdsThenLiveRoomsSorted()
         {
@@ -87,7 +84,6 @@ namespace Game.Tests
             Assert.Equal(new[] { "12", "-2", "-3", "-4" }, Names(Tables));   // the last 200 table turns back into an empty one
         }
 
-        // J16
         [Fact]
         public void JoinRefusedForMoneyOffersTopUp()
         {
@@ -99,7 +95,6 @@ namespace Game.Tests
             Assert.True(On("LobbyController/napTien"));
         }
 
-        // J16
         [Fact]
         public void PasswordRequiredAsksAndRetriesTheRoomWithIt()
         {
@@ -112,7 +107,7 @@ namespace Game.Tests
             Assert.Equal("abc", Last("USER_JOIN_ROOM").GetUtfString("password"));
         }
 
-        // J17 (the dialog opened twice lists each offer once)
+        // the dialog opened twice lists each offer once
         [Fact]
         public void CreateTableOffersListsStoresTheChoiceAndJoinsTheNewTable()
         {
@@ -147,7 +142,6 @@ namespace Game.Tests
             Assert.False(Last("CREATE_TABLE").ContainsKey("extkey"));
         }
 
-        // J18
         [Fact]
         public void TileJoinNeedsMoneyThenSeatsAutomaticallyOrAsksThePassword()
         {
@@ -170,7 +164,6 @@ namespace Game.Tests
             Assert.True(On("LobbyController/napTien"));
         }
 
-        // J19
         [Fact]
         public void OldStakeAndSeatButtonsStoreOnlyListedValues()
         {

@@ -18,7 +18,6 @@ namespace Game.Tests
             return "{\"messages\":[],\"data\":{\"userId\":\"guest-0001\",\"gameLoginCode\":\"" + code + "\",\"gamePort\":\"" + port + "\"}}";
         }
 
-        // J03
         [Fact]
         public void GuestLoginReachesHome()
         {
@@ -28,7 +27,6 @@ namespace Game.Tests
             Assert.True(Printed("/main/user/login-by-device"));
         }
 
-        // J04
         [Fact]
         public void GameServerLoginBuildsTheHomeScreen()
         {
@@ -45,7 +43,7 @@ namespace Game.Tests
             Assert.True(Printed("/blaze/user/get-mail-inbox"));
         }
 
-        // J04: no login code, or no game server at the address: back to the guest login
+        // no login code, or no game server at the address: back to the guest login
         [Fact]
         public void EmptyCodeOrRefusedConnectionGoesBackToLogin()
         {
@@ -60,7 +58,7 @@ namespace Game.Tests
             Assert.Equal(2, Count("/login-by-device"));
         }
 
-        // J04: the reason of a lost connection picks the text; closing logs in again
+        // the reason of a lost connection picks the text; closing logs in again
         [Fact]
         public void ConnectionLostShowsItsReasonThenLogsInAgain()
         {
@@ -76,7 +74,7 @@ namespace Game.Tests
             Assert.Equal("Tài khoản của bạn đã đăng nhập vào hệ thống trên thiết bị khác.", Alert);
         }
 
-        // J05: one retry with the code from user/request-glc (or a new device login without it), then the dialog
+        // one retry with the code from user/request-glc (or a new device login without it), then the dialog
         [Fact]
         public void LoginErrorRetriesOnceThenShowsTheDialog()
         {
@@ -93,7 +91,7 @@ namespace Game.Tests
             Assert.Equal(2, Count("SFS> LOGIN"));
         }
 
-        // J05: code 6 shows the server's message without a retry
+        // code 6 shows the server's message without a retry
         [Fact]
         public void LoginErrorSixShowsTheServerMessage()
         {

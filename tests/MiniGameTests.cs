@@ -14,7 +14,6 @@ namespace Game.Tests
 
         static string Sprite(string path) { return Get<Image>(path).sprite.name; }
 
-        // J23
         [Fact]
         public void PokerSpinShowsFiveCardsPotAndWin()
         {
@@ -37,7 +36,7 @@ namespace Game.Tests
             Assert.False(Printed("Exception"));   // three GET_STATE replies on opening, each parsing the pot text
         }
 
-        // J23: bet level, auto-spin, top winners, payout guide
+        // bet level, auto-spin, top winners, payout guide
         [Fact]
         public void PokerBetLevelAutoSpinTopWinnersAndGuide()
         {
@@ -67,7 +66,7 @@ namespace Game.Tests
             Assert.EndsWith("x100", guide.Split('\n')[6].TrimEnd());
         }
 
-        // J23/J24: not enough money, close, the other one opens
+        // not enough money, close, the other one opens
         [Fact]
         public void NotEnoughMoneyThenCloseAndOpenTheOther()
         {
@@ -91,7 +90,6 @@ namespace Game.Tests
             Assert.False(Find(BaCay + "/CheckAuToSpinImage").activeSelf);
         }
 
-        // J24
         [Fact]
         public void ThreeCardsSpinBetLevelTopWinnersAndGuide()
         {
@@ -128,7 +126,7 @@ namespace Game.Tests
             Assert.Equal("805,000", Txt(BaCay + "/HuTxt"));
         }
 
-        // J24: a spin the server turns down shows its message, not the last spin's win
+        // a spin the server turns down shows its message, not the last spin's win
         [Fact]
         public void ThreeCardsSpinTurnedDownShowsTheServerMessage()
         {
@@ -148,7 +146,6 @@ namespace Game.Tests
             Assert.Equal("Bảo trì", Alert);
         }
 
-        // J25
         [Fact]
         public void LuckyWheelTurnsToReplyNumberAndShowsPrize()
         {
@@ -173,7 +170,7 @@ namespace Game.Tests
             Assert.False(Find(Wheel).activeSelf);
         }
 
-        // J25: no turns left: the server's message; the next press asks the server again (turns may have come back)
+        // no turns left: the server's message; the next press asks the server again (turns may have come back)
         [Fact]
         public void LuckyWheelWithoutTurnsShowsMessageAndAsksAgainOnTheNextPress()
         {
@@ -189,7 +186,6 @@ namespace Game.Tests
             Assert.Equal(2, Sent("VQMM_QUAY"));
         }
 
-        // J26
         [Fact]
         public void FloatingMenuFromLobbyTogglesDragsOpensGamesAndGoesBack()
         {
@@ -234,7 +230,7 @@ namespace Game.Tests
             Assert.Equal("Games", Engine.ActiveScene);
         }
 
-        // J26: with mini games switched off by the server, the lobby does not show the menu
+        // with mini games switched off by the server, the lobby does not show the menu
         [Fact]
         public void FloatingMenuNotCreatedWhenMiniGamesOff()
         {

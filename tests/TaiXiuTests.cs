@@ -1,4 +1,4 @@
-// Tai Xiu: the mini game (J20), the old manager (J21) and the ranking (J22), as the player joins them.
+// Tai Xiu: the mini game, the old manager and the ranking, as the player joins them.
 using System.Linq;
 using Player;
 using UnityEngine;
@@ -18,7 +18,6 @@ namespace Game.Tests
         static void Do(params string[] lines) { foreach (string l in lines) Run(l.Replace("TX ", P + " ").Replace("TX/", P + "/")); }
         static Sfs2X.Entities.Data.ISFSObject[] Bets() { return Host.Sfs.Requests.Where(r => r.Cmd == "MINI_TAI_XIU_DAT_CUOC").Select(r => r.Params).ToArray(); }
 
-        // J20
         [Fact]
         public void RoundRunsFromSyncToResult()
         {
@@ -43,7 +42,7 @@ namespace Game.Tests
             Assert.Equal(("0", "59", true), (Txt("SoTienUserBetTaiTxt"), Txt("TimeDown"), Get<Button>(P + "/ListBtnCuoc0").interactable));
         }
 
-        // J20: a chip with no side, a stake above the balance, a confirm after betting closed
+        // a chip with no side, a stake above the balance, a confirm after betting closed
         [Fact]
         public void BetsNeedASideStopAtTheBalanceAndCloseWithBalancing()
         {
@@ -57,7 +56,7 @@ namespace Game.Tests
             Assert.Single(Bets());
         }
 
-        // J20: the pending chips of the side left are dropped
+        // the pending chips of the side left are dropped
         [Fact]
         public void SwitchingSideDropsThePendingChips()
         {
@@ -66,7 +65,7 @@ namespace Game.Tests
             Assert.Equal((1000.0, 2), (Bets().Single().GetDouble("mucCuoc"), Bets().Single().GetInt("kieuCuoc")));
         }
 
-        // J20: the bar's move ends, so it stays at half once betting closes
+        // the bar's move ends, so it stays at half once betting closes
         [Fact]
         public void BarStaysAtHalfAfterBalancing()
         {
@@ -76,7 +75,6 @@ namespace Game.Tests
             Assert.Equal(0.5f, Get<Image>(P + "/LoadBar_TaiXiu").fillAmount, 3);
         }
 
-        // J20
         [Fact]
         public void TopWinnersMarkJackpotsAndPanelDragsAndCloses()
         {
@@ -91,7 +89,7 @@ namespace Game.Tests
             Assert.Equal(Vector3.one, Find("HUDCanvas/HUD").transform.localScale);
         }
 
-        // J21: the result dialog comes with the result only, not at balancing
+        // the result dialog comes with the result only, not at balancing
         [Fact]
         public void OldManagerSendsItsBetAndShowsTheResult()
         {
@@ -105,7 +103,6 @@ namespace Game.Tests
             Assert.Equal("XỈU\n1, 2, 4, ", Get<Text>("HUDCanvas/ModalPanel/modalPanelObject/Box/alertText").text);
         }
 
-        // J22
         [Fact]
         public void RankingPadsTenRowsWithMedalsAndClosesOnTheBackdrop()
         {
