@@ -97,7 +97,7 @@ namespace Player
             return c;
         }
 
-        // Runs one typed command (DESIGN.md) and returns what it printed.
+        // Runs one typed command (see README) and returns what it printed.
         public static string Exec(string line)
         {
             var sb = new StringBuilder();

@@ -1,4 +1,4 @@
-// The player: starts the client on a data folder and reads typed commands from stdin (DESIGN.md).
+// The player: starts the client on a data folder and reads typed commands from stdin (see README).
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
