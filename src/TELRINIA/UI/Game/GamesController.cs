@@ -623,12 +623,12 @@ namespace TELRINIA.UI.Game
                     Debug.Log(StaticData.eventInfo.Length);
                     EventInfo info = StaticData.eventInfo[i];
                     GameObject imgEvent = Instantiate(Resources.Load<GameObject>("Prefaps/Sales/BtnAds"), transform, false);
-                    StartCoroutine(Commons.Load(info.image, new Action<LoadResult>((LoadResult result1) =>
+                    StartCoroutine(Commons.Load(info.image, new Action<LoadResult>((LoadResult result) =>
                     {
-                        if (result1.texture != null && result1.texture.width > 5)
+                        if (result.texture != null && result.texture.width > 5)
                         {
                             Image imgLoad = imgEvent.GetComponent<Image>();
-                            imgLoad.sprite = Sprite.Create((Texture2D)result1.texture, new Rect(0, 0, result1.texture.width, result1.texture.height), new Vector2(0, 0));
+                            imgLoad.sprite = Sprite.Create((Texture2D)result.texture, new Rect(0, 0, result.texture.width, result.texture.height), new Vector2(0, 0));
                             imgEvent.GetComponent<LoadImgEvent>().SetEvent(info.title, info.content, info.eventType, info.url, info.priority);
                         }
                     })));
@@ -826,11 +826,11 @@ namespace TELRINIA.UI.Game
             {
                 if (HUDCanvas.Instance.gameObject.activeInHierarchy && HUDCanvas.Instance.ObjectHideOnPlayNow.activeInHierarchy)
                 {
-                    BasePlayer userofcavat = HUDCanvas.Instance.Avatar.GetComponentInChildren<BasePlayer>();
-                    userofcavat.DisplayName = string.Format("{0}", user.displayName, StaticData.user.userId);
-                    userofcavat.UserAvatar = user.avatarUri;
-                    userofcavat.UserCash = user.balances.RUB;
-                    userofcavat.txtCash.text = Commons.GetFriendlyNumber(userofcavat.UserCash);
+                    BasePlayer avatarPlayer = HUDCanvas.Instance.Avatar.GetComponentInChildren<BasePlayer>();
+                    avatarPlayer.DisplayName = string.Format("{0}", user.displayName, StaticData.user.userId);
+                    avatarPlayer.UserAvatar = user.avatarUri;
+                    avatarPlayer.UserCash = user.balances.RUB;
+                    avatarPlayer.txtCash.text = Commons.GetFriendlyNumber(avatarPlayer.UserCash);
 
                     yield break;
                 }
@@ -1160,9 +1160,9 @@ namespace TELRINIA.UI.Game
             sfs = ConnectionManager.Connection;
             sfs.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, OnResponse);
             sfs.AddEventListener(SFSEvent.EXTENSION_RESPONSE, OnResponse);
-            SFSObject SendString = SFSObject.NewInstance();
-            SendString.PutUtfString("cmd", "VQMM_GET_STATE");
-            sfs.Send(new ExtensionRequest("VQMM_GET_STATE", SendString));
+            SFSObject data = SFSObject.NewInstance();
+            data.PutUtfString("cmd", "VQMM_GET_STATE");
+            sfs.Send(new ExtensionRequest("VQMM_GET_STATE", data));
         }
 
         private void GetDailyQuestData()
