@@ -623,7 +623,7 @@ namespace TELRINIA.UI.Game
                     Debug.Log(StaticData.eventInfo.Length);
                     EventInfo info = StaticData.eventInfo[i];
                     GameObject imgEvent = Instantiate(Resources.Load<GameObject>("Prefaps/Sales/BtnAds"), transform, false);
-                    StartCoroutine(Commons.Load(info.image, new Action<LoadResult>((LoadResult result) =>
+                    StartCoroutine(Commons.Load(info.image, (LoadResult result) =>
                     {
                         if (result.texture != null && result.texture.width > 5)
                         {
@@ -631,7 +631,7 @@ namespace TELRINIA.UI.Game
                             imgLoad.sprite = Sprite.Create((Texture2D)result.texture, new Rect(0, 0, result.texture.width, result.texture.height), new Vector2(0, 0));
                             imgEvent.GetComponent<LoadImgEvent>().SetEvent(info.title, info.content, info.eventType, info.url, info.priority);
                         }
-                    })));
+                    }));
                     imgEvent.transform.SetParent(HUDCanvas.Instance.ListAds, false);
 
                 }
@@ -990,8 +990,7 @@ namespace TELRINIA.UI.Game
 
         private long ConvertToTimestamp(DateTime value)
         {
-            long retval = ((value.ToUniversalTime().Ticks - 621355968000000000)) / 10000;
-            return retval;
+            return (value.ToUniversalTime().Ticks - 621355968000000000) / 10000;
 
         }
 
