@@ -484,8 +484,8 @@ namespace TELRINIA.UI.Game
                 tabs.Add(tbinfo);
             }
             TabHeader tabHeader = TabSelectRoom.GetComponent<TabHeader>();
-            tabHeader.OnTabSelect = delegate(string roomID) {
-                LoadTableTemplate(roomID);
+            tabHeader.OnTabSelect = delegate(string groupId) {
+                LoadTableTemplate(groupId);
             };
             // Restores the last chosen group. This must be set before BuildTab.
             if (!string.IsNullOrEmpty(StaticData.SELECTED_GROUP))
@@ -496,23 +496,23 @@ namespace TELRINIA.UI.Game
             
         }
 
-        private void LoadTableTemplate(string roomID)
+        private void LoadTableTemplate(string groupId)
         {
-            if (!string.IsNullOrEmpty(roomID))
+            if (!string.IsNullOrEmpty(groupId))
             {
                 // Changing group unsubscribes the old one before subscribing to the new one. The
                 // subscribe confirmation triggers OnRoomGroupSubscribe, which adds live rooms to
                 // the templates built below. Reselecting the same group rebuilds the templates
                 // without resubscribing.
-                if (!roomID.Equals(selectedGroup))
+                if (!groupId.Equals(selectedGroup))
                 {
                     if (!string.IsNullOrEmpty(selectedGroup))
                     {
                         sfs.Send(new UnsubscribeRoomGroupRequest(selectedGroup));
                     }
-                    sfs.Send(new SubscribeRoomGroupRequest(roomID));
-                    StaticData.SELECTED_GROUP = roomID;
-                    selectedGroup = roomID;
+                    sfs.Send(new SubscribeRoomGroupRequest(groupId));
+                    StaticData.SELECTED_GROUP = groupId;
+                    selectedGroup = groupId;
                 }
             }
             else
@@ -727,17 +727,17 @@ namespace TELRINIA.UI.Game
                 }
             }
             int templateCnt = 0;
-            int maxUnitRoomId = 0;
+            int newTemplateId = 0;
             if (removedRoomIdx != -1)
             {
                 for (int idx = 0; idx < tables.Count; idx++)
                 {
-                    // After the loop maxUnitRoomId is min(0, smallest id - 1). Ids 5, -1 and -3
+                    // After the loop newTemplateId is min(0, smallest id - 1). Ids 5, -1 and -3
                     // give -4; if every id is positive it stays 0. It is the id a table gets when
                     // it turns back into a template.
-                    if (maxUnitRoomId >= tables[idx].id)
+                    if (newTemplateId >= tables[idx].id)
                     {
-                        maxUnitRoomId = tables[idx].id - 1;
+                        newTemplateId = tables[idx].id - 1;
                     }
                     if (removedRoomIdx == idx)
                     {
@@ -769,7 +769,7 @@ namespace TELRINIA.UI.Game
             {
                 Table tb = tables[removedRoomIdx];
                 int oldRoomId = tb.id;
-                tb.id = maxUnitRoomId;
+                tb.id = newTemplateId;
                 tb.template = true;
                 tb.count_users = 0;
                 UpdateRoom(oldRoomId, tb);
@@ -797,12 +797,12 @@ namespace TELRINIA.UI.Game
                 int templateCnt = 0;
                 // Same rule as in RemoveRoomSFS: this ends as min(0, smallest id - 1), an id no
                 // entry in tables uses.
-                int maxUnitRoomId = 0;
+                int newTemplateId = 0;
                 for (int i = 0; i < tables.Count; i++)
                 {
-                    if (maxUnitRoomId >= tables[i].id)
+                    if (newTemplateId >= tables[i].id)
                     {
-                        maxUnitRoomId = tables[i].id - 1;
+                        newTemplateId = tables[i].id - 1;
                     }
                     if (tables[i].id == icon.Setting.id)//room hien tai -> bo qua
                     {
@@ -824,7 +824,7 @@ namespace TELRINIA.UI.Game
                         if (tableTemplates[i].cash == icon.Setting.cash && tableTemplates[i].total_users == icon.Setting.total_users)
                         {
                             Table tb = new Table() {
-                                id = maxUnitRoomId,
+                                id = newTemplateId,
                                 count_users = 0,
                                 total_users = tableTemplates[i].total_users,
                                 template = true,
@@ -1060,12 +1060,12 @@ namespace TELRINIA.UI.Game
                         if (defaultSoNguoi == 0) defaultSoNguoi = maxUser;
                         for (int i = 2; i <= maxUser; i++)
                         {
-                            GameObject go_TienCuoc = Instantiate(itemSoLuongNguoi, transform.position, Quaternion.identity);
-                            go_TienCuoc.GetComponentInChildren<Text>().text = i.ToString();
-                            go_TienCuoc.transform.SetParent(panelNunberPeople, false);
+                            GameObject go_SoNguoi = Instantiate(itemSoLuongNguoi, transform.position, Quaternion.identity);
+                            go_SoNguoi.GetComponentInChildren<Text>().text = i.ToString();
+                            go_SoNguoi.transform.SetParent(panelNunberPeople, false);
                             if (i == defaultSoNguoi)
                             {
-                                go_TienCuoc.GetComponent<TaoBanController>().SetNguoi();
+                                go_SoNguoi.GetComponent<TaoBanController>().SetNguoi();
                             }
                         }
                         string[] arrExt = param.GetUtfStringArray("roomParaExtKey");
