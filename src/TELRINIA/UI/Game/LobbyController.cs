@@ -236,16 +236,16 @@ namespace TELRINIA.UI.Game
 
         void CreateConnection()
 		{
-			sfs.AddEventListener(SFSEvent.CONNECTION, new EventListenerDelegate(this.OnConnection));
-			sfs.AddEventListener(SFSEvent.LOGIN, new EventListenerDelegate(this.OnLogin));
-			sfs.AddEventListener(SFSEvent.LOGIN_ERROR, new EventListenerDelegate(this.OnLoginError));
-			sfs.AddEventListener(SFSEvent.EXTENSION_RESPONSE, new EventListenerDelegate(this.OnResponse));
-			sfs.AddEventListener(SFSEvent.CONNECTION_LOST, new EventListenerDelegate(this.OnConnectionLost));
-			sfs.AddEventListener(SFSEvent.INVITATION, new EventListenerDelegate(this.OnInvitation));
-			sfs.AddEventListener(SFSEvent.ROOM_ADD, new EventListenerDelegate(this.OnRoomAdd));
-			sfs.AddEventListener(SFSEvent.ROOM_REMOVE, new EventListenerDelegate(this.OnRoomRemove));
-			sfs.AddEventListener(SFSEvent.ROOM_VARIABLES_UPDATE, new EventListenerDelegate(this.OnRoomVariablesUpdate));
-			sfs.AddEventListener(SFSEvent.ROOM_GROUP_SUBSCRIBE, new EventListenerDelegate(this.OnRoomGroupSubscribe));
+			sfs.AddEventListener(SFSEvent.CONNECTION, OnConnection);
+			sfs.AddEventListener(SFSEvent.LOGIN, OnLogin);
+			sfs.AddEventListener(SFSEvent.LOGIN_ERROR, OnLoginError);
+			sfs.AddEventListener(SFSEvent.EXTENSION_RESPONSE, OnResponse);
+			sfs.AddEventListener(SFSEvent.CONNECTION_LOST, OnConnectionLost);
+			sfs.AddEventListener(SFSEvent.INVITATION, OnInvitation);
+			sfs.AddEventListener(SFSEvent.ROOM_ADD, OnRoomAdd);
+			sfs.AddEventListener(SFSEvent.ROOM_REMOVE, OnRoomRemove);
+			sfs.AddEventListener(SFSEvent.ROOM_VARIABLES_UPDATE, OnRoomVariablesUpdate);
+			sfs.AddEventListener(SFSEvent.ROOM_GROUP_SUBSCRIBE, OnRoomGroupSubscribe);
 			ConnectionManager.AddListenerHandleGlobalMessage();
 
 			if (!sfs.IsConnected)
@@ -698,7 +698,7 @@ namespace TELRINIA.UI.Game
 
         private void AddTable(Table tb, bool addToTop)
         {
-            GameObject tableObject = Instantiate(Resources.Load<GameObject>("Prefaps/Lobby/TableIcon")) as GameObject;
+            GameObject tableObject = Instantiate(Resources.Load<GameObject>("Prefaps/Lobby/TableIcon"));
             // Every lookup in this class finds icons by this name. It must stay the table id as a
             // string, and ids must be unique among icons.
             tableObject.name = tb.id.ToString();
@@ -1275,12 +1275,12 @@ namespace TELRINIA.UI.Game
 			// In thread-safe mode events wait for ProcessEvents. This connection gets no listeners
 			// for room add, remove or variable updates.
 			sfs.ThreadSafeMode = true;
-			sfs.AddEventListener(SFSEvent.CONNECTION, new EventListenerDelegate(this.OnConnection));
-			sfs.AddEventListener(SFSEvent.CONNECTION_LOST, new EventListenerDelegate(this.OnConnectionLost));
-			sfs.AddEventListener(SFSEvent.LOGIN, new EventListenerDelegate(this.OnLogin));
-			sfs.AddEventListener(SFSEvent.LOGIN_ERROR, new EventListenerDelegate(this.OnLoginError));
-			sfs.AddEventListener(SFSEvent.EXTENSION_RESPONSE, new EventListenerDelegate(this.OnResponse));
-			sfs.AddEventListener(SFSEvent.INVITATION, new EventListenerDelegate(this.OnInvitation));
+			sfs.AddEventListener(SFSEvent.CONNECTION, OnConnection);
+			sfs.AddEventListener(SFSEvent.CONNECTION_LOST, OnConnectionLost);
+			sfs.AddEventListener(SFSEvent.LOGIN, OnLogin);
+			sfs.AddEventListener(SFSEvent.LOGIN_ERROR, OnLoginError);
+			sfs.AddEventListener(SFSEvent.EXTENSION_RESPONSE, OnResponse);
+			sfs.AddEventListener(SFSEvent.INVITATION, OnInvitation);
 			ConfigData cfg = new ConfigData ();
 			cfg.Host = Config.SFS_DEFAULT_HOST;
 			cfg.Port = port;
