@@ -443,7 +443,7 @@ public class MiniTaiXiuController : MonoBehaviour
             }
         }
 
-        int timTotalUser = pars.GetInt("taiTotalUser");
+        int taiTotalUser = pars.GetInt("taiTotalUser");
         int xiuTotalUser = pars.GetInt("xiuTotalUser");
         soTienDatCuaTai = pars.GetDouble("taiTotalCash");
         soTienDatCuaXiu = pars.GetDouble("xiuTotalCash");
@@ -482,7 +482,7 @@ public class MiniTaiXiuController : MonoBehaviour
             }
             StartCoroutine(Commons.CurrencyChange(SoTienTatCaBetTaiTxt, double.Parse(SoTienTatCaBetTaiTxt.text), soTienDatCuaTai, 0.5f, true));
             StartCoroutine(Commons.CurrencyChange(SoTienTatCaBetXiuTxt, double.Parse(SoTienTatCaBetXiuTxt.text), soTienDatCuaXiu, 0.5f, true));
-            StartCoroutine(Commons.CurrencyChange(TongSoUserTaiTxt, double.Parse(TongSoUserTaiTxt.text), timTotalUser, 0.5f, true));
+            StartCoroutine(Commons.CurrencyChange(TongSoUserTaiTxt, double.Parse(TongSoUserTaiTxt.text), taiTotalUser, 0.5f, true));
             StartCoroutine(Commons.CurrencyChange(TongSoUserXiuTxt, double.Parse(TongSoUserXiuTxt.text), xiuTotalUser, 0.5f, true));
         }
         // Restores the player's own stake after a resync. Xiu is checked second, so if both sides
