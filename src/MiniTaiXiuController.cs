@@ -616,7 +616,7 @@ public class MiniTaiXiuController : MonoBehaviour
             data.PutInt("kieuCuoc", checkCuocIndex);
             data.PutUtfString("miniGame", "taiXiu");
             data.PutUtfString("cmd", "MINI_TAI_XIU_DAT_CUOC");
-            sfs.Send(new ExtensionRequest("MINI_TAI_XIU_DAT_CUOC", (ISFSObject)data));
+            sfs.Send(new ExtensionRequest("MINI_TAI_XIU_DAT_CUOC", data));
             if (checkCuocIndex == 1)
             {
                 btnCuocXiu.interactable = false;
@@ -681,7 +681,7 @@ public class MiniTaiXiuController : MonoBehaviour
             data.PutInt("kieuCuoc", checkCuocIndex);
             data.PutUtfString("miniGame", "taiXiu");
             data.PutUtfString("cmd", "MINI_TAI_XIU_DAT_CUOC");
-            sfs.Send(new ExtensionRequest("MINI_TAI_XIU_DAT_CUOC", (ISFSObject)data));
+            sfs.Send(new ExtensionRequest("MINI_TAI_XIU_DAT_CUOC", data));
             btnCuocTai.gameObject.SetActive(false);
             btnCuocXiu.gameObject.SetActive(false);
         }
