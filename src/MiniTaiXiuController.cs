@@ -964,9 +964,9 @@ public class MiniTaiXiuController : MonoBehaviour
             else
             {
                 mess = "XỈU";
-                IEnumerator TaiReturn = AniImage(XiuLogoIma);
-                StartCoroutine(TaiReturn);
-                listCo.Add(TaiReturn);
+                IEnumerator XiuReturn = AniImage(XiuLogoIma);
+                StartCoroutine(XiuReturn);
+                listCo.Add(XiuReturn);
             }
             // Kept in a field because SetCoinReceived reads it only after its 1.5 s delay.
             cashReceiv = pars.GetDouble("userCashAffect");
