@@ -1174,16 +1174,16 @@ public class MiniTaiXiuController : MonoBehaviour
         gameObject.transform.SetAsLastSibling();
         float sx = Input.mousePosition.x;
         float sy = Input.mousePosition.y;
-        z = transform.position.x - sx;
-        t = transform.position.y - sy;
+        offsetX = transform.position.x - sx;
+        offsetY = transform.position.y - sy;
     }
-    float z;
-    float t;
+    float offsetX;
+    float offsetY;
     public void Panel_OnDrag()
     {
         float x = Input.mousePosition.x;
         float y = Input.mousePosition.y;
-        transform.position = new Vector2(x + z, y + t);
+        transform.position = new Vector2(x + offsetX, y + offsetY);
     }
     #endregion
     #region Guide
