@@ -168,7 +168,7 @@ namespace Syrevia{
             _hideMenu();
         }
         #endregion
-        #region hepervoimbe
+        #region Menu animation
         /// <summary>
         /// Slides the menu to its local origin at full scale over 0.3 s.
         /// </summary>
