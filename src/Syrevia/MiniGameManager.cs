@@ -266,14 +266,14 @@ namespace Syrevia{
         /// </summary>
         public void LogoutClick()
         {
-            GamesController dao = FindObjectOfType<GamesController>();
+            GamesController gamesController = FindObjectOfType<GamesController>();
             switch (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name)
             {                
                 case "SlotLobby":
                     AutoFade.LoadLevel("Games");
                     break;
                 case "Games":
-                    dao.LogoutClick();
+                    gamesController.LogoutClick();
                     break;
                 default:
                     AutoFade.LoadLevel("SlotLobby");
