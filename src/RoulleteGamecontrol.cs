@@ -117,8 +117,7 @@ public class RoulleteGamecontrol : MonoBehaviour
     }
     float getAngleByIndex(int Index)
     {
-        float angle = Index * 30;
-        return angle;
+        return Index * 30;
     }
     void Result()
     {
