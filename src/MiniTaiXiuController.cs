@@ -1259,8 +1259,7 @@ public class MiniTaiXiuController : MonoBehaviour
                     double time = double.Parse(item["time"].ToString());
                     Debug.Log(check);
                     DateTime init = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-                    DateTime date = new DateTime();
-                    date = init.AddMilliseconds(time).ToLocalTime();
+                    DateTime date = init.AddMilliseconds(time).ToLocalTime();
                     go.GetComponent<ItemTopUser>().SetItemTopUser(date.ToString("HH:mm:ss\ndd-MM-yyyy"), username, bet, win, isJackpot);
                     lsXepHang.Add(go);
                 }
