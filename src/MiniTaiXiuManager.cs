@@ -116,7 +116,7 @@ public class MiniTaiXiuManager : MonoBehaviour
             ISFSObject parameters = SFSObject.NewInstance();
             parameters.PutUtfString("miniGame", "taiXiu");
             // The command name is sent both as the request name and inside the payload.
-            parameters.PutUtfString("cmd", "MINI_TAI_XIU_GET_STATE"); ;
+            parameters.PutUtfString("cmd", "MINI_TAI_XIU_GET_STATE");
             sfs.Send(new ExtensionRequest("MINI_TAI_XIU_GET_STATE", parameters));
         }
     }
