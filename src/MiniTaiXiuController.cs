@@ -443,7 +443,7 @@ public class MiniTaiXiuController : MonoBehaviour
             }
         }
 
-        int timTotalUser = pars.GetInt("taiTotalUser");
+        int taiTotalUser = pars.GetInt("taiTotalUser");
         int xiuTotalUser = pars.GetInt("xiuTotalUser");
         soTienDatCuaTai = pars.GetDouble("taiTotalCash");
         soTienDatCuaXiu = pars.GetDouble("xiuTotalCash");
@@ -482,7 +482,7 @@ public class MiniTaiXiuController : MonoBehaviour
             }
             StartCoroutine(Commons.CurrencyChange(SoTienTatCaBetTaiTxt, double.Parse(SoTienTatCaBetTaiTxt.text), soTienDatCuaTai, 0.5f, true));
             StartCoroutine(Commons.CurrencyChange(SoTienTatCaBetXiuTxt, double.Parse(SoTienTatCaBetXiuTxt.text), soTienDatCuaXiu, 0.5f, true));
-            StartCoroutine(Commons.CurrencyChange(TongSoUserTaiTxt, double.Parse(TongSoUserTaiTxt.text), timTotalUser, 0.5f, true));
+            StartCoroutine(Commons.CurrencyChange(TongSoUserTaiTxt, double.Parse(TongSoUserTaiTxt.text), taiTotalUser, 0.5f, true));
             StartCoroutine(Commons.CurrencyChange(TongSoUserXiuTxt, double.Parse(TongSoUserXiuTxt.text), xiuTotalUser, 0.5f, true));
         }
         // Restores the player's own stake after a resync. Xiu is checked second, so if both sides
@@ -616,7 +616,7 @@ public class MiniTaiXiuController : MonoBehaviour
             data.PutInt("kieuCuoc", checkCuocIndex);
             data.PutUtfString("miniGame", "taiXiu");
             data.PutUtfString("cmd", "MINI_TAI_XIU_DAT_CUOC");
-            sfs.Send(new ExtensionRequest("MINI_TAI_XIU_DAT_CUOC", (ISFSObject)data));
+            sfs.Send(new ExtensionRequest("MINI_TAI_XIU_DAT_CUOC", data));
             if (checkCuocIndex == 1)
             {
                 btnCuocXiu.interactable = false;
@@ -681,7 +681,7 @@ public class MiniTaiXiuController : MonoBehaviour
             data.PutInt("kieuCuoc", checkCuocIndex);
             data.PutUtfString("miniGame", "taiXiu");
             data.PutUtfString("cmd", "MINI_TAI_XIU_DAT_CUOC");
-            sfs.Send(new ExtensionRequest("MINI_TAI_XIU_DAT_CUOC", (ISFSObject)data));
+            sfs.Send(new ExtensionRequest("MINI_TAI_XIU_DAT_CUOC", data));
             btnCuocTai.gameObject.SetActive(false);
             btnCuocXiu.gameObject.SetActive(false);
         }
@@ -964,9 +964,9 @@ public class MiniTaiXiuController : MonoBehaviour
             else
             {
                 mess = "XỈU";
-                IEnumerator TaiReturn = AniImage(XiuLogoIma);
-                StartCoroutine(TaiReturn);
-                listCo.Add(TaiReturn);
+                IEnumerator XiuReturn = AniImage(XiuLogoIma);
+                StartCoroutine(XiuReturn);
+                listCo.Add(XiuReturn);
             }
             // Kept in a field because SetCoinReceived reads it only after its 1.5 s delay.
             cashReceiv = pars.GetDouble("userCashAffect");
@@ -1174,16 +1174,16 @@ public class MiniTaiXiuController : MonoBehaviour
         gameObject.transform.SetAsLastSibling();
         float sx = Input.mousePosition.x;
         float sy = Input.mousePosition.y;
-        z = transform.position.x - sx;
-        t = transform.position.y - sy;
+        offsetX = transform.position.x - sx;
+        offsetY = transform.position.y - sy;
     }
-    float z;
-    float t;
+    float offsetX;
+    float offsetY;
     public void Panel_OnDrag()
     {
         float x = Input.mousePosition.x;
         float y = Input.mousePosition.y;
-        transform.position = new Vector2(x + z, y + t);
+        transform.position = new Vector2(x + offsetX, y + offsetY);
     }
     #endregion
     #region Guide
@@ -1259,8 +1259,7 @@ public class MiniTaiXiuController : MonoBehaviour
                     double time = double.Parse(item["time"].ToString());
                     Debug.Log(check);
                     DateTime init = new DateTime(1970, 1, 1, 0, 0, 0, 0);
-                    DateTime date = new DateTime();
-                    date = init.AddMilliseconds(time).ToLocalTime();
+                    DateTime date = init.AddMilliseconds(time).ToLocalTime();
                     go.GetComponent<ItemTopUser>().SetItemTopUser(date.ToString("HH:mm:ss\ndd-MM-yyyy"), username, bet, win, isJackpot);
                     lsXepHang.Add(go);
                 }

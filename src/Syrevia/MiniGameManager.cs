@@ -168,7 +168,7 @@ namespace Syrevia{
             _hideMenu();
         }
         #endregion
-        #region hepervoimbe
+        #region Menu animation
         /// <summary>
         /// Slides the menu to its local origin at full scale over 0.3 s.
         /// </summary>
@@ -266,14 +266,14 @@ namespace Syrevia{
         /// </summary>
         public void LogoutClick()
         {
-            GamesController dao = FindObjectOfType<GamesController>();
+            GamesController gamesController = FindObjectOfType<GamesController>();
             switch (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name)
             {                
                 case "SlotLobby":
                     AutoFade.LoadLevel("Games");
                     break;
                 case "Games":
-                    dao.LogoutClick();
+                    gamesController.LogoutClick();
                     break;
                 default:
                     AutoFade.LoadLevel("SlotLobby");
