@@ -324,7 +324,7 @@ public class MiniPokerCardManager : MonoBehaviour
                                                                                     cardNumber[index].HinhDaiDien.transform.localPosition.y - 5,0);
         }
         int suit = cardValue % 4;
-        int num = (int)(cardValue / 4);
+        int num = cardValue / 4;
         string Chat = string.Empty;
         string GiaTri = string.Empty;
         string HinhDaiDien = string.Empty;
@@ -593,8 +593,8 @@ public class MiniPokerCardManager : MonoBehaviour
 
     private string getCardName(int cardId)
     {
-        int num = 1 + (int)cardId / 4;
-        int suit = cardId % (int)4;
+        int num = 1 + cardId / 4;
+        int suit = cardId % 4;
         string strSuit = string.Empty;
         switch (suit)
         {
@@ -629,7 +629,7 @@ public class MiniPokerCardManager : MonoBehaviour
                     double wonAmt = double.Parse(config["wonAmt"].ToString());
                     string desc = config["desc"].ToString();
                     double time = double.Parse(config["time"].ToString());
-                    var itemInstance = Instantiate(XepHangUser) as GameObject;
+                    var itemInstance = Instantiate(XepHangUser);
 
                     // The time is Unix epoch milliseconds. The epoch DateTime has Unspecified
                     // kind, which ToLocalTime treats as UTC. For example, 86,400,000 is 02-01-1970
