@@ -255,9 +255,9 @@ public class SlotLobby : MonoBehaviour
 
     private void GetListFree(ISFSObject param)
     {
-        StaticData.FREE_1 = (int)param.GetInt("Free_1");
-        StaticData.FREE_2 = (int)param.GetInt("Free_2");
-        StaticData.FREE_3 = (int)param.GetInt("Free_3");
+        StaticData.FREE_1 = param.GetInt("Free_1");
+        StaticData.FREE_2 = param.GetInt("Free_2");
+        StaticData.FREE_3 = param.GetInt("Free_3");
     }
 
     void GetJackPotHu()
