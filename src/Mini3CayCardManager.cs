@@ -118,9 +118,8 @@ public class Mini3CayCardManager : MonoBehaviour {
 	}
 
 	void OnEnable() {
-		bool a = false;
-		coinReceived.gameObject.SetActive (a);
-		CheckAuToSpinImage.SetActive (a);
+		coinReceived.gameObject.SetActive (false);
+		CheckAuToSpinImage.SetActive (false);
 		checkAutoSpin = false;
 		DangQuay = false;
 
