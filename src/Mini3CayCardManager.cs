@@ -414,7 +414,7 @@ public class Mini3CayCardManager : MonoBehaviour {
 			Quay_OnClick ();
 			// Loads each card's animation timer, which FixedUpdate watches to detect the end of
 			// the spin.
-			for (int i = 0; i < 3; i++) {
+			for (int i = 0; i < SlotBai; i++) {
 				CardAniQuay [i].time = CardAniQuay [i].timeToLoop;
 			}
 

@@ -139,7 +139,7 @@ public class MiniPokerCardManager : MonoBehaviour
         }
         // Quay sets each card's time to timeToLoop. When the fifth card's time reads 0, DangQuay
         // is cleared, which lets Quay and the bet buttons act again.
-        if (CardAniQuay[4].time == 0)
+        if (CardAniQuay[SlotBai - 1].time == 0)
         {
             DangQuay = false;
         }
@@ -567,9 +567,9 @@ public class MiniPokerCardManager : MonoBehaviour
             {
                 // Ids 52 and above are shifted into 0..51. For example, 53 becomes 1, the club
                 // ace.
-                if(cards[i]>=52)
+                if(cards[i]>=soLuongBai)
                 {
-                    cards[i] = cards[i] - 52;
+                    cards[i] = cards[i] - soLuongBai;
                 }
                 cardStr = cardStr + cards[i] + ",";
                 SetImageToCard(cards[i], i);
