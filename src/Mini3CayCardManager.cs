@@ -586,7 +586,7 @@ public class Mini3CayCardManager : MonoBehaviour {
     }
 
     #endregion
-    private float z, t;
+    private float offsetX, offsetY;
     /// <summary>
     /// Brings the panel to the front and remembers how far it sits from the pointer, so a drag
     /// moves it without snapping its centre to the cursor.
@@ -596,13 +596,13 @@ public class Mini3CayCardManager : MonoBehaviour {
         gameObject.transform.SetAsLastSibling();
         float x = (Input.mousePosition).x;
         float y = (Input.mousePosition).y;
-        z = transform.position.x - x;
-        t = transform.position.y - y;
+        offsetX = transform.position.x - x;
+        offsetY = transform.position.y - y;
     }
     public void Panel_OnDrag()
     {
         float x = (Input.mousePosition).x;
         float y = (Input.mousePosition).y;
-        transform.position = new Vector2(x + z, y + t);
+        transform.position = new Vector2(x + offsetX, y + offsetY);
     }
 }

@@ -667,8 +667,8 @@ public class MiniPokerCardManager : MonoBehaviour
     // drag
 
    
-    private float z;
-    private float t;
+    private float offsetX;
+    private float offsetY;
 
     public void OnPointerDown()
     {
@@ -681,8 +681,8 @@ public class MiniPokerCardManager : MonoBehaviour
         // Stores the panel-to-pointer offset so dragging does not snap the panel's pivot to the
         // pointer. For a panel at (500,300) and a pointer at (520,310), the offset is (-20,-10),
         // and moving the pointer to (600,400) places the panel at (580,390).
-        z = transform.position.x - x;
-        t = transform.position.y - y;
+        offsetX = transform.position.x - x;
+        offsetY = transform.position.y - y;
     }
 
     public void Panel_OnDrag()
@@ -690,6 +690,6 @@ public class MiniPokerCardManager : MonoBehaviour
         float x = Input.mousePosition.x;
         float y = Input.mousePosition.y;
 
-        transform.position = new Vector2(x + z, y + t);  // update the position		
+        transform.position = new Vector2(x + offsetX, y + offsetY);  // update the position		
     }
 }
