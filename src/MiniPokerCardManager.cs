@@ -492,17 +492,17 @@ public class MiniPokerCardManager : MonoBehaviour
     {
         string msg = pars.GetUtfString("message");
         string json = pars.GetUtfString("info");
-        var dict = (IList)Json.Deserialize(json);
+        var listFactor = (IList)Json.Deserialize(json);
         // The info JSON is an array of objects carrying "factor". It is read from the first good
         // state of each enable.
         if(!checkOn && pars.GetBool("statusMini"))
         {
             this.listTraThuong.Clear();
-            for (int i = 0; i < dict.Count; i++)
+            for (int i = 0; i < listFactor.Count; i++)
             {
-                var config = (IDictionary)dict[i];
-                string condition = config["factor"].ToString();
-                this.listTraThuong.Add(condition);
+                var config = (IDictionary)listFactor[i];
+                string factor = config["factor"].ToString();
+                this.listTraThuong.Add(factor);
 
             }
             checkOn = true;
@@ -514,13 +514,13 @@ public class MiniPokerCardManager : MonoBehaviour
         }
         else
         {
-            List<int> mucCuoc = pars.GetIntArray("dsMucCuoc").ToList();
+            List<int> dsMucCuoc = pars.GetIntArray("dsMucCuoc").ToList();
             string muccuoc = String.Empty;
-            for (int i = 0; i < mucCuoc.Count; i++)
+            for (int i = 0; i < dsMucCuoc.Count; i++)
             {
                 // Bet values fill ListButton in order, so the server list must not be longer than
                 // ListButton.
-                PokerPriceButton.Instance.ListButton[i].text = mucCuoc[i].ToString();
+                PokerPriceButton.Instance.ListButton[i].text = dsMucCuoc[i].ToString();
                 Debug.Log("cac muc cuoc: " + PokerPriceButton.Instance.ListButton[i].text);
             }
             
