@@ -118,9 +118,8 @@ public class Mini3CayCardManager : MonoBehaviour {
 	}
 
 	void OnEnable() {
-		bool a = false;
-		coinReceived.gameObject.SetActive (a);
-		CheckAuToSpinImage.SetActive (a);
+		coinReceived.gameObject.SetActive (false);
+		CheckAuToSpinImage.SetActive (false);
 		checkAutoSpin = false;
 		DangQuay = false;
 
@@ -415,7 +414,7 @@ public class Mini3CayCardManager : MonoBehaviour {
 			Quay_OnClick ();
 			// Loads each card's animation timer, which FixedUpdate watches to detect the end of
 			// the spin.
-			for (int i = 0; i < 3; i++) {
+			for (int i = 0; i < SlotBai; i++) {
 				CardAniQuay [i].time = CardAniQuay [i].timeToLoop;
 			}
 
@@ -587,7 +586,7 @@ public class Mini3CayCardManager : MonoBehaviour {
     }
 
     #endregion
-    private float z, t;
+    private float offsetX, offsetY;
     /// <summary>
     /// Brings the panel to the front and remembers how far it sits from the pointer, so a drag
     /// moves it without snapping its centre to the cursor.
@@ -597,13 +596,13 @@ public class Mini3CayCardManager : MonoBehaviour {
         gameObject.transform.SetAsLastSibling();
         float x = (Input.mousePosition).x;
         float y = (Input.mousePosition).y;
-        z = transform.position.x - x;
-        t = transform.position.y - y;
+        offsetX = transform.position.x - x;
+        offsetY = transform.position.y - y;
     }
     public void Panel_OnDrag()
     {
         float x = (Input.mousePosition).x;
         float y = (Input.mousePosition).y;
-        transform.position = new Vector2(x + z, y + t);
+        transform.position = new Vector2(x + offsetX, y + offsetY);
     }
 }

@@ -139,7 +139,7 @@ public class MiniPokerCardManager : MonoBehaviour
         }
         // Quay sets each card's time to timeToLoop. When the fifth card's time reads 0, DangQuay
         // is cleared, which lets Quay and the bet buttons act again.
-        if (CardAniQuay[4].time == 0)
+        if (CardAniQuay[SlotBai - 1].time == 0)
         {
             DangQuay = false;
         }
@@ -324,7 +324,7 @@ public class MiniPokerCardManager : MonoBehaviour
                                                                                     cardNumber[index].HinhDaiDien.transform.localPosition.y - 5,0);
         }
         int suit = cardValue % 4;
-        int num = (int)(cardValue / 4);
+        int num = cardValue / 4;
         string Chat = string.Empty;
         string GiaTri = string.Empty;
         string HinhDaiDien = string.Empty;
@@ -492,17 +492,17 @@ public class MiniPokerCardManager : MonoBehaviour
     {
         string msg = pars.GetUtfString("message");
         string json = pars.GetUtfString("info");
-        var dict = (IList)Json.Deserialize(json);
+        var listFactor = (IList)Json.Deserialize(json);
         // The info JSON is an array of objects carrying "factor". It is read from the first good
         // state of each enable.
         if(!checkOn && pars.GetBool("statusMini"))
         {
             this.listTraThuong.Clear();
-            for (int i = 0; i < dict.Count; i++)
+            for (int i = 0; i < listFactor.Count; i++)
             {
-                var config = (IDictionary)dict[i];
-                string condition = config["factor"].ToString();
-                this.listTraThuong.Add(condition);
+                var config = (IDictionary)listFactor[i];
+                string factor = config["factor"].ToString();
+                this.listTraThuong.Add(factor);
 
             }
             checkOn = true;
@@ -514,13 +514,13 @@ public class MiniPokerCardManager : MonoBehaviour
         }
         else
         {
-            List<int> mucCuoc = pars.GetIntArray("dsMucCuoc").ToList();
+            List<int> dsMucCuoc = pars.GetIntArray("dsMucCuoc").ToList();
             string muccuoc = String.Empty;
-            for (int i = 0; i < mucCuoc.Count; i++)
+            for (int i = 0; i < dsMucCuoc.Count; i++)
             {
                 // Bet values fill ListButton in order, so the server list must not be longer than
                 // ListButton.
-                PokerPriceButton.Instance.ListButton[i].text = mucCuoc[i].ToString();
+                PokerPriceButton.Instance.ListButton[i].text = dsMucCuoc[i].ToString();
                 Debug.Log("cac muc cuoc: " + PokerPriceButton.Instance.ListButton[i].text);
             }
             
@@ -567,9 +567,9 @@ public class MiniPokerCardManager : MonoBehaviour
             {
                 // Ids 52 and above are shifted into 0..51. For example, 53 becomes 1, the club
                 // ace.
-                if(cards[i]>=52)
+                if(cards[i]>=soLuongBai)
                 {
-                    cards[i] = cards[i] - 52;
+                    cards[i] = cards[i] - soLuongBai;
                 }
                 cardStr = cardStr + cards[i] + ",";
                 SetImageToCard(cards[i], i);
@@ -593,8 +593,8 @@ public class MiniPokerCardManager : MonoBehaviour
 
     private string getCardName(int cardId)
     {
-        int num = 1 + (int)cardId / 4;
-        int suit = cardId % (int)4;
+        int num = 1 + cardId / 4;
+        int suit = cardId % 4;
         string strSuit = string.Empty;
         switch (suit)
         {
@@ -629,7 +629,7 @@ public class MiniPokerCardManager : MonoBehaviour
                     double wonAmt = double.Parse(config["wonAmt"].ToString());
                     string desc = config["desc"].ToString();
                     double time = double.Parse(config["time"].ToString());
-                    var itemInstance = Instantiate(XepHangUser) as GameObject;
+                    var itemInstance = Instantiate(XepHangUser);
 
                     // The time is Unix epoch milliseconds. The epoch DateTime has Unspecified
                     // kind, which ToLocalTime treats as UTC. For example, 86,400,000 is 02-01-1970
@@ -667,8 +667,8 @@ public class MiniPokerCardManager : MonoBehaviour
     // drag
 
    
-    private float z;
-    private float t;
+    private float offsetX;
+    private float offsetY;
 
     public void OnPointerDown()
     {
@@ -681,8 +681,8 @@ public class MiniPokerCardManager : MonoBehaviour
         // Stores the panel-to-pointer offset so dragging does not snap the panel's pivot to the
         // pointer. For a panel at (500,300) and a pointer at (520,310), the offset is (-20,-10),
         // and moving the pointer to (600,400) places the panel at (580,390).
-        z = transform.position.x - x;
-        t = transform.position.y - y;
+        offsetX = transform.position.x - x;
+        offsetY = transform.position.y - y;
     }
 
     public void Panel_OnDrag()
@@ -690,6 +690,6 @@ public class MiniPokerCardManager : MonoBehaviour
         float x = Input.mousePosition.x;
         float y = Input.mousePosition.y;
 
-        transform.position = new Vector2(x + z, y + t);  // update the position		
+        transform.position = new Vector2(x + offsetX, y + offsetY);  // update the position		
     }
 }
