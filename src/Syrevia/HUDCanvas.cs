@@ -508,7 +508,7 @@ namespace Syrevia {
                MenuLight.SetActive(false);
             }
         }
-        float t, z;
+        float offsetY, offsetX;
 
         /// <summary>
         /// Stores the offset between the overlay and the pointer so dragging keeps the grab point
@@ -518,8 +518,8 @@ namespace Syrevia {
         {
             float xVal = Input.mousePosition.x;
             float yVal = Input.mousePosition.y;
-            z = transform.position.x - xVal;
-            t = transform.position.y - yVal;
+            offsetX = transform.position.x - xVal;
+            offsetY = transform.position.y - yVal;
         }
         /// <summary>
         /// Clamps the new position to the borders computed in Awake.
@@ -528,7 +528,7 @@ namespace Syrevia {
         {
             Instance.isDrag = true;
 
-            float xVal = Input.mousePosition.x + z;
+            float xVal = Input.mousePosition.x + offsetX;
             if (xVal < leftBorder)
             {
                 xVal = leftBorder;
@@ -537,7 +537,7 @@ namespace Syrevia {
             {
                 xVal = rightBorder;
             }
-            float yVal = Input.mousePosition.y + t;
+            float yVal = Input.mousePosition.y + offsetY;
             if (yVal < botBorder)
             {
                 yVal = botBorder;
