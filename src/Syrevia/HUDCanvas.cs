@@ -253,24 +253,24 @@ namespace Syrevia {
 
             foreach (Transform item in listMessagePanel.transform)
             {
-                VerticalLayoutGroup vore = item.gameObject.GetComponent<VerticalLayoutGroup>();
+                VerticalLayoutGroup itemLayout = item.gameObject.GetComponent<VerticalLayoutGroup>();
                 Canvas.ForceUpdateCanvases();
-                vore.CalculateLayoutInputHorizontal();
-                vore.CalculateLayoutInputVertical();
-                vore.SetLayoutHorizontal();
-                vore.SetLayoutVertical();
+                itemLayout.CalculateLayoutInputHorizontal();
+                itemLayout.CalculateLayoutInputVertical();
+                itemLayout.SetLayoutHorizontal();
+                itemLayout.SetLayoutVertical();
 
                 // List height grows by 1 per message here and by 1 more below. The list also moves
                 // up 150 on every call, so repeated opens add up.
                 listMessagePanel.GetComponent<RectTransform>().sizeDelta = new Vector2(listMessagePanel.GetComponent<RectTransform>().sizeDelta.x, listMessagePanel.GetComponent<RectTransform>().sizeDelta.y + 1);
             }
 
-            VerticalLayoutGroup vore2 = listMessagePanel.GetComponent<VerticalLayoutGroup>();
+            VerticalLayoutGroup listLayout = listMessagePanel.GetComponent<VerticalLayoutGroup>();
             Canvas.ForceUpdateCanvases();
-            vore2.CalculateLayoutInputHorizontal();
-            vore2.CalculateLayoutInputVertical();
-            vore2.SetLayoutHorizontal();
-            vore2.SetLayoutVertical();
+            listLayout.CalculateLayoutInputHorizontal();
+            listLayout.CalculateLayoutInputVertical();
+            listLayout.SetLayoutHorizontal();
+            listLayout.SetLayoutVertical();
 
             listMessagePanel.GetComponent<RectTransform>().sizeDelta = new Vector2(listMessagePanel.GetComponent<RectTransform>().sizeDelta.x, listMessagePanel.GetComponent<RectTransform>().sizeDelta.y + 1);
            
