@@ -235,7 +235,7 @@ namespace Syrevia.Game
                                     double value = double.Parse(TheInfo["price"].ToString());
                                     string commditycode = TheInfo["commodityCode"].ToString();
                                     string priceCCY = TheInfo["priceCCY"].ToString();
-                                    card = Instantiate(cardInfo, transform.position, Quaternion.identity) as GameObject;
+                                    card = Instantiate(cardInfo, transform.position, Quaternion.identity);
                                     ListDoiTheInfo.Add(card);
 
                                     card.GetComponent<CardDoiThuongInfo>().loaiThe.text = loaiThe;
@@ -265,7 +265,7 @@ namespace Syrevia.Game
                                     string priceCCY = itemgachthe["priceCCY"].ToString();
                                     // The "value" and "price" fields map to the same value and
                                     // price texts as in card rows.
-                                    GameObject DoiQuaItemgachthe = Instantiate(DoiQuaItem) as GameObject;
+                                    GameObject DoiQuaItemgachthe = Instantiate(DoiQuaItem);
                                     ListDoiQuainfo.Add(DoiQuaItemgachthe);
                                     DoiQuaItemgachthe.GetComponent<DoiQuaItem>().LoaiQuaTxt.text = title;
                                     DoiQuaItemgachthe.GetComponent<DoiQuaItem>().itemValueTxt.text = Commons.GetFriendlyNumber(price) + " VND";
@@ -291,7 +291,7 @@ namespace Syrevia.Game
                                     double price = double.Parse(itemgachthe["cardValue"].ToString());
                                     string hansudung = itemgachthe["cardExpiryTime"].ToString();
                                     string transid = itemgachthe["transId"].ToString();
-                                    GameObject itemgachThegai = Instantiate(LichSuItem, transform.position, Quaternion.identity) as GameObject;
+                                    GameObject itemgachThegai = Instantiate(LichSuItem, transform.position, Quaternion.identity);
                                     itemgachThegai.transform.SetParent(LichSuItemPanel, false);
                                     // The status arrives as a string. It must be numeric, or the
                                     // int.Parse calls below throw, ending this callback and
@@ -350,7 +350,7 @@ namespace Syrevia.Game
                                     double price = double.Parse(itemgachthe["paidAmt"].ToString());
                                     // Item rows share the history panel with card rows. They are
                                     // interleaved in whichever order the two responses arrive.
-                                    GameObject itemgachThegai = Instantiate(LichSuItem) as GameObject;
+                                    GameObject itemgachThegai = Instantiate(LichSuItem);
                                     DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0, 0);
                                     DateTime toLocalTime = dt.AddMilliseconds(double.Parse(time)).ToLocalTime();
                                     // Item history shows date and time on two lines, while card
@@ -380,7 +380,7 @@ namespace Syrevia.Game
                                         string phone = itemgachthe["phone"].ToString();
                                         string diachi = itemgachthe["address"].ToString();
                                         string fbLink = itemgachthe["fbLink"].ToString();
-                                        GameObject itemgachThegai = Instantiate(DaiLyItem, transform.position, Quaternion.identity) as GameObject;
+                                        GameObject itemgachThegai = Instantiate(DaiLyItem, transform.position, Quaternion.identity);
                                         // This depends on the order of Text components in the
                                         // agent prefab. It needs at least five, in this order:
                                         // number, name, phone, address, link.
@@ -479,7 +479,7 @@ namespace Syrevia.Game
                                      if(state == 1)
                                      {
                                         IList messages = (IList)thongtin["messages"];
-                                        string loi = (string)messages[0].ToString();
+                                        string loi = messages[0].ToString();
                                         Debug.Log(loi);
                                         ModalDialogInstance.Init().Show("THÔNG BÁO", loi);
                                         MobileCardPanel.SetActive(false);
@@ -507,7 +507,7 @@ namespace Syrevia.Game
                                     if(state == 1 )
                                     {
                                         IList messages = (IList)thongtin["messages"];
-                                        string loi = (string)messages[0].ToString();
+                                        string loi = messages[0].ToString();
                                         Debug.Log(loi);
                                         ModalDialogInstance.Init().Show("THÔNG BÁO", loi);
                                         MobileCardPanel.SetActive(false);
@@ -520,13 +520,13 @@ namespace Syrevia.Game
                     else if (statusCode == "InsufficientMoney")
                     {
                         IList messages = (IList)thongtin["messages"];
-                        string loi = (string)messages[0].ToString();
+                        string loi = messages[0].ToString();
                         ModalDialogInstance.Init().Show("THÔNG BÁO", loi,"ĐÓNG");
                     }
                     else
                     {
                         IList messages = (IList)thongtin["messages"];
-                        string loi = (string)messages[0].ToString();
+                        string loi = messages[0].ToString();
                         ModalDialogInstance.Init().Show("THÔNG BÁO", loi, "ĐÓNG");
                     }
                 }
