@@ -231,8 +231,8 @@ namespace Syrevia.Game
                                     string loaiThe = TheInfo["cardType"].ToString();
                                     // The row's "value" field is shown as the VND face value
                                     // (menhGia). Its "price" field is shown as the cost (giaTri).
-                                    double price = double.Parse(TheInfo["value"].ToString());
-                                    double value = double.Parse(TheInfo["price"].ToString());
+                                    double value = double.Parse(TheInfo["value"].ToString());
+                                    double price = double.Parse(TheInfo["price"].ToString());
                                     string commditycode = TheInfo["commodityCode"].ToString();
                                     string priceCCY = TheInfo["priceCCY"].ToString();
                                     card = Instantiate(cardInfo, transform.position, Quaternion.identity);
@@ -240,8 +240,8 @@ namespace Syrevia.Game
 
                                     card.GetComponent<CardDoiThuongInfo>().loaiThe.text = loaiThe;
                                     Debug.Log(loaiThe);
-                                    card.GetComponent<CardDoiThuongInfo>().menhGia.text = Commons.GetFriendlyNumber(price) + " VND";
-                                    card.GetComponent<CardDoiThuongInfo>().giaTri.text = Commons.GetFriendlyNumber(value);
+                                    card.GetComponent<CardDoiThuongInfo>().menhGia.text = Commons.GetFriendlyNumber(value) + " VND";
+                                    card.GetComponent<CardDoiThuongInfo>().giaTri.text = Commons.GetFriendlyNumber(price);
                                     card.GetComponent<CardDoiThuongInfo>().commodityCode = commditycode;
                                     card.GetComponent<CardDoiThuongInfo>().paidCCY = priceCCY;
                                     card.transform.SetParent(CardInfoPanel, false);
@@ -259,8 +259,8 @@ namespace Syrevia.Game
                                     string title = itemgachthe["title"].ToString();
                                     string itemType = itemgachthe["itemType"].ToString();
                                     string image = itemgachthe["image"].ToString();
-                                    double price = double.Parse(itemgachthe["value"].ToString());
-                                    double value = double.Parse(itemgachthe["price"].ToString());
+                                    double value = double.Parse(itemgachthe["value"].ToString());
+                                    double price = double.Parse(itemgachthe["price"].ToString());
                                     string commditycode = itemgachthe["commodityCode"].ToString();
                                     string priceCCY = itemgachthe["priceCCY"].ToString();
                                     // The "value" and "price" fields map to the same value and
@@ -268,8 +268,8 @@ namespace Syrevia.Game
                                     GameObject DoiQuaItemgachthe = Instantiate(DoiQuaItem);
                                     ListDoiQuainfo.Add(DoiQuaItemgachthe);
                                     DoiQuaItemgachthe.GetComponent<DoiQuaItem>().LoaiQuaTxt.text = title;
-                                    DoiQuaItemgachthe.GetComponent<DoiQuaItem>().itemValueTxt.text = Commons.GetFriendlyNumber(price) + " VND";
-                                    DoiQuaItemgachthe.GetComponent<DoiQuaItem>().itemPriceTxt.text = Commons.GetFriendlyNumber(value);
+                                    DoiQuaItemgachthe.GetComponent<DoiQuaItem>().itemValueTxt.text = Commons.GetFriendlyNumber(value) + " VND";
+                                    DoiQuaItemgachthe.GetComponent<DoiQuaItem>().itemPriceTxt.text = Commons.GetFriendlyNumber(price);
                                     DoiQuaItemgachthe.GetComponent<DoiQuaItem>().commodityCode = commditycode;
                                     DoiQuaItemgachthe.GetComponent<DoiQuaItem>().paidCCY = priceCCY;
                                     DoiQuaItemgachthe.transform.SetParent(DoiQuaItemPanel, false);
