@@ -156,7 +156,7 @@ namespace Syrevia.Game
 
         private int cout;
 
-        Color c1 = new Color(1f, 141 / 255f, 66 / 255f, 1f);
+        Color inactiveTabColor = new Color(1f, 141 / 255f, 66 / 255f, 1f);
 
         /// <summary>
         /// A card-enabled build opens on the card tab. Otherwise no tab is selected until a button
@@ -571,7 +571,7 @@ namespace Syrevia.Game
         #region  doithuong_btn
         /// <summary>
         /// Each tab button activates its own panel and marker and turns its label yellow. It also
-        /// switches the other three panels and markers off and sets their labels to c1.
+        /// switches the other three panels and markers off and sets their labels to inactiveTabColor.
         /// </summary>
         public void BtnDoiThe_Click()
         {
@@ -591,9 +591,9 @@ namespace Syrevia.Game
             
 
             txtDoiThe.color = Color.yellow;
-            txtDoiVatPham.color = c1;
-            txtLichSu.color = c1;
-            txtDaily.color = c1;
+            txtDoiVatPham.color = inactiveTabColor;
+            txtLichSu.color = inactiveTabColor;
+            txtDaily.color = inactiveTabColor;
         }
         public void BtnDaiLy_Click()
         {
@@ -612,9 +612,9 @@ namespace Syrevia.Game
             imgActiveLichSu.SetActive(false);
 
             txtDaily.color = Color.yellow;
-            txtDoiVatPham.color = c1;
-            txtLichSu.color = c1;
-            txtDoiThe.color = c1;
+            txtDoiVatPham.color = inactiveTabColor;
+            txtLichSu.color = inactiveTabColor;
+            txtDoiThe.color = inactiveTabColor;
         }
 
         public void BtnDoiQua()
@@ -634,10 +634,10 @@ namespace Syrevia.Game
             imgActiveLichSu.SetActive(false);
 
 
-            txtDoiThe.color = c1;
+            txtDoiThe.color = inactiveTabColor;
             txtDoiVatPham.color = Color.yellow;
-            txtLichSu.color = c1;
-            txtDaily.color = c1;
+            txtLichSu.color = inactiveTabColor;
+            txtDaily.color = inactiveTabColor;
         }
 
         /// <summary>
@@ -663,9 +663,9 @@ namespace Syrevia.Game
             imgActiveDoiQua.SetActive(false);
             imgActiveLichSu.SetActive(true);
 
-            txtDoiThe.color = c1;
-            txtDoiVatPham.color = c1;
-            txtDaily.color = c1;
+            txtDoiThe.color = inactiveTabColor;
+            txtDoiVatPham.color = inactiveTabColor;
+            txtDaily.color = inactiveTabColor;
             txtLichSu.color = Color.yellow;
         }
 
