@@ -133,7 +133,7 @@ namespace Syrevia.Game
         /// list is never fetched again while this component lives, even if the request failed or
         /// returned no rows.
         /// </summary>
-        private bool checkGetDataDOiThuong = false;
+        private bool checkGetDataDoiThe = false;
 
         private bool checkGetDataDoiQua = false;
 
@@ -575,11 +575,11 @@ namespace Syrevia.Game
         /// </summary>
         public void BtnDoiThe_Click()
         {
-            if (!this.checkGetDataDOiThuong)
+            if (!this.checkGetDataDoiThe)
             {
                 this.GetData(1);
             }
-            this.checkGetDataDOiThuong = true;
+            this.checkGetDataDoiThe = true;
             DoiThePanel.SetActive(true);
             DoiQuaPanel.SetActive(false);
             DaiLyPanel.SetActive(false);
