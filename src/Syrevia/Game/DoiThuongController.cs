@@ -450,14 +450,14 @@ namespace Syrevia.Game
                     break;
             }
             // body gui len
-            CardJSonBody cardInfo = new CardJSonBody
+            CardJSonBody body = new CardJSonBody
             {
                 userId = StaticData.user.userId,
                 commodityCode = myCommodityCode,
                 paidCCY = myPaidCCY
             };
 
-            StartCoroutine(Commons.PostData(path, JsonUtility.ToJson(cardInfo), StaticData.user.accessToken, (UnityEngine.Networking.UnityWebRequest www) =>
+            StartCoroutine(Commons.PostData(path, JsonUtility.ToJson(body), StaticData.user.accessToken, (UnityEngine.Networking.UnityWebRequest www) =>
             {
                 if (www.error == null)
                 {
@@ -490,11 +490,11 @@ namespace Syrevia.Game
                                 IList passcard = (IList)data["cards"];
                                 if (passcard.Count > 0)
                                 {
-                                    IDictionary cardInfo1 = (IDictionary)passcard[passcard.Count - 1];
-                                    string gia = cardInfo1["amount"].ToString();
-                                    string seri = cardInfo1["serial"].ToString();
-                                    string ma = cardInfo1["code"].ToString();
-                                    string hansudung = cardInfo1["expired"].ToString();
+                                    IDictionary lastCard = (IDictionary)passcard[passcard.Count - 1];
+                                    string gia = lastCard["amount"].ToString();
+                                    string seri = lastCard["serial"].ToString();
+                                    string ma = lastCard["code"].ToString();
+                                    string hansudung = lastCard["expired"].ToString();
                                     SetInfoToCard(seri, ma, hansudung, gia);
                                 }
                                 break;
