@@ -402,8 +402,7 @@ namespace Syrevia.Game
                 }
                 else
                 {
-                    ModalDialogInstance dialog = ModalDialogInstance.Init();
-                    dialog.Show("LỖI KẾT NỐI", "Không kết nối được tới máy chủ, mời bạn thử lại sau ít phút!");
+                    ModalDialogInstance.Init().Show("LỖI KẾT NỐI", "Không kết nối được tới máy chủ, mời bạn thử lại sau ít phút!");
                 }
             }));
 
@@ -532,8 +531,7 @@ namespace Syrevia.Game
                 }
                 else
                 {
-                    ModalDialogInstance dialog = ModalDialogInstance.Init();
-                    dialog.Show("LỖI KẾT NỐI", "Không kết nối được tới máy chủ, mời bạn thử lại sau ít phút!");
+                    ModalDialogInstance.Init().Show("LỖI KẾT NỐI", "Không kết nối được tới máy chủ, mời bạn thử lại sau ít phút!");
                 }
             }));
         }
