@@ -232,10 +232,6 @@ namespace Syrevia.Game
         {
             Debug.Log("index " +index);
 
-            Color textColor = new Color(1, 1, 1, 0);
-
-            Color lineColor = new Color(1, 1, 1, 1);
-
             switch (index)
             {
                 case 1:
