@@ -168,8 +168,8 @@ namespace Syrevia.Game
 
                         // Ranks 1 to 3 get medal sprites. Other ranks have the medal image set
                         // fully transparent.
-                        int _index = i + 1;
-                        switch(_index)
+                        int rank = i + 1;
+                        switch(rank)
                         {
                             case 1:
                                 itemBtn[i].GetComponent<UserLeaderBoardEntity>().imgHuyChuong.sprite = Resources.Load<Sprite>("Sprites/Game/ppup-xephang-1");
@@ -259,11 +259,11 @@ namespace Syrevia.Game
         /// </summary>
         public void ResetColorUnderBtn()
         {
-            Color textColor = new Color(1, 1, 1, 0);
+            Color hiddenColor = new Color(1, 1, 1, 0);
 
             for (int i = 0; i < this.ListBtnTopPanel.Count; i++)
             {
-                this.ListBtnTopPanel[i].GetComponentsInChildren<Image>()[1].color = textColor;
+                this.ListBtnTopPanel[i].GetComponentsInChildren<Image>()[1].color = hiddenColor;
             }
         }
 
