@@ -253,24 +253,24 @@ namespace Syrevia {
 
             foreach (Transform item in listMessagePanel.transform)
             {
-                VerticalLayoutGroup vore = item.gameObject.GetComponent<VerticalLayoutGroup>();
+                VerticalLayoutGroup itemLayout = item.gameObject.GetComponent<VerticalLayoutGroup>();
                 Canvas.ForceUpdateCanvases();
-                vore.CalculateLayoutInputHorizontal();
-                vore.CalculateLayoutInputVertical();
-                vore.SetLayoutHorizontal();
-                vore.SetLayoutVertical();
+                itemLayout.CalculateLayoutInputHorizontal();
+                itemLayout.CalculateLayoutInputVertical();
+                itemLayout.SetLayoutHorizontal();
+                itemLayout.SetLayoutVertical();
 
                 // List height grows by 1 per message here and by 1 more below. The list also moves
                 // up 150 on every call, so repeated opens add up.
                 listMessagePanel.GetComponent<RectTransform>().sizeDelta = new Vector2(listMessagePanel.GetComponent<RectTransform>().sizeDelta.x, listMessagePanel.GetComponent<RectTransform>().sizeDelta.y + 1);
             }
 
-            VerticalLayoutGroup vore2 = listMessagePanel.GetComponent<VerticalLayoutGroup>();
+            VerticalLayoutGroup listLayout = listMessagePanel.GetComponent<VerticalLayoutGroup>();
             Canvas.ForceUpdateCanvases();
-            vore2.CalculateLayoutInputHorizontal();
-            vore2.CalculateLayoutInputVertical();
-            vore2.SetLayoutHorizontal();
-            vore2.SetLayoutVertical();
+            listLayout.CalculateLayoutInputHorizontal();
+            listLayout.CalculateLayoutInputVertical();
+            listLayout.SetLayoutHorizontal();
+            listLayout.SetLayoutVertical();
 
             listMessagePanel.GetComponent<RectTransform>().sizeDelta = new Vector2(listMessagePanel.GetComponent<RectTransform>().sizeDelta.x, listMessagePanel.GetComponent<RectTransform>().sizeDelta.y + 1);
            
@@ -508,7 +508,7 @@ namespace Syrevia {
                MenuLight.SetActive(false);
             }
         }
-        float t, z;
+        float offsetY, offsetX;
 
         /// <summary>
         /// Stores the offset between the overlay and the pointer so dragging keeps the grab point
@@ -518,8 +518,8 @@ namespace Syrevia {
         {
             float xVal = Input.mousePosition.x;
             float yVal = Input.mousePosition.y;
-            z = transform.position.x - xVal;
-            t = transform.position.y - yVal;
+            offsetX = transform.position.x - xVal;
+            offsetY = transform.position.y - yVal;
         }
         /// <summary>
         /// Clamps the new position to the borders computed in Awake.
@@ -528,7 +528,7 @@ namespace Syrevia {
         {
             Instance.isDrag = true;
 
-            float xVal = Input.mousePosition.x + z;
+            float xVal = Input.mousePosition.x + offsetX;
             if (xVal < leftBorder)
             {
                 xVal = leftBorder;
@@ -537,7 +537,7 @@ namespace Syrevia {
             {
                 xVal = rightBorder;
             }
-            float yVal = Input.mousePosition.y + t;
+            float yVal = Input.mousePosition.y + offsetY;
             if (yVal < botBorder)
             {
                 yVal = botBorder;

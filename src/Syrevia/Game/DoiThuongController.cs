@@ -133,7 +133,7 @@ namespace Syrevia.Game
         /// list is never fetched again while this component lives, even if the request failed or
         /// returned no rows.
         /// </summary>
-        private bool checkGetDataDOiThuong = false;
+        private bool checkGetDataDoiThe = false;
 
         private bool checkGetDataDoiQua = false;
 
@@ -156,7 +156,7 @@ namespace Syrevia.Game
 
         private int cout;
 
-        Color c1 = new Color(1f, 141 / 255f, 66 / 255f, 1f);
+        Color inactiveTabColor = new Color(1f, 141 / 255f, 66 / 255f, 1f);
 
         /// <summary>
         /// A card-enabled build opens on the card tab. Otherwise no tab is selected until a button
@@ -231,17 +231,17 @@ namespace Syrevia.Game
                                     string loaiThe = TheInfo["cardType"].ToString();
                                     // The row's "value" field is shown as the VND face value
                                     // (menhGia). Its "price" field is shown as the cost (giaTri).
-                                    double price = double.Parse(TheInfo["value"].ToString());
-                                    double value = double.Parse(TheInfo["price"].ToString());
+                                    double value = double.Parse(TheInfo["value"].ToString());
+                                    double price = double.Parse(TheInfo["price"].ToString());
                                     string commditycode = TheInfo["commodityCode"].ToString();
                                     string priceCCY = TheInfo["priceCCY"].ToString();
-                                    card = Instantiate(cardInfo, transform.position, Quaternion.identity) as GameObject;
+                                    card = Instantiate(cardInfo, transform.position, Quaternion.identity);
                                     ListDoiTheInfo.Add(card);
 
                                     card.GetComponent<CardDoiThuongInfo>().loaiThe.text = loaiThe;
                                     Debug.Log(loaiThe);
-                                    card.GetComponent<CardDoiThuongInfo>().menhGia.text = Commons.GetFriendlyNumber(price) + " VND";
-                                    card.GetComponent<CardDoiThuongInfo>().giaTri.text = Commons.GetFriendlyNumber(value);
+                                    card.GetComponent<CardDoiThuongInfo>().menhGia.text = Commons.GetFriendlyNumber(value) + " VND";
+                                    card.GetComponent<CardDoiThuongInfo>().giaTri.text = Commons.GetFriendlyNumber(price);
                                     card.GetComponent<CardDoiThuongInfo>().commodityCode = commditycode;
                                     card.GetComponent<CardDoiThuongInfo>().paidCCY = priceCCY;
                                     card.transform.SetParent(CardInfoPanel, false);
@@ -259,17 +259,17 @@ namespace Syrevia.Game
                                     string title = itemgachthe["title"].ToString();
                                     string itemType = itemgachthe["itemType"].ToString();
                                     string image = itemgachthe["image"].ToString();
-                                    double price = double.Parse(itemgachthe["value"].ToString());
-                                    double value = double.Parse(itemgachthe["price"].ToString());
+                                    double value = double.Parse(itemgachthe["value"].ToString());
+                                    double price = double.Parse(itemgachthe["price"].ToString());
                                     string commditycode = itemgachthe["commodityCode"].ToString();
                                     string priceCCY = itemgachthe["priceCCY"].ToString();
                                     // The "value" and "price" fields map to the same value and
                                     // price texts as in card rows.
-                                    GameObject DoiQuaItemgachthe = Instantiate(DoiQuaItem) as GameObject;
+                                    GameObject DoiQuaItemgachthe = Instantiate(DoiQuaItem);
                                     ListDoiQuainfo.Add(DoiQuaItemgachthe);
                                     DoiQuaItemgachthe.GetComponent<DoiQuaItem>().LoaiQuaTxt.text = title;
-                                    DoiQuaItemgachthe.GetComponent<DoiQuaItem>().itemValueTxt.text = Commons.GetFriendlyNumber(price) + " VND";
-                                    DoiQuaItemgachthe.GetComponent<DoiQuaItem>().itemPriceTxt.text = Commons.GetFriendlyNumber(value);
+                                    DoiQuaItemgachthe.GetComponent<DoiQuaItem>().itemValueTxt.text = Commons.GetFriendlyNumber(value) + " VND";
+                                    DoiQuaItemgachthe.GetComponent<DoiQuaItem>().itemPriceTxt.text = Commons.GetFriendlyNumber(price);
                                     DoiQuaItemgachthe.GetComponent<DoiQuaItem>().commodityCode = commditycode;
                                     DoiQuaItemgachthe.GetComponent<DoiQuaItem>().paidCCY = priceCCY;
                                     DoiQuaItemgachthe.transform.SetParent(DoiQuaItemPanel, false);
@@ -291,7 +291,7 @@ namespace Syrevia.Game
                                     double price = double.Parse(itemgachthe["cardValue"].ToString());
                                     string hansudung = itemgachthe["cardExpiryTime"].ToString();
                                     string transid = itemgachthe["transId"].ToString();
-                                    GameObject itemgachThegai = Instantiate(LichSuItem, transform.position, Quaternion.identity) as GameObject;
+                                    GameObject itemgachThegai = Instantiate(LichSuItem, transform.position, Quaternion.identity);
                                     itemgachThegai.transform.SetParent(LichSuItemPanel, false);
                                     // The status arrives as a string. It must be numeric, or the
                                     // int.Parse calls below throw, ending this callback and
@@ -350,7 +350,7 @@ namespace Syrevia.Game
                                     double price = double.Parse(itemgachthe["paidAmt"].ToString());
                                     // Item rows share the history panel with card rows. They are
                                     // interleaved in whichever order the two responses arrive.
-                                    GameObject itemgachThegai = Instantiate(LichSuItem) as GameObject;
+                                    GameObject itemgachThegai = Instantiate(LichSuItem);
                                     DateTime dt = new DateTime(1970, 1, 1, 0, 0, 0, 0);
                                     DateTime toLocalTime = dt.AddMilliseconds(double.Parse(time)).ToLocalTime();
                                     // Item history shows date and time on two lines, while card
@@ -380,7 +380,7 @@ namespace Syrevia.Game
                                         string phone = itemgachthe["phone"].ToString();
                                         string diachi = itemgachthe["address"].ToString();
                                         string fbLink = itemgachthe["fbLink"].ToString();
-                                        GameObject itemgachThegai = Instantiate(DaiLyItem, transform.position, Quaternion.identity) as GameObject;
+                                        GameObject itemgachThegai = Instantiate(DaiLyItem, transform.position, Quaternion.identity);
                                         // This depends on the order of Text components in the
                                         // agent prefab. It needs at least five, in this order:
                                         // number, name, phone, address, link.
@@ -402,8 +402,7 @@ namespace Syrevia.Game
                 }
                 else
                 {
-                    ModalDialogInstance dialog = ModalDialogInstance.Init();
-                    dialog.Show("LỖI KẾT NỐI", "Không kết nối được tới máy chủ, mời bạn thử lại sau ít phút!");
+                    ModalDialogInstance.Init().Show("LỖI KẾT NỐI", "Không kết nối được tới máy chủ, mời bạn thử lại sau ít phút!");
                 }
             }));
 
@@ -450,14 +449,14 @@ namespace Syrevia.Game
                     break;
             }
             // body gui len
-            CardJSonBody cardInfo = new CardJSonBody
+            CardJSonBody body = new CardJSonBody
             {
                 userId = StaticData.user.userId,
                 commodityCode = myCommodityCode,
                 paidCCY = myPaidCCY
             };
 
-            StartCoroutine(Commons.PostData(path, JsonUtility.ToJson(cardInfo), StaticData.user.accessToken, (UnityEngine.Networking.UnityWebRequest www) =>
+            StartCoroutine(Commons.PostData(path, JsonUtility.ToJson(body), StaticData.user.accessToken, (UnityEngine.Networking.UnityWebRequest www) =>
             {
                 if (www.error == null)
                 {
@@ -479,7 +478,7 @@ namespace Syrevia.Game
                                      if(state == 1)
                                      {
                                         IList messages = (IList)thongtin["messages"];
-                                        string loi = (string)messages[0].ToString();
+                                        string loi = messages[0].ToString();
                                         Debug.Log(loi);
                                         ModalDialogInstance.Init().Show("THÔNG BÁO", loi);
                                         MobileCardPanel.SetActive(false);
@@ -490,11 +489,11 @@ namespace Syrevia.Game
                                 IList passcard = (IList)data["cards"];
                                 if (passcard.Count > 0)
                                 {
-                                    IDictionary cardInfo1 = (IDictionary)passcard[passcard.Count - 1];
-                                    string gia = cardInfo1["amount"].ToString();
-                                    string seri = cardInfo1["serial"].ToString();
-                                    string ma = cardInfo1["code"].ToString();
-                                    string hansudung = cardInfo1["expired"].ToString();
+                                    IDictionary lastCard = (IDictionary)passcard[passcard.Count - 1];
+                                    string gia = lastCard["amount"].ToString();
+                                    string seri = lastCard["serial"].ToString();
+                                    string ma = lastCard["code"].ToString();
+                                    string hansudung = lastCard["expired"].ToString();
                                     SetInfoToCard(seri, ma, hansudung, gia);
                                 }
                                 break;
@@ -507,7 +506,7 @@ namespace Syrevia.Game
                                     if(state == 1 )
                                     {
                                         IList messages = (IList)thongtin["messages"];
-                                        string loi = (string)messages[0].ToString();
+                                        string loi = messages[0].ToString();
                                         Debug.Log(loi);
                                         ModalDialogInstance.Init().Show("THÔNG BÁO", loi);
                                         MobileCardPanel.SetActive(false);
@@ -520,20 +519,19 @@ namespace Syrevia.Game
                     else if (statusCode == "InsufficientMoney")
                     {
                         IList messages = (IList)thongtin["messages"];
-                        string loi = (string)messages[0].ToString();
+                        string loi = messages[0].ToString();
                         ModalDialogInstance.Init().Show("THÔNG BÁO", loi,"ĐÓNG");
                     }
                     else
                     {
                         IList messages = (IList)thongtin["messages"];
-                        string loi = (string)messages[0].ToString();
+                        string loi = messages[0].ToString();
                         ModalDialogInstance.Init().Show("THÔNG BÁO", loi, "ĐÓNG");
                     }
                 }
                 else
                 {
-                    ModalDialogInstance dialog = ModalDialogInstance.Init();
-                    dialog.Show("LỖI KẾT NỐI", "Không kết nối được tới máy chủ, mời bạn thử lại sau ít phút!");
+                    ModalDialogInstance.Init().Show("LỖI KẾT NỐI", "Không kết nối được tới máy chủ, mời bạn thử lại sau ít phút!");
                 }
             }));
         }
@@ -571,15 +569,15 @@ namespace Syrevia.Game
         #region  doithuong_btn
         /// <summary>
         /// Each tab button activates its own panel and marker and turns its label yellow. It also
-        /// switches the other three panels and markers off and sets their labels to c1.
+        /// switches the other three panels and markers off and sets their labels to inactiveTabColor.
         /// </summary>
         public void BtnDoiThe_Click()
         {
-            if (!this.checkGetDataDOiThuong)
+            if (!this.checkGetDataDoiThe)
             {
                 this.GetData(1);
             }
-            this.checkGetDataDOiThuong = true;
+            this.checkGetDataDoiThe = true;
             DoiThePanel.SetActive(true);
             DoiQuaPanel.SetActive(false);
             DaiLyPanel.SetActive(false);
@@ -591,9 +589,9 @@ namespace Syrevia.Game
             
 
             txtDoiThe.color = Color.yellow;
-            txtDoiVatPham.color = c1;
-            txtLichSu.color = c1;
-            txtDaily.color = c1;
+            txtDoiVatPham.color = inactiveTabColor;
+            txtLichSu.color = inactiveTabColor;
+            txtDaily.color = inactiveTabColor;
         }
         public void BtnDaiLy_Click()
         {
@@ -612,9 +610,9 @@ namespace Syrevia.Game
             imgActiveLichSu.SetActive(false);
 
             txtDaily.color = Color.yellow;
-            txtDoiVatPham.color = c1;
-            txtLichSu.color = c1;
-            txtDoiThe.color = c1;
+            txtDoiVatPham.color = inactiveTabColor;
+            txtLichSu.color = inactiveTabColor;
+            txtDoiThe.color = inactiveTabColor;
         }
 
         public void BtnDoiQua()
@@ -634,10 +632,10 @@ namespace Syrevia.Game
             imgActiveLichSu.SetActive(false);
 
 
-            txtDoiThe.color = c1;
+            txtDoiThe.color = inactiveTabColor;
             txtDoiVatPham.color = Color.yellow;
-            txtLichSu.color = c1;
-            txtDaily.color = c1;
+            txtLichSu.color = inactiveTabColor;
+            txtDaily.color = inactiveTabColor;
         }
 
         /// <summary>
@@ -663,9 +661,9 @@ namespace Syrevia.Game
             imgActiveDoiQua.SetActive(false);
             imgActiveLichSu.SetActive(true);
 
-            txtDoiThe.color = c1;
-            txtDoiVatPham.color = c1;
-            txtDaily.color = c1;
+            txtDoiThe.color = inactiveTabColor;
+            txtDoiVatPham.color = inactiveTabColor;
+            txtDaily.color = inactiveTabColor;
             txtLichSu.color = Color.yellow;
         }
 
