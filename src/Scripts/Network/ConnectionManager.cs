@@ -118,7 +118,7 @@ namespace Scripts.Network
         {
             OnApplicationQuit();
         }
-        private static EventListenerDelegate _onResponse7M;
+        private static EventListenerDelegate _onResponseToRemove;
         private static EventListenerDelegate _onResponse;
         public static void AddListenerHandleGlobalMessage()
         {
@@ -126,7 +126,7 @@ namespace Scripts.Network
             {
                 // The removed delegate wraps the same static method as the one added. Calling this
                 // again therefore replaces the handler rather than adding a second one.
-                sfs.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, _onResponse7M ?? (_onResponse7M = OnResponse));
+                sfs.RemoveEventListener(SFSEvent.EXTENSION_RESPONSE, _onResponseToRemove ?? (_onResponseToRemove = OnResponse));
                 sfs.AddEventListener(SFSEvent.EXTENSION_RESPONSE, _onResponse ?? (_onResponse = OnResponse));
             }
         }
