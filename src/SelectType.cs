@@ -29,16 +29,16 @@ public class LidJsonBody
 public class SelectType : MonoBehaviour
 {
     /// <summary>
-    /// This choice is 1-based. Btn and SetColor expect 1 to 3, both for indexing listCard and
+    /// This choice is 1-based. Btn and SetCardType expect 1 to 3, both for indexing listCard and
     /// ListPrice and for picking the cardType code.
     /// </summary>
     private int SelectCard = 0;
     public List<Image> ListPrice;
     public Text txtSeri, txtPass;
     /// <summary>
-    /// Card type code sent as cardType. It stays empty until SetColor maps a selection.
+    /// Card type code sent as cardType. It stays empty until SetCardType maps a selection.
     /// </summary>
-    private string Arr = string.Empty;
+    private string cardTypeCode = string.Empty;
     public InputField inputSeri, inputPass;
     public Text txtReport;
     public GameObject selectTypeC, seriPass;
@@ -65,12 +65,12 @@ public class SelectType : MonoBehaviour
     string[] TongDaiSMS;
     private List<string> sms = new List<string>();
     /// <summary>
-    /// Arr is cleared first so a code from an earlier opening never carries over. Btn(1) then
+    /// cardTypeCode is cleared first so a code from an earlier opening never carries over. Btn(1) then
     /// preselects the first card, giving cardType "MB" unless the player picks another.
     /// </summary>
     private void OnEnable()
     {
-        Arr = string.Empty;
+        cardTypeCode = string.Empty;
         resetCard();
         // When APP_IN_REVIEW is set, the method selector is hidden and no default tab is opened.
         if (!TELRINIA.Utility.StaticData.APP_IN_REVIEW)
@@ -119,14 +119,14 @@ public class SelectType : MonoBehaviour
         TELRINIA.Utility.StaticData.isRelid = false;
     }
     /// <summary>
-    /// Card is 1-based: Btn(2) shows listCard[1], brightens ListPrice[1] and sets Arr to "VT". It
+    /// Card is 1-based: Btn(2) shows listCard[1], brightens ListPrice[1] and sets cardTypeCode to "VT". It
     /// must be within 1..listCard.Count or the list indexing throws.
     /// </summary>
     public void Btn(int Card)
     {
         SelectCard = Card;
         checkSelectCard = false;
-        SetColor();
+        SetCardType();
         resetCard();
         listCard[Card - 1].SetActive(true);
         ListPrice[Card - 1].color = new Color(1, 1, 1, 1);
@@ -330,20 +330,20 @@ public class SelectType : MonoBehaviour
 
     /// <summary>
     /// Maps SelectCard to the cardType code: 1 gives "MB", 2 "VT", 3 "VN". Any other value leaves
-    /// Arr unchanged.
+    /// cardTypeCode unchanged.
     /// </summary>
-    void SetColor()
+    void SetCardType()
     {
         switch (SelectCard)
         {
             case 1:
-                Arr = "MB";
+                cardTypeCode = "MB";
                 break;
             case 2:
-                Arr = "VT";
+                cardTypeCode = "VT";
                 break;
             case 3:
-                Arr = "VN";
+                cardTypeCode = "VN";
                 break;
         }
     }
@@ -361,7 +361,7 @@ public class SelectType : MonoBehaviour
             {
                 StartCoroutine(Commons.showReportText(txtReport, "Bạn chưa chọn loại thẻ cần nạp!!!"));
             }
-            Debug.Log(Arr);
+            Debug.Log(cardTypeCode);
         }
         else
         {
@@ -369,7 +369,7 @@ public class SelectType : MonoBehaviour
             LidJsonBody lid = new LidJsonBody
             {
                 userId = StaticData.user.userId,
-                cardType = Arr,
+                cardType = cardTypeCode,
                 serial = txtSeri.text,
                 code = txtPass.text,
             };
