@@ -60,7 +60,7 @@ public class SelectType : MonoBehaviour
     /// Becomes true only after a successful SMS list load, so a failed load is retried on the next
     /// GetSMS.
     /// </summary>
-    bool checkStart = false;
+    bool smsListLoaded = false;
     private string CuPhapGuiSMS = string.Empty;
     string[] TongDaiSMS;
     private List<string> sms = new List<string>();
@@ -439,7 +439,7 @@ public class SelectType : MonoBehaviour
         Card.color = Color.white;
         DaiLy.color = Color.white;
         IAP.color = Color.white;
-        if (checkStart == true)
+        if (smsListLoaded == true)
         {
             return;
         }   
@@ -478,7 +478,7 @@ public class SelectType : MonoBehaviour
                         SmsItem.GetComponentInChildren<Button>().onClick.AddListener(() => btnSMSClick(temp));
                         SmsItem.transform.SetParent(SMSpanel.transform, false);
                     }
-                    checkStart = true;
+                    smsListLoaded = true;
                 }
                 else
                 {
