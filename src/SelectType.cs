@@ -243,12 +243,12 @@ public class SelectType : MonoBehaviour
             buildInfo
           }
         };
-        StartCoroutine(Commons.GetDataAPI(Commons.URLEndpoint.Main, "cms/get-brokers-list", dData, (System.Action<UnityWebRequest>)(www =>
+        StartCoroutine(Commons.GetDataAPI(Commons.URLEndpoint.Main, "cms/get-brokers-list", dData, www =>
         {
             // An empty error string counts as success here, as well as null.
             if (www.error == null || www.error == string.Empty)
             {
-                Debug.Log((object)www.downloadHandler.text);
+                Debug.Log(www.downloadHandler.text);
                 IDictionary dictionary = (IDictionary)Json.Deserialize(www.downloadHandler.text);
                 var datalist = (IList)dictionary["data"];
                 // A null "data" value adds no rows.
@@ -264,7 +264,7 @@ public class SelectType : MonoBehaviour
                         string phone = dictionary2["phone"].ToString();
                         string address = dictionary2["address"].ToString();
                         string fb = dictionary2["fbLink"].ToString();
-                        GameObject DaiLyitem = Instantiate(DaiLyItem, transform.position, Quaternion.identity) as GameObject;
+                        GameObject DaiLyitem = Instantiate(DaiLyItem, transform.position, Quaternion.identity);
                         // The DaiLyItem prefab needs at least five Text children, filled in order
                         // with position, name, phone, address and fbLink.
                         DaiLyitem.GetComponentsInChildren<Text>()[0].text = i_pos;
@@ -283,7 +283,7 @@ public class SelectType : MonoBehaviour
                 ModalDialogInstance.Init().Show("LỖI KẾT NỐI", "Không kết nối được tới máy chủ, mời bạn thử lại sau ít phút!");
                 return;
             }
-        })));
+        }));
     }
 
     public void open_DaiLy()
@@ -375,7 +375,7 @@ public class SelectType : MonoBehaviour
             };
 
             Debug.Log(lid.cardType);
-            StartCoroutine(Commons.PostData("/depo/deposit-card",JsonUtility.ToJson(lid), StaticData.user.accessToken, (System.Action<UnityWebRequest>)(www =>
+            StartCoroutine(Commons.PostData("/depo/deposit-card",JsonUtility.ToJson(lid), StaticData.user.accessToken, www =>
             {
                 if (www.error == null)
                 {
@@ -416,7 +416,7 @@ public class SelectType : MonoBehaviour
                 {
                     return;
                 }
-            })));
+            }));
         }
     }
 
@@ -446,7 +446,7 @@ public class SelectType : MonoBehaviour
         else
         {
             Dictionary<string, string> dData = new Dictionary<string, string>();
-            StartCoroutine(Commons.GetDataAPI(Commons.URLEndpoint.Main, "/depo/get-sms-list", dData, (System.Action<UnityWebRequest>)(www =>
+            StartCoroutine(Commons.GetDataAPI(Commons.URLEndpoint.Main, "/depo/get-sms-list", dData, www =>
             {
                 if (www.error == null)
                 {
@@ -485,7 +485,7 @@ public class SelectType : MonoBehaviour
                     ModalDialogInstance.Init().Show("LỖI KẾT NỐI", "Không kết nối được tới máy chủ, mời bạn thử lại sau ít phút!");
                     return;
                 }
-            })));
+            }));
         }
     }
     /// <summary>

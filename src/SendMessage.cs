@@ -56,7 +56,7 @@ public class SendMessage : MonoBehaviour
                 subject = txtHeaderMess.text,
                 body = txtContentMess.text,
             };
-            StartCoroutine(Commons.PostDataBlaze("/user/mail-to-system", JsonUtility.ToJson(data), StaticData.user.accessToken, (System.Action<UnityWebRequest>)(www =>
+            StartCoroutine(Commons.PostDataBlaze("/user/mail-to-system", JsonUtility.ToJson(data), StaticData.user.accessToken, www =>
             {
                 if (www.error == null)
                 {
@@ -85,7 +85,7 @@ public class SendMessage : MonoBehaviour
                     PlayerPrefs.SetInt("Time", oldSaveTime);
                     return;
                 }
-            })));
+            }));
         }
     }
 

@@ -78,7 +78,7 @@ public class TopUserControler : MonoBehaviour
                 for (int i = 0; i < lst.Count; i++)
                 {
                     IDictionary itemTopUser = (IDictionary)lst[i];
-                    GameObject itemNew = (GameObject)Instantiate(this.itemTopUser, transform.position, Quaternion.identity);
+                    GameObject itemNew = Instantiate(this.itemTopUser, transform.position, Quaternion.identity);
                     itemNew.transform.SetParent(panelTopUser, false);
                     string username = itemTopUser["username"].ToString();
                     string betAmt = itemTopUser["betAmt"].ToString();

@@ -27,7 +27,7 @@ public class TransactionHistory : MonoBehaviour
         dData.Add("userId", StaticData.user.userId);
         // Requests a page size of 10 for the current user from the Blaze endpoint.
         dData.Add("size", "10");
-        StartCoroutine(Commons.GetDataAPI(Commons.URLEndpoint.Blaze, "/user/get-last-card-depo-trans", dData, (System.Action<UnityWebRequest>)(www =>
+        StartCoroutine(Commons.GetDataAPI(Commons.URLEndpoint.Blaze, "/user/get-last-card-depo-trans", dData, www =>
         {
             if (www.error == null)
             {
@@ -44,7 +44,7 @@ public class TransactionHistory : MonoBehaviour
                         float cardvalue = float.Parse(dictionary2["cardValue"].ToString());
                         // ConvertToDateTime reads this as milliseconds since the Unix epoch.
                         double time = double.Parse(dictionary2["time"].ToString());
-                        GameObject TransactionHistoryitem = Instantiate(TransactionHistoryItem, transform.position, Quaternion.identity) as GameObject;
+                        GameObject TransactionHistoryitem = Instantiate(TransactionHistoryItem, transform.position, Quaternion.identity);
                         // Set right after Instantiate, before the item's Start runs, so the
                         // 1-based index is in place for row shading.
                         TransactionHistoryitem.GetComponent<TransactionHistoryItem>().UserItemIndex = i + 1;
@@ -59,6 +59,6 @@ public class TransactionHistory : MonoBehaviour
                 ModalDialogInstance.Init().Show("LỖI KẾT NỐI", "Không kết nối được tới máy chủ, mời bạn thử lại sau ít phút!");
                 return;
             }
-        })));
+        }));
     }
 }
