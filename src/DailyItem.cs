@@ -77,14 +77,14 @@ public class DailyItem : MonoBehaviour
 
     public void CompleteOnClick()
     {
-        MissionJsonBody paymentJson = new MissionJsonBody()
+        MissionJsonBody missionJson = new MissionJsonBody()
         {
             userId = TELRINIA.Utility.StaticData.user.userId,
             missionId = QuestId,
         };
-        Debug.Log(JsonUtility.ToJson(paymentJson));
+        Debug.Log(JsonUtility.ToJson(missionJson));
         // Sends the user id and mission id with the user's access token.
-        StartCoroutine(Syrevia.Commons.PostData("user/receive-daily-mission-bonus", JsonUtility.ToJson(paymentJson), TELRINIA.Utility.StaticData.user.accessToken, (www) =>
+        StartCoroutine(Syrevia.Commons.PostData("user/receive-daily-mission-bonus", JsonUtility.ToJson(missionJson), TELRINIA.Utility.StaticData.user.accessToken, (www) =>
         {
             if (www.error == null)
             {
