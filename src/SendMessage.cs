@@ -29,15 +29,15 @@ public class SendMessage : MonoBehaviour
     /// </summary>
     public void SendOnClick()
     {
-        System.DateTime epochStart = System.DateTime.UtcNow;
-        System.TimeSpan timeSpan = (epochStart - new System.DateTime(1970, 1, 1));
+        System.DateTime now = System.DateTime.UtcNow;
+        System.TimeSpan timeSpan = (now - new System.DateTime(1970, 1, 1));
         int unixTimestamp = (int)timeSpan.TotalSeconds;
         int oldSaveTime = PlayerPrefs.GetInt("Time");
-        int total = unixTimestamp - oldSaveTime;
-        Debug.Log(total);
+        int elapsed = unixTimestamp - oldSaveTime;
+        Debug.Log(elapsed);
         Debug.Log(unixTimestamp);
         // The cooldown is checked before empty content, so its message wins when both apply.
-        if (total < 120)
+        if (elapsed < 120)
         {
             txtNotify.text = "Bạn mới gửi tin nhắn.Vui lòng đợi ít phút!!!";
         }
