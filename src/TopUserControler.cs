@@ -111,7 +111,6 @@ public class TopUserControler : MonoBehaviour
     {
         // This uses the same epoch conversion but keeps only the date.
         System.DateTime myDate = new System.DateTime(1970, 1, 1, 0, 0, 0, 0).AddMilliseconds(ts).ToLocalTime();
-        string ngay = myDate.ToString("dd-MM-yyyy");
-        return ngay;
+        return myDate.ToString("dd-MM-yyyy");
     }
 }
