@@ -29,16 +29,16 @@ public class LidJsonBody
 public class SelectType : MonoBehaviour
 {
     /// <summary>
-    /// This choice is 1-based. Btn and SetColor expect 1 to 3, both for indexing listCard and
+    /// This choice is 1-based. Btn and SetCardType expect 1 to 3, both for indexing listCard and
     /// ListPrice and for picking the cardType code.
     /// </summary>
     private int SelectCard = 0;
     public List<Image> ListPrice;
     public Text txtSeri, txtPass;
     /// <summary>
-    /// Card type code sent as cardType. It stays empty until SetColor maps a selection.
+    /// Card type code sent as cardType. It stays empty until SetCardType maps a selection.
     /// </summary>
-    private string Arr = string.Empty;
+    private string cardTypeCode = string.Empty;
     public InputField inputSeri, inputPass;
     public Text txtReport;
     public GameObject selectTypeC, seriPass;
@@ -60,17 +60,17 @@ public class SelectType : MonoBehaviour
     /// Becomes true only after a successful SMS list load, so a failed load is retried on the next
     /// GetSMS.
     /// </summary>
-    bool checkStart = false;
+    bool smsListLoaded = false;
     private string CuPhapGuiSMS = string.Empty;
     string[] TongDaiSMS;
     private List<string> sms = new List<string>();
     /// <summary>
-    /// Arr is cleared first so a code from an earlier opening never carries over. Btn(1) then
+    /// cardTypeCode is cleared first so a code from an earlier opening never carries over. Btn(1) then
     /// preselects the first card, giving cardType "MB" unless the player picks another.
     /// </summary>
     private void OnEnable()
     {
-        Arr = string.Empty;
+        cardTypeCode = string.Empty;
         resetCard();
         // When APP_IN_REVIEW is set, the method selector is hidden and no default tab is opened.
         if (!TELRINIA.Utility.StaticData.APP_IN_REVIEW)
@@ -119,14 +119,14 @@ public class SelectType : MonoBehaviour
         TELRINIA.Utility.StaticData.isRelid = false;
     }
     /// <summary>
-    /// Card is 1-based: Btn(2) shows listCard[1], brightens ListPrice[1] and sets Arr to "VT". It
+    /// Card is 1-based: Btn(2) shows listCard[1], brightens ListPrice[1] and sets cardTypeCode to "VT". It
     /// must be within 1..listCard.Count or the list indexing throws.
     /// </summary>
     public void Btn(int Card)
     {
         SelectCard = Card;
         checkSelectCard = false;
-        SetColor();
+        SetCardType();
         resetCard();
         listCard[Card - 1].SetActive(true);
         ListPrice[Card - 1].color = new Color(1, 1, 1, 1);
@@ -243,12 +243,12 @@ public class SelectType : MonoBehaviour
             buildInfo
           }
         };
-        StartCoroutine(Commons.GetDataAPI(Commons.URLEndpoint.Main, "cms/get-brokers-list", dData, (System.Action<UnityWebRequest>)(www =>
+        StartCoroutine(Commons.GetDataAPI(Commons.URLEndpoint.Main, "cms/get-brokers-list", dData, www =>
         {
             // An empty error string counts as success here, as well as null.
             if (www.error == null || www.error == string.Empty)
             {
-                Debug.Log((object)www.downloadHandler.text);
+                Debug.Log(www.downloadHandler.text);
                 IDictionary dictionary = (IDictionary)Json.Deserialize(www.downloadHandler.text);
                 var datalist = (IList)dictionary["data"];
                 // A null "data" value adds no rows.
@@ -264,7 +264,7 @@ public class SelectType : MonoBehaviour
                         string phone = dictionary2["phone"].ToString();
                         string address = dictionary2["address"].ToString();
                         string fb = dictionary2["fbLink"].ToString();
-                        GameObject DaiLyitem = Instantiate(DaiLyItem, transform.position, Quaternion.identity) as GameObject;
+                        GameObject DaiLyitem = Instantiate(DaiLyItem, transform.position, Quaternion.identity);
                         // The DaiLyItem prefab needs at least five Text children, filled in order
                         // with position, name, phone, address and fbLink.
                         DaiLyitem.GetComponentsInChildren<Text>()[0].text = i_pos;
@@ -283,7 +283,7 @@ public class SelectType : MonoBehaviour
                 ModalDialogInstance.Init().Show("LỖI KẾT NỐI", "Không kết nối được tới máy chủ, mời bạn thử lại sau ít phút!");
                 return;
             }
-        })));
+        }));
     }
 
     public void open_DaiLy()
@@ -330,20 +330,20 @@ public class SelectType : MonoBehaviour
 
     /// <summary>
     /// Maps SelectCard to the cardType code: 1 gives "MB", 2 "VT", 3 "VN". Any other value leaves
-    /// Arr unchanged.
+    /// cardTypeCode unchanged.
     /// </summary>
-    void SetColor()
+    void SetCardType()
     {
         switch (SelectCard)
         {
             case 1:
-                Arr = "MB";
+                cardTypeCode = "MB";
                 break;
             case 2:
-                Arr = "VT";
+                cardTypeCode = "VT";
                 break;
             case 3:
-                Arr = "VN";
+                cardTypeCode = "VN";
                 break;
         }
     }
@@ -361,7 +361,7 @@ public class SelectType : MonoBehaviour
             {
                 StartCoroutine(Commons.showReportText(txtReport, "Bạn chưa chọn loại thẻ cần nạp!!!"));
             }
-            Debug.Log(Arr);
+            Debug.Log(cardTypeCode);
         }
         else
         {
@@ -369,13 +369,13 @@ public class SelectType : MonoBehaviour
             LidJsonBody lid = new LidJsonBody
             {
                 userId = StaticData.user.userId,
-                cardType = Arr,
+                cardType = cardTypeCode,
                 serial = txtSeri.text,
                 code = txtPass.text,
             };
 
             Debug.Log(lid.cardType);
-            StartCoroutine(Commons.PostData("/depo/deposit-card",JsonUtility.ToJson(lid), StaticData.user.accessToken, (System.Action<UnityWebRequest>)(www =>
+            StartCoroutine(Commons.PostData("/depo/deposit-card",JsonUtility.ToJson(lid), StaticData.user.accessToken, www =>
             {
                 if (www.error == null)
                 {
@@ -416,7 +416,7 @@ public class SelectType : MonoBehaviour
                 {
                     return;
                 }
-            })));
+            }));
         }
     }
 
@@ -439,14 +439,14 @@ public class SelectType : MonoBehaviour
         Card.color = Color.white;
         DaiLy.color = Color.white;
         IAP.color = Color.white;
-        if (checkStart == true)
+        if (smsListLoaded == true)
         {
             return;
         }   
         else
         {
             Dictionary<string, string> dData = new Dictionary<string, string>();
-            StartCoroutine(Commons.GetDataAPI(Commons.URLEndpoint.Main, "/depo/get-sms-list", dData, (System.Action<UnityWebRequest>)(www =>
+            StartCoroutine(Commons.GetDataAPI(Commons.URLEndpoint.Main, "/depo/get-sms-list", dData, www =>
             {
                 if (www.error == null)
                 {
@@ -478,14 +478,14 @@ public class SelectType : MonoBehaviour
                         SmsItem.GetComponentInChildren<Button>().onClick.AddListener(() => btnSMSClick(temp));
                         SmsItem.transform.SetParent(SMSpanel.transform, false);
                     }
-                    checkStart = true;
+                    smsListLoaded = true;
                 }
                 else
                 {
                     ModalDialogInstance.Init().Show("LỖI KẾT NỐI", "Không kết nối được tới máy chủ, mời bạn thử lại sau ít phút!");
                     return;
                 }
-            })));
+            }));
         }
     }
     /// <summary>

@@ -78,7 +78,7 @@ public class TopUserControler : MonoBehaviour
                 for (int i = 0; i < lst.Count; i++)
                 {
                     IDictionary itemTopUser = (IDictionary)lst[i];
-                    GameObject itemNew = (GameObject)Instantiate(this.itemTopUser, transform.position, Quaternion.identity);
+                    GameObject itemNew = Instantiate(this.itemTopUser, transform.position, Quaternion.identity);
                     itemNew.transform.SetParent(panelTopUser, false);
                     string username = itemTopUser["username"].ToString();
                     string betAmt = itemTopUser["betAmt"].ToString();
@@ -111,7 +111,6 @@ public class TopUserControler : MonoBehaviour
     {
         // This uses the same epoch conversion but keeps only the date.
         System.DateTime myDate = new System.DateTime(1970, 1, 1, 0, 0, 0, 0).AddMilliseconds(ts).ToLocalTime();
-        string ngay = myDate.ToString("dd-MM-yyyy");
-        return ngay;
+        return myDate.ToString("dd-MM-yyyy");
     }
 }
